@@ -1,0 +1,6 @@
+using System.Windows.Forms;
+
+namespace BrinoTra.Main {
+    public partial class ReportEditor : Form {
+    }
+}

@@ -1,0 +1,11 @@
+namespace BrinoTra.Types {
+    using System;
+
+    /// <summary>
+    /// Thrown to signal this collision case; it carries no message or data.
+    /// </summary>
+    [Serializable]
+    public class ForwardBackwardCollision : Exception {
+        public ForwardBackwardCollision() {}
+    }
+}

@@ -1,0 +1,11 @@
+namespace BrinoTra.Types
+{
+    public enum ImageSourceType
+    {
+        /// <summary>
+        /// Where an image was taken from.
+        /// </summary>
+        BrinoTraDomeUnit,
+        BrinoTraIPhoneApp,
+    }
+}
