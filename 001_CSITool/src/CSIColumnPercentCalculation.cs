@@ -28,7 +28,7 @@ namespace CSITool
         {
             double shaded = trace.ActualShadedSunHours(month, shadeMitigation, windowedAccess);
             double unshaded = trace.ActualUnshadedSunHours(month, shadeMitigation, windowedAccess);
-            ColumnValueData result = new ColumnValueData(ColumnValueDataType.DoubleDouble, shaded, unshaded);
+            ColumnValueData result = new ColumnValueData(ColumnValueDataType.percentValue, shaded, unshaded);
             return result;
         }
 

@@ -163,7 +163,7 @@ namespace CSITool
         //types depending on the zipcode entered
         private void FillCSIUtilityComboBox()
         {
-            CodedLocation location = Host.CurrentReport.CodedLocation;
+            CodedLocation location = CSITool.Host.CurrentReport.CodedLocation;
             //Clear the enabled state if the location has changed
             if (lastLocation != location)
             {
