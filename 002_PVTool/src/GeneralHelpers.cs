@@ -12,9 +12,9 @@ namespace PVTool
     public static class GeneralHelpers
     {
         /// <summary>
-        /// Appended to a special-folder path, so it keeps its leading and trailing backslashes.
+        /// Appended to a special-folder path, so it keeps its leading and trailing separators.
         /// </summary>
-        static private string DataDirectory = @"\BrinoTra\5.0\";
+        static private string DataDirectory = string.Format("{0}BrinoTra{0}5.0{0}", Path.DirectorySeparatorChar);
         static private System.Globalization.CultureInfo savedCurrentCulture = null;
         static private System.Globalization.CultureInfo savedCurrentUICulture = null;
         /// <summary>

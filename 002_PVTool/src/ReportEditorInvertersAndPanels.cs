@@ -45,8 +45,8 @@ namespace PVTool
             txtPVOptimizerName.Text = PVOptimizerNameLabel;
 
             //Module Type
-            cmbModuleType.Items.Add(ModuleType.OpenRack);
-            cmbModuleType.Items.Add(ModuleType.FlushMounted);
+            cmbModuleType.Items.Add(ModuleType.Standard);
+            cmbModuleType.Items.Add(ModuleType.Premium);
             cmbModuleType.Items.Add("Thin Film");
             cmbModuleType.SelectedIndex = 0;
         }
@@ -746,14 +746,14 @@ namespace PVTool
 
         /// <summary>
         /// Positions 0 to 2 map directly onto ModuleType. No selection (-1) or any other index
-        /// gives OpenRack.
+        /// gives Standard.
         /// </summary>
         private ModuleType GetModuleType()
         {
             int index = cmbModuleType.SelectedIndex;
             if ((index < 0) || (index > 2))
             {
-                return ModuleType.OpenRack;
+                return ModuleType.Standard;
             }
             else
             {

@@ -355,7 +355,7 @@ namespace BrinoTra.Controls
 		{
 			var image = new Bitmap((int)_clippingRectangle.Width,
 			                       (int)_clippingRectangle.Height,
-			                       PixelFormat.Format16bppRgb555);
+			                       PixelFormat.Format24bppRgb);
 			image.SetResolution(96, 96);
 			using(Graphics graphics = Graphics.FromImage(image))
 			{
@@ -378,7 +378,7 @@ namespace BrinoTra.Controls
 			                                            new SizeF(_clippingRectangle.Width / scale,
 			                                                      _clippingRectangle.Height / scale));
 
-			var image = new Bitmap((int)unclippedBounds.Width, (int)unclippedBounds.Height, PixelFormat.Format16bppRgb555);
+			var image = new Bitmap((int)unclippedBounds.Width, (int)unclippedBounds.Height, PixelFormat.Format24bppRgb);
 			image.SetResolution(96, 96);
 			using(Graphics graphics = Graphics.FromImage(image))
 			{
@@ -402,7 +402,7 @@ namespace BrinoTra.Controls
 
 				var image = new Bitmap((int)_clippingRectangle.Width,
 				                       (int)_clippingRectangle.Height,
-				                       PixelFormat.Format16bppRgb555);
+				                       PixelFormat.Format24bppRgb);
 				image.SetResolution(96, 96);
 				using(Graphics graphics = Graphics.FromImage(image))
 				{
@@ -603,11 +603,11 @@ namespace BrinoTra.Controls
 			                                        realWidth,
 			                                        realHeight);
 
-			var start = new Bitmap((int)finalBounds.Width, (int)finalBounds.Height, PixelFormat.Format16bppRgb555);
+			var start = new Bitmap((int)finalBounds.Width, (int)finalBounds.Height, PixelFormat.Format24bppRgb);
 			start.SetResolution(96, 96);
 			using(Graphics graphics = Graphics.FromImage(start))
 			{
-				// The white fill goes under the image because the 16bpp RGB555 format has no alpha
+				// The white fill goes under the image because the 24bpp RGB format has no alpha
 				// channel.
 				graphics.DrawRectangle(Pens.White, Rectangle.Round(finalBounds));
 				graphics.FillRectangle(Brushes.White, finalBounds);

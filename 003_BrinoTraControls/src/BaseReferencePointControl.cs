@@ -36,7 +36,7 @@ namespace BrinoTra.Controls
         private Pen selectedPen;
         protected Pen connectingLinesPen;
 
-        protected ReferencePointOptions referencePointOptions = ReferencePointOptions.Visible;
+        protected ReferencePointOptions referencePointOptions = ReferencePointOptions.Enabled;
         private ReferencePointEnum selectedReferencePoint = ReferencePointEnum.None;
         private bool showNoTraceZone = false;
         private DataOffset _lowestDataOffset = null;
@@ -204,7 +204,7 @@ namespace BrinoTra.Controls
         {
             // we take the lowest point (alt) of the shade line over all sample areas.
             // On the reference lines, that's south in the northern hemisphere and north of the southern hemisphere.
-            Month northernOrSouthernMostMonth = templateReference.TemplateInfo.Hemisphere == Hemisphere.Northern ? Month.June : Month.Dec;
+            Month northernOrSouthernMostMonth = templateReference.TemplateInfo.Hemisphere == Hemisphere.Northern ? Month.June : Month.December;
 
             Dictionary<Month, Dictionary<SampleHour, DataOffset>> offsetsOuter = templateReference.GetOrderedDataPoints(templateReference.LevelOffset.FisheyePoint(GeneralHelpers.OriginF, templateReference.ImageInfo.GetImage().Height), templateReference.ReferenceDistance);
             // This throws if the chosen month has no entry in the ordered data.
@@ -429,9 +429,9 @@ namespace BrinoTra.Controls
             if (e.Button == MouseButtons.Left)
             {
                 ReferencePointEnum type = FindReferencePointCloseTo(mouseLocationUnscaled);
-                // With any option other than Visible, clicks on the points are ignored. Painting
+                // Unless the option lets this point move, clicks on the points are ignored. Painting
                 // still shows them unless the option is Invisible.
-                if (type != ReferencePointEnum.None && this.referencePointOptions == ReferencePointOptions.Visible)
+                if (type != ReferencePointEnum.None && this.IsMoveable(type))
                 {
                     this.SelectedReferencePoint = type;
                     // The gap between the click and the point's centre is kept, so dragging does
@@ -456,7 +456,7 @@ namespace BrinoTra.Controls
             else
             {
                 ReferencePointEnum type = FindReferencePointCloseTo(mouseLocationUnscaled);
-                this.Cursor = (this.referencePointOptions == ReferencePointOptions.Visible && type != ReferencePointEnum.None) ? Cursors.Hand : Cursors.Default;
+                this.Cursor = (type != ReferencePointEnum.None && this.IsMoveable(type)) ? Cursors.Hand : Cursors.Default;
             }
         }
 
@@ -471,6 +471,13 @@ namespace BrinoTra.Controls
                 this.EndMove(finalDestination);
                 this.DoReferencePointMoved(movedPoint);
             }
+        }
+
+        /// <summary>Enabled lets both points be dragged, CompassMoveable only the compass.</summary>
+        private bool IsMoveable(ReferencePointEnum type)
+        {
+            return this.referencePointOptions == ReferencePointOptions.Enabled
+                || (this.referencePointOptions == ReferencePointOptions.CompassMoveable && type == ReferencePointEnum.Compass);
         }
 
         public double GetReferenceDistance()
@@ -746,7 +753,7 @@ namespace BrinoTra.Controls
                 // The angle is taken from the unscaled image points. Only the direction is used,
                 // and a uniform scale keeps it unchanged, so it fits with the scaled radius and
                 // level point below.
-                float angleToMove = (float)GeneralHelpers.AngleForLine(this.GetLevelPoint(), this.GetCompassPoint(), Axis.North);
+                float angleToMove = (float)GeneralHelpers.AngleForLine(this.GetLevelPoint(), this.GetCompassPoint(), Axis.PositiveY);
                 // Holding a nudge of magnitude 5 on either axis steps the compass one degree
                 // (2π/360 ≈ 0.01745 rad); any other step moves it an eighth of a degree (2π/2880 ≈
                 // 0.00218 rad). Only the size 5 is tested, so other large steps still move by the
@@ -800,7 +807,7 @@ namespace BrinoTra.Controls
             // Only the direction from the level point to the suggested spot survives. Its distance
             // is thrown away, so any point at all, even one far off the image, is pulled back onto
             // the circle of radius 0.45 * min(clip width, clip height) around the level point.
-            float angleToMove = (float)GeneralHelpers.AngleForLine(scaledLevelPoint, suggestedLocationUnscaled, Axis.North);
+            float angleToMove = (float)GeneralHelpers.AngleForLine(scaledLevelPoint, suggestedLocationUnscaled, Axis.PositiveY);
             float minDimension = Math.Min(this.ClippingRectangle.Width, this.ClippingRectangle.Height);
             float radius = minDimension * 0.45f;
             float xLegOfTriangle = (float)(radius * Math.Sin(angleToMove));

@@ -25,7 +25,7 @@ namespace BrinoTra.Controls
         /// Single-element array so the current shade area can be swapped through the property while
         /// painting always reads element zero.
         /// </summary>
-        private ShadeAreaInfo[] otherShadeArea = {new ShadeAreaInfo(ShadeType.Deciduous)};
+        private ShadeAreaInfo[] otherShadeArea = {new ShadeAreaInfo(ShadeType.DeciduousTree)};
 
         /// <summary>
         /// Zero tension makes DrawCurve and AddCurve join points with straight segments.

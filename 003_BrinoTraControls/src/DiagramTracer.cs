@@ -318,7 +318,7 @@ namespace BrinoTra.Controls
             diagramTracer.ImageType = this.ImageType;
             // Both ImageType and the sunpath type are set before the composite and region points
             // below are computed, because they use them.
-            diagramTracer._sunpathType = SunpathType.Interactive;
+            diagramTracer._sunpathType = SunpathType.Template;
 
             return new ReferenceImageData(
                diagramTracer.GetLevelPoint(), 
@@ -346,10 +346,10 @@ namespace BrinoTra.Controls
                for (var angle = -120; angle <= 120; angle += 10)
                {
                   var title = hemiphere == Hemisphere.Northern
-                      ? (scheme == AngleEstimationScheme.SouthNegativeEastWest
+                      ? (scheme == AngleEstimationScheme.Reverse
                              ? ((double)(angle + 180)).ToString(CultureInfo.CurrentCulture)
                              : angle.ToString(CultureInfo.CurrentCulture))
-                      : (scheme != AngleEstimationScheme.SouthNegativeEastWest
+                      : (scheme != AngleEstimationScheme.Reverse
                              ? ((double)(angle + 180)).ToString(CultureInfo.CurrentCulture)
                              : angle.ToString(CultureInfo.CurrentCulture));
 
@@ -362,7 +362,7 @@ namespace BrinoTra.Controls
                      userImageReferenceDistance);
 
                   var pointForAngle = offset.Offset.FisheyePoint(userImageLevelPoint, userImageReferenceDistance);
-                  var azimuthAngle = GeneralHelpers.AngleForLine(userImageLevelPoint, pointForAngle, Axis.YAxis);
+                  var azimuthAngle = GeneralHelpers.AngleForLine(userImageLevelPoint, pointForAngle, Axis.NegativeY);
                   var sizeBetweenAzimuthPointandUserImageLevel = GeneralHelpers.DistanceBetweenPoints(pointForAngle, userImageLevelPoint);
                   // Pulls each label 15 pixels in toward the level point so it sits inside the
                   // azimuth ring.
@@ -752,7 +752,7 @@ namespace BrinoTra.Controls
       {
          // If reference point editing is on, pass the event to the base
          // If reference point editing is off, only handle shade line or deciduous clicks.
-         if (this.movingReferencePoint != ReferencePointEnum.ShadeLine)
+         if (this.movingReferencePoint != ReferencePointEnum.None)
          {
             base.HandleMouseUp(unscaledMouseLocation, e);
             return;
@@ -872,7 +872,7 @@ namespace BrinoTra.Controls
 
          // If reference point editing is on, pass the event to the base
          // If reference point editing is off, only handle shade line or deciduous clicks.
-         if (this.movingReferencePoint != ReferencePointEnum.ShadeLine)
+         if (this.movingReferencePoint != ReferencePointEnum.None)
          {
             base.HandleMouseMove(unscaledMouseLocation, e);
             return;
@@ -901,7 +901,7 @@ namespace BrinoTra.Controls
             {
                // Reset cursor if we are trying to Place point below the ground 
                // region(is having Y co-ordinate greater than image Y co-ordinate)
-               if (ImageType == ImageType.OriginalImage)
+               if (ImageType == ImageType.Fisheye)
                {
                   // On original images, locations at or past the image's right or bottom edge are
                   // refused with the No cursor.
@@ -1125,7 +1125,7 @@ namespace BrinoTra.Controls
          if (this.keyboard.CtrlKeyDown)
          {
             // Only change cursor if mouse move is on any image type with unscaled mouse location inside image boundry 
-            if ((ImageType == ImageType.ShadeTemplate) || ((ImageType == ImageType.OriginalImage) && (this.lastUnscaledMouseLocation.Y < this.Image.Height && this.lastUnscaledMouseLocation.X < this.Image.Width)))
+            if ((ImageType == ImageType.Rectilinear) || ((ImageType == ImageType.Fisheye) && (this.lastUnscaledMouseLocation.Y < this.Image.Height && this.lastUnscaledMouseLocation.X < this.Image.Width)))
             {
                // set cursor up arrow if not set yet
                if (Cursor != Cursors.UpArrow)

@@ -136,9 +136,9 @@ namespace BrinoTra.Controls
                     for (int indexToList = pointIndex - 1; indexToList >= 0; indexToList--)
                     {
                         ShadeDataPoint shadeDataPointToList = shadeDataPoints[indexToList];
-                        if (shadeDataPointToList.MarkerType == MarkerType.Boundary)
+                        if (shadeDataPointToList.MarkerType == MarkerType.End)
                             break;
-                        if (shadeDataPointToList.MarkerType == MarkerType.Inside)
+                        if (shadeDataPointToList.MarkerType == MarkerType.Start)
                         {
                             lastBoundary = indexToList;
                             break;
@@ -209,7 +209,7 @@ namespace BrinoTra.Controls
             }
 
             var status = shadeDistanceManager.MoveSurvey(upDown, forwardBackward, rightLeft);
-            if (status == MoveSurveyStatus.Success)
+            if (status == MoveSurveyStatus.OK)
             {
                 // the masks have moved
                 Invalidate();
@@ -332,14 +332,14 @@ namespace BrinoTra.Controls
 
                         if (hemiphere == Hemisphere.Northern)
                         {
-                            strAngle = scheme == AngleEstimationScheme.Compass ?
+                            strAngle = scheme == AngleEstimationScheme.Default ?
                                            angle.ToString(System.Globalization.CultureInfo.CurrentCulture) :
                                            (angle + 180).ToString(System.Globalization.CultureInfo.CurrentCulture);
                         }
                         else
                             // hemisephere = Southern
                         {
-                            strAngle = scheme == AngleEstimationScheme.Compass ?
+                            strAngle = scheme == AngleEstimationScheme.Default ?
                                            (angle + 180).ToString(System.Globalization.CultureInfo.CurrentCulture) :
                                             angle.ToString(System.Globalization.CultureInfo.CurrentCulture);
                         }
@@ -362,7 +362,7 @@ namespace BrinoTra.Controls
                         double angleOfLinePnt2ToPnt1 = GeneralHelpers.AngleForLine(
                             userImageLevelPoint,
                             pntDataPoint,
-                            Axis.X);
+                            Axis.NegativeY);
 
                         double hypotenuseOfLinePnt2ToPnt1 = GeneralHelpers.DistanceBetweenPoints(
                             pntDataPoint,
@@ -636,7 +636,7 @@ namespace BrinoTra.Controls
 							if (GeneralHelpers.DistanceBetweenPoints(loc0, unscaledMouseLocation) < 50)
 							{
 								unscaledMouseLocation = loc0;
-								snappedPoint = new ShadeDataPoint(FirstShadeDataPoint) { MarkerType = MarkerType.Inside };
+								snappedPoint = new ShadeDataPoint(FirstShadeDataPoint) { MarkerType = MarkerType.Start };
 								initialMouseIndex = 0;
 							}
 						}
@@ -646,7 +646,7 @@ namespace BrinoTra.Controls
 							if (GeneralHelpers.DistanceBetweenPoints(locN, unscaledMouseLocation) < 50)
 							{
 								unscaledMouseLocation = locN;
-								snappedPoint = new ShadeDataPoint(LastShadeDataPoint) { MarkerType = MarkerType.Inside };
+								snappedPoint = new ShadeDataPoint(LastShadeDataPoint) { MarkerType = MarkerType.Start };
 							}
 						}
 
@@ -657,7 +657,7 @@ namespace BrinoTra.Controls
 							// marker therefore never changes the data point it was copied from.
 							snappedPoint = new ShadeDataPoint(snappedPoint ?? CreateOffsetFactorWRTLevel(ImageType, loc))
 							{
-								MarkerType = MarkerType.Inside
+								MarkerType = MarkerType.Start
 							};
 						}
 						
@@ -737,8 +737,8 @@ namespace BrinoTra.Controls
                     for (int i = 0; i < potentialRegionPoints.Count; i++)
                     {
                         var possiblyRegionPoint = potentialRegionPoints[i];
-                        if (possiblyRegionPoint.MarkerType == MarkerType.Inside 
-                            || possiblyRegionPoint.MarkerType == MarkerType.Boundary)
+                        if (possiblyRegionPoint.MarkerType == MarkerType.Start 
+                            || possiblyRegionPoint.MarkerType == MarkerType.End)
                         {
                             if (possiblyRegionPoint.RegionId != Guid.Empty)
                                 toBeDeleted.Push(i);
@@ -977,7 +977,7 @@ namespace BrinoTra.Controls
                     {
                         var mouseMoveOffset = new ShadeDataPoint(newOffsetPoint ?? CreateOffsetFactorWRTLevel(ImageType, mouseMovePoint))
                         {
-                            MarkerType = MarkerType.Boundary
+                            MarkerType = MarkerType.End
                         };
 
                         moveSuggestedCursor = pencilCursor;
@@ -1004,10 +1004,10 @@ namespace BrinoTra.Controls
                             localFinalMouseIndex = tempIndex;
                         }
 
-                        if (localInitialMouseOffset.MarkerType != MarkerType.Inside)
-                            localInitialMouseOffset.MarkerType = MarkerType.Inside;
-                        if (localMouseMoveOffset.MarkerType != MarkerType.Boundary)
-                            localMouseMoveOffset.MarkerType = MarkerType.Boundary;
+                        if (localInitialMouseOffset.MarkerType != MarkerType.Start)
+                            localInitialMouseOffset.MarkerType = MarkerType.Start;
+                        if (localMouseMoveOffset.MarkerType != MarkerType.End)
+                            localMouseMoveOffset.MarkerType = MarkerType.End;
 
                         potentialRegionPoints.Add(localInitialMouseOffset);
 
@@ -1024,7 +1024,7 @@ namespace BrinoTra.Controls
                             }
                             else
                             {
-                                if (point.MarkerType == MarkerType.Inside || point.MarkerType == MarkerType.Boundary)
+                                if (point.MarkerType == MarkerType.Start || point.MarkerType == MarkerType.End)
                                 {
                                     if (point.SameLocation(localMouseMoveOffset))
                                         break;

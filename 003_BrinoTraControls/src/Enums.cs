@@ -18,7 +18,14 @@ namespace BrinoTra.Controls
         CanAdd = 3,
         CanDelete = 5,
         CanMove = 9,
-        All = 15
+        All = 15,
+        /// <summary>
+        /// Display requests of the report editor's layout page; they grant no editing right and
+        /// this control draws nothing for them.
+        /// </summary>
+        SetMajorAxis = 16,
+        AngleMeasure = 32,
+        GridLines = 64
     }
 
     /// <summary>
@@ -31,7 +38,11 @@ namespace BrinoTra.Controls
         /// </summary>
         Enabled,
         Disabled,
-        Invisible
+        Invisible,
+        /// <summary>
+        /// Only the compass point can be dragged; the level stays where it is.
+        /// </summary>
+        CompassMoveable
     }
 
     /// <summary>

@@ -443,7 +443,7 @@ namespace BrinoTra.Controls
 
         private void UpdateLayoutDataPoint(LayoutDataPoint layoutDataPoint, PointF newLocation)
         {
-            layoutDataPoint.Update(OffsetReference.ReferenceId, GeneralHelpers.OriginF, newLocation, Image.Height);
+            layoutDataPoint.Update(OffsetReference.Origin, GeneralHelpers.OriginF, newLocation, Image.Height);
         }
 
         protected override void HandleMouseMove(PointF unscaledMouseLocation, MouseEventArgs e)
@@ -725,7 +725,7 @@ namespace BrinoTra.Controls
                 // The list is copied so later edits in the control do not change the saved
                 // layout's list, though the point objects themselves are shared.
                 systemPictureLayout.LayoutDataPoints = new List<LayoutDataPoint>(_layoutDataPoints);
-                systemPictureLayout.KnownPictureLayout = KnownPictureLayout.HouseLayout;
+                systemPictureLayout.KnownPictureLayout = KnownPictureLayout.Custom;
 
                 // Clearing the selection before the composite is rendered keeps the highlight ring
                 // and fill out of the saved image; this also raises PointSelected.

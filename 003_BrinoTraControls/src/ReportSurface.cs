@@ -84,11 +84,11 @@ namespace BrinoTra.Controls
 
                 switch (resolution)
                 {
-                    case JpegExportResolutions.HighResolution:
+                    case JpegExportResolutions.Better:
                         resolutionFactor = 150f / 72f;
                         break;
 
-                    case JpegExportResolutions.VeryHighResolution:
+                    case JpegExportResolutions.Print:
                         resolutionFactor = 300f / 72f;
                         break;
 
@@ -135,7 +135,7 @@ namespace BrinoTra.Controls
             }
 
             //Create a blank bitmap of the requested size at 96 DPI
-            bitmap = new Bitmap(reportSize.Width, reportSize.Height, System.Drawing.Imaging.PixelFormat.Format16bppRgb565);
+            bitmap = new Bitmap(reportSize.Width, reportSize.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
             // The resolution is fixed at 96 DPI regardless of the export factor, so only the pixel
             // count grows with higher export settings.
             bitmap.SetResolution(96f, 96f);
@@ -338,7 +338,7 @@ namespace BrinoTra.Controls
                 PageCountInfo pageCountInfo;
                 // This first writer is used only to count column pages. Its counts are passed to
                 // the second writer through pageCountInfo, so the order of the two passes matters.
-                using (var writer = new ReportWriter(Report, GenerateReportType.ReportForDisplayOnly, null, null, out tmp, out writerException))
+                using (var writer = new ReportWriter(Report, GenerateReportType.Graphics, null, null, out tmp, out writerException))
                 {
                     _summaryColumnPageCount = writer.SummaryColumnPageCount;
                     var numberOfEnabledImages = Report.GetEnabledImages().Count;
@@ -364,7 +364,7 @@ namespace BrinoTra.Controls
                     };
                 }
 
-                var reportWriter = new ReportWriter(Report, GenerateReportType.ReportForDisplayOnly, null, pageCountInfo, out tmp, out writerException);
+                var reportWriter = new ReportWriter(Report, GenerateReportType.Graphics, null, pageCountInfo, out tmp, out writerException);
                 var bitmapList = reportWriter.ImageList;
                 var columnPageList = reportWriter.ColumnPageList;
                 var pageTitles = reportWriter.PageTitles;

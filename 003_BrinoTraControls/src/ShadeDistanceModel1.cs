@@ -33,7 +33,7 @@ namespace BrinoTra.Controls
         #region PaintToGraphics
         public void PaintToGraphics(Graphics graphics, RectangleF bounds)
         {
-            if (diagramTracerAdjustor.ImageType != ImageType.Curve)
+            if (diagramTracerAdjustor.ImageType != ImageType.Rectilinear)
                 return;
 
             List<ShadeDataPoint> dataPoints = shadeDistanceInfo.ShadeDataPoints;
@@ -44,7 +44,7 @@ namespace BrinoTra.Controls
             foreach (ShadeDataPoint dataPoint in dataPoints)
             {
                 RectangleF hitRect = diagramTracerAdjustor.GetHitRectangle(diagramTracerAdjustor.GetDataPointScaled(dataPoint, bounds), bounds);
-                if (dataPoint.MarkerType == MarkerType.DataPoint)
+                if (dataPoint.MarkerType == MarkerType.NoMarker)
                     graphics.DrawEllipse(dataPoint.Distance < 0.0 ? Pens.LightBlue : diagramTracerAdjustor.DataPointPen, hitRect);
                 else if (dataPoint.DistanceObstructionRegion == null)
                     graphics.DrawRectangle(Pens.BlueViolet, Rectangle.Round(hitRect));
@@ -108,7 +108,7 @@ namespace BrinoTra.Controls
                     // Only plain data points are copied into the unmoved region. Start and end
                     // markers repeat the positions of their neighbours and would add extra
                     // vertices to the shape.
-                    if (currentMoveablePoint.MarkerType == MarkerType.DataPoint)
+                    if (currentMoveablePoint.MarkerType == MarkerType.NoMarker)
                     {
                         ShadeDataPoint currentUnmovedPoint = new ShadeDataPoint(currentMoveablePoint.OriginalOffsetFactor);
                         currentUnmovedPoint.OriginalIndex = currentMoveablePoint.OriginalIndex;
@@ -202,7 +202,7 @@ namespace BrinoTra.Controls
 
                     // A start marker with a non-negative distance passes its moved distance on to
                     // the region that owns it, so region.Distance stays the same as its marker's.
-                    if (dataPoint.MarkerType == MarkerType.RegionStart && dataPoint.Distance >= 0)
+                    if (dataPoint.MarkerType == MarkerType.Start && dataPoint.Distance >= 0)
                     {
                         foreach (DistanceObstructionRegion currentRegion in shadeDistanceInfo.DistanceObstructionRegions)
                         {
@@ -283,7 +283,7 @@ namespace BrinoTra.Controls
             foreach (ShadeDataPoint dataPoint in shadeDistanceInfo.ShadeDataPoints)
             {
                 dataPoint.MoveReset();
-                if (dataPoint.MarkerType == MarkerType.RegionStart && dataPoint.Distance >= 0)
+                if (dataPoint.MarkerType == MarkerType.Start && dataPoint.Distance >= 0)
                 {
                     foreach (DistanceObstructionRegion currentRegion in shadeDistanceInfo.DistanceObstructionRegions)
                     {
@@ -442,20 +442,20 @@ namespace BrinoTra.Controls
                     currentlyInRegion = (currentDistanceRegion != null);
                     switch (dataPoint.MarkerType)
                     {
-                        case MarkerType.RegionStart:
-                        case MarkerType.RegionEnd:
+                        case MarkerType.Start:
+                        case MarkerType.End:
                             continue;
                     }
                 }
                 else
                 {
-                    if (dataPoint.MarkerType == MarkerType.RegionStart)
+                    if (dataPoint.MarkerType == MarkerType.Start)
                     {
                         currentDistanceRegion = dataPoint.DistanceObstructionRegion;
                         currentlyInRegion = (currentDistanceRegion != null);
                         continue;
                     }
-                    else if (dataPoint.MarkerType == MarkerType.RegionEnd)
+                    else if (dataPoint.MarkerType == MarkerType.End)
                     {
                         currentDistanceRegion = null;
                         currentlyInRegion = false;
@@ -541,13 +541,13 @@ namespace BrinoTra.Controls
                     // partial overlaps, so a closer region spanning both edges is never treated as
                     // a one-sided overlap.
                     if (otherLeftAzi <= regionLeftAzi && otherRightAzi >= regionRightAzi)
-                        regionBlockingType = RegionBlockingType.Full;
+                        regionBlockingType = RegionBlockingType.Complete;
                     else if (otherLeftAzi > regionLeftAzi && otherRightAzi < regionRightAzi)
-                        regionBlockingType = RegionBlockingType.Hole;
+                        regionBlockingType = RegionBlockingType.Middle;
                     else if (otherLeftAzi <= regionLeftAzi && otherRightAzi > regionLeftAzi)
-                        regionBlockingType = RegionBlockingType.RightOfLeft;
+                        regionBlockingType = RegionBlockingType.Beginning;
                     else if (otherLeftAzi < regionRightAzi && otherRightAzi >= regionRightAzi)
-                        regionBlockingType = RegionBlockingType.LeftOfRight;
+                        regionBlockingType = RegionBlockingType.End;
 
                     if (regionBlockingType != RegionBlockingType.None)
                     {
@@ -656,7 +656,7 @@ namespace BrinoTra.Controls
                         // Blocked data points go to BlockedShadeDataPoints for ResetSurvey to
                         // restore. Blocked markers stay on the curve and are moved in the next
                         // pass.
-                        if (point.MarkerType != MarkerType.RegionStart && point.MarkerType != MarkerType.RegionEnd)
+                        if (point.MarkerType != MarkerType.Start && point.MarkerType != MarkerType.End)
                         {
                             remainingDataPoints.Remove(point);
                             shadeDistanceInfo.BlockedShadeDataPoints.Add(point);
@@ -686,7 +686,7 @@ namespace BrinoTra.Controls
                             List<ShadeDataPoint> pointsInRegion = distanceRegion.ShadeDataPoints;
                             if (pointsInRegion.Count >= 1)
                             {
-                                if (point.MarkerType == MarkerType.RegionStart)
+                                if (point.MarkerType == MarkerType.Start)
                                 {
                                     // A blocked start marker is moved to the region's second point
                                     // and a blocked end marker to its second-last point, which
@@ -696,7 +696,7 @@ namespace BrinoTra.Controls
                                     point.ClearCachedUnscaledPointF();
                                     point.Blocked = false;
                                 }
-                                else if (point.MarkerType == MarkerType.RegionEnd)
+                                else if (point.MarkerType == MarkerType.End)
                                 {
                                     int endIndex = pointsInRegion.Count - 2;
                                     point.Azimuth = pointsInRegion[endIndex].Azimuth;
@@ -774,7 +774,7 @@ namespace BrinoTra.Controls
                 // A region's points are placed before the first free point or start marker with a
                 // larger azimuth. Points of other regions are skipped, so the region never lands
                 // inside another region's run.
-                if (dataPoint.RegionId == Guid.Empty || dataPoint.MarkerType == MarkerType.RegionStart)
+                if (dataPoint.RegionId == Guid.Empty || dataPoint.MarkerType == MarkerType.Start)
                 {
                     if (region.ShadeDataPoints[0].Azimuth < dataPoint.Azimuth)
                     {
@@ -842,7 +842,7 @@ namespace BrinoTra.Controls
         private static void PullPointsAtEnd(List<ShadeDataPoint> obstructionCurve, DistanceObstructionRegion region) //v.5.0.0
         {
             ShadeDataPoint endPoint = region.ShadeDataPoints[region.ShadeDataPoints.Count - 1];
-            if (endPoint.MarkerType == MarkerType.RegionEnd)
+            if (endPoint.MarkerType == MarkerType.End)
             {
                 while (true)
                 {
@@ -872,7 +872,7 @@ namespace BrinoTra.Controls
         private static void PullPointsAtStart(List<ShadeDataPoint> obstructionCurve, DistanceObstructionRegion region) //v.5.0.0
         {
             ShadeDataPoint startPoint = region.ShadeDataPoints[0];
-            if (startPoint.MarkerType == MarkerType.RegionStart)
+            if (startPoint.MarkerType == MarkerType.Start)
             {
                 while (true)
                 {
@@ -972,7 +972,7 @@ namespace BrinoTra.Controls
                     bool isFirstDataPoint = false;
                     foreach (int index in indexes)
                     {
-                        if (dataPoints[index].MarkerType == MarkerType.RegionStart)
+                        if (dataPoints[index].MarkerType == MarkerType.Start)
                         {
                             if (index == 0) isFirstDataPoint = true;
 
@@ -1000,7 +1000,7 @@ namespace BrinoTra.Controls
                         for (int index = indexes.Count - 1; index >= 0; index--)
                         {
                             int indexValue = indexes[index];
-                            if (dataPoints[indexValue].MarkerType == MarkerType.RegionEnd)
+                            if (dataPoints[indexValue].MarkerType == MarkerType.End)
                             {
                                 // insert after the end region marker
                                 endRegionDetected = true;
@@ -1012,8 +1012,8 @@ namespace BrinoTra.Controls
                         for (int index = indexes.Count - 1; index >= 0; index--)
                         {
                             int indexValue = indexes[index];
-                            if (dataPoints[indexValue].MarkerType == MarkerType.RegionEnd) break;
-                            if (endRegionDetected && dataPoints[indexValue].MarkerType != MarkerType.RegionStart)
+                            if (dataPoints[indexValue].MarkerType == MarkerType.End) break;
+                            if (endRegionDetected && dataPoints[indexValue].MarkerType != MarkerType.Start)
                             {
                                 ShadeDataPoint point = dataPoints[indexValue];
                                 DistanceObstructionRegion pointRegion = point.DistanceObstructionRegion;
@@ -1065,7 +1065,7 @@ namespace BrinoTra.Controls
                     // find first start marker the index falls inside
                     foreach (int index in indexes)
                     {
-                        if (dataPoints[index].MarkerType == MarkerType.RegionStart)
+                        if (dataPoints[index].MarkerType == MarkerType.Start)
                         {
                             startMarkerDetected = true;
                             break;
@@ -1079,7 +1079,7 @@ namespace BrinoTra.Controls
                             // The first candidate index that is not behind a start marker becomes
                             // the end position. Reaching the last curve point moves the end marker
                             // past the end of the list.
-                            if (!(startMarkerDetected && dataPoints[indexValue].MarkerType != MarkerType.RegionStart))
+                            if (!(startMarkerDetected && dataPoints[indexValue].MarkerType != MarkerType.Start))
                             {
                                 lastObstructionsIndex = indexValue;
                                 if (lastObstructionsIndex == (dataPoints.Count - 1))
@@ -1112,7 +1112,7 @@ namespace BrinoTra.Controls
                                 ShadeDataPoint point = dataPoints[index];
                                 // Absorbing stops at the first marker, so regions beyond an
                                 // existing end marker are kept.
-                                if (point.MarkerType != MarkerType.DataPoint) break;
+                                if (point.MarkerType != MarkerType.NoMarker) break;
 
                                 DistanceObstructionRegion pointRegion = point.DistanceObstructionRegion;
                                 if (pointRegion != null && pointRegion.RegionId != newRegion.RegionId)
@@ -1198,7 +1198,7 @@ namespace BrinoTra.Controls
                 // The clone becomes a plain, unassigned data point with no cached position, so it
                 // draws and hit-tests as an ordinary curve point.
                 ShadeDataPoint copyOfPoint = (ShadeDataPoint)initialPoint.Clone();
-                copyOfPoint.MarkerType = MarkerType.DataPoint;
+                copyOfPoint.MarkerType = MarkerType.NoMarker;
                 copyOfPoint.RegionId = Guid.Empty;
                 copyOfPoint.DistanceObstructionRegion = null;
                 copyOfPoint.ClearCachedUnscaledPointF();
@@ -1221,7 +1221,7 @@ namespace BrinoTra.Controls
                 }
 
                 ShadeDataPoint copyOfPoint = (ShadeDataPoint)finalPoint.Clone();
-                copyOfPoint.MarkerType = MarkerType.DataPoint;
+                copyOfPoint.MarkerType = MarkerType.NoMarker;
                 copyOfPoint.RegionId = Guid.Empty;
                 copyOfPoint.DistanceObstructionRegion = null;
                 copyOfPoint.ClearCachedUnscaledPointF();
@@ -1284,13 +1284,13 @@ namespace BrinoTra.Controls
 
             foreach (ShadeDataPoint point in regionToDelete.ShadeDataPoints)
             {
-                if (point.MarkerType == MarkerType.RegionStart || point.MarkerType == MarkerType.RegionEnd)
+                if (point.MarkerType == MarkerType.Start || point.MarkerType == MarkerType.End)
                 {
                     // Points sharing this marker's position may carry the opposite marker of a
                     // default (distance below zero) neighbouring region; that neighbour is deleted
                     // as well so it is not left with an unpaired marker.
                     List<int> indexes = point.GetAllPointsHere(dataPoints);
-                    MarkerType markerTypeToCheck = (point.MarkerType == MarkerType.RegionStart) ? MarkerType.RegionEnd : MarkerType.RegionStart;
+                    MarkerType markerTypeToCheck = (point.MarkerType == MarkerType.Start) ? MarkerType.End : MarkerType.Start;
                     foreach (int index in indexes)
                     {
                         if (dataPoints[index].MarkerType == markerTypeToCheck)
@@ -1310,7 +1310,7 @@ namespace BrinoTra.Controls
             foreach (ShadeDataPoint point in regionToDelete.ShadeDataPoints)
             {
                 point.MoveReset();
-                if (point.MarkerType == MarkerType.RegionStart || point.MarkerType == MarkerType.RegionEnd)
+                if (point.MarkerType == MarkerType.Start || point.MarkerType == MarkerType.End)
                 {
                     point.ClearMarkerBuddy();
                     dataPoints.Remove(point);
@@ -1335,7 +1335,7 @@ namespace BrinoTra.Controls
         private void AddDefaultDistanceObstructionRegions()
         {
             // Default regions exist only on curve images with at least two points.
-            if (diagramTracerAdjustor.ImageType == ImageType.Curve && shadeDistanceInfo.ShadeDataPoints.Count > 1)
+            if (diagramTracerAdjustor.ImageType == ImageType.Rectilinear && shadeDistanceInfo.ShadeDataPoints.Count > 1)
             {
                 List<DistanceObstructionRegion> regions = shadeDistanceInfo.DistanceObstructionRegions;
 
@@ -1347,10 +1347,10 @@ namespace BrinoTra.Controls
                     // With no regions at all, one default region covers the whole curve, with
                     // marker copies of the first and last points.
                     ShadeDataPoint firstPoint = new ShadeDataPoint(dataPoints[0]);
-                    firstPoint.MarkerType = MarkerType.RegionStart;
+                    firstPoint.MarkerType = MarkerType.Start;
 
                     ShadeDataPoint lastPoint = new ShadeDataPoint(dataPoints[dataPoints.Count - 1]);
-                    lastPoint.MarkerType = MarkerType.RegionEnd;
+                    lastPoint.MarkerType = MarkerType.End;
 
                     dataPointsInRegion.Add(firstPoint);
                     dataPointsInRegion.AddRange(dataPoints);
@@ -1392,11 +1392,11 @@ namespace BrinoTra.Controls
                 bool avoidDefaultRegion = false;
                 foreach (int currentIndex in indexes)
                 {
-                    if (dataPoints[currentIndex].MarkerType == MarkerType.RegionStart)
+                    if (dataPoints[currentIndex].MarkerType == MarkerType.Start)
                     {
                         first = true;
                     }
-                    else if (dataPoints[currentIndex].MarkerType == MarkerType.RegionEnd)
+                    else if (dataPoints[currentIndex].MarkerType == MarkerType.End)
                     {
                         last = true;
                     }
@@ -1433,7 +1433,7 @@ namespace BrinoTra.Controls
                             if (dataPointsInRegion.Count == 0 && regionStart == null && (!first) && last)
                             {
                                 regionStart = new ShadeDataPoint(point);
-                                while (dataPoints[indexes[subIndex]].MarkerType != MarkerType.RegionEnd)
+                                while (dataPoints[indexes[subIndex]].MarkerType != MarkerType.End)
                                 {
                                     index = indexes[subIndex++];
                                     if (subIndex < indexes.Count)
@@ -1454,7 +1454,7 @@ namespace BrinoTra.Controls
                                 continue;
                             }
 
-                            if (((dataPointsInRegion.Count > 0) || (regionStart != null)) && point.MarkerType == MarkerType.RegionStart)
+                            if (((dataPointsInRegion.Count > 0) || (regionStart != null)) && point.MarkerType == MarkerType.Start)
                             {
                                 regionEnd = new ShadeDataPoint(point);
                                 avoidDefaultRegion = true;
@@ -1490,9 +1490,9 @@ namespace BrinoTra.Controls
                         if (distance >= diagramTracerAdjustor.MinimumRegionRoadFrontage)
                         {
                             ShadeDataPoint startDataPoint = new ShadeDataPoint(currentRegionEndPoint);
-                            startDataPoint.MarkerType = MarkerType.RegionStart;
+                            startDataPoint.MarkerType = MarkerType.Start;
                             ShadeDataPoint endDataPoint = new ShadeDataPoint(nextRegionStartPoint);
-                            endDataPoint.MarkerType = MarkerType.RegionEnd;
+                            endDataPoint.MarkerType = MarkerType.End;
                             dataPointsInRegion.Add(startDataPoint);
                             dataPointsInRegion.Add(endDataPoint);
                             break;
@@ -1516,9 +1516,9 @@ namespace BrinoTra.Controls
                     regionEnd = dataPointsInRegion[dataPointsInRegion.Count - 1];
 
                 ShadeDataPoint startDataPoint = new ShadeDataPoint(regionStart);
-                startDataPoint.MarkerType = MarkerType.RegionStart;
+                startDataPoint.MarkerType = MarkerType.Start;
                 ShadeDataPoint endDataPoint = new ShadeDataPoint(regionEnd);
-                endDataPoint.MarkerType = MarkerType.RegionEnd;
+                endDataPoint.MarkerType = MarkerType.End;
                 dataPointsInRegion.Add(endDataPoint);
                 dataPointsInRegion.Insert(0, startDataPoint);
             }

@@ -282,7 +282,7 @@ namespace BrinoTra.Controls
                 // Red means the point has no solar value set (0). Yellow means it has a solar
                 // value, but its month or hour is missing or the value is negative. Light green
                 // means it is complete.
-                if ((Month)standardDataPoint.Month == Month.Invalid || standardDataPoint.Time == SampleHour.Undefined
+                if ((Month)standardDataPoint.Month == Month.Undefined || standardDataPoint.Time == SampleHour.Undefined
                     || standardDataPoint.SolarValue <= 0.0)
                 {
                     if (standardDataPoint.SolarValue != 0.0)
@@ -410,7 +410,7 @@ namespace BrinoTra.Controls
             // Points anchored to the level point are placed relative to the current level and the
             // reference distance. ScreenBottom points are placed from the origin and scaled by the
             // image height, so they do not move when the level changes.
-            if (dataPoint.Offset.OffsetReference != OffsetReference.ScreenBottom)
+            if (dataPoint.Offset.OffsetReference != OffsetReference.Origin)
                 return dataPoint.Offset.FisheyePoint(GetLevelPoint(), GetReferenceDistance());
 
             // This needs Image to be non-null; the mouse and key handlers return early when there
@@ -837,6 +837,21 @@ namespace BrinoTra.Controls
 
                 return retVal;
             }
+        }
+
+        /// <summary>
+        /// The points of the list that are of type T, in list order.
+        /// </summary>
+        private static T[] GetDataOffsetArray<T>(List<BaseDataOffset> offsets) where T : BaseDataOffset
+        {
+            List<T> result = new List<T>();
+            foreach (BaseDataOffset offset in offsets)
+            {
+                T typedOffset = offset as T;
+                if (typedOffset != null)
+                    result.Add(typedOffset);
+            }
+            return result.ToArray();
         }
     }
 }

@@ -27,7 +27,7 @@ namespace BrinoTra.Types
             RectangleF outputRect = new RectangleF(0, 0, outWidth, outHeight);
 
             // create a new image resembling the original, but with skewed dimensions in order to maintain 4:3 aspect for printing
-            Bitmap finalImage = new Bitmap((int)outputRect.Width, (int)outputRect.Height, PixelFormat.Format16bppRgb555);
+            Bitmap finalImage = new Bitmap((int)outputRect.Width, (int)outputRect.Height, PixelFormat.Format24bppRgb);
             // Fixed 96 dpi so the printed size follows the pixel count rather than the source
             // resolution.
             finalImage.SetResolution(96, 96);
@@ -87,7 +87,7 @@ namespace BrinoTra.Types
 
             // create a new image resembling the original, but scaled per computed scale factor
             Bitmap finalImage = new Bitmap((int)outputRect.Width, (int)outputRect.Height,
-                                           PixelFormat.Format16bppRgb555);
+                                           PixelFormat.Format24bppRgb);
 
             using (Graphics gfx = Graphics.FromImage(finalImage))
             {

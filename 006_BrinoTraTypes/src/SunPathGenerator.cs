@@ -202,7 +202,7 @@ namespace BrinoTra.Types
 		private static TemplateReference FisheyeTemplateReference(FisheyeImage siteImage, ExactLocation location, Image originalImage)
 		{
 			// The fisheye bitmap is a fixed size, independent of the original image.
-			Bitmap bm = new Bitmap(1338, 1098, PixelFormat.Format16bppRgb555);
+			Bitmap bm = new Bitmap(1338, 1098, PixelFormat.Format24bppRgb);
 
 			PointF o = siteImage.CenterPointF;
 
@@ -284,7 +284,7 @@ namespace BrinoTra.Types
 			if (originalImage != null)
 				bm = (Bitmap)originalImage;
 			else
-				bm = new Bitmap(siteImage.Width, siteImage.Height, PixelFormat.Format16bppRgb555);
+				bm = new Bitmap(siteImage.Width, siteImage.Height, PixelFormat.Format24bppRgb);
 
 			using (Graphics imageGraphics = Graphics.FromImage(bm))
 			{

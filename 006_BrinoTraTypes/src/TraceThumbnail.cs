@@ -36,7 +36,7 @@ namespace BrinoTra.Types
             RectangleF targetBox = new RectangleF(0, 0, width, height);
             // Sizes are truncated to int; a target below one pixel makes the Bitmap constructor
             // throw.
-            Bitmap temp = new Bitmap((int)targetBox.Width, (int)targetBox.Height, PixelFormat.Format16bppRgb555);
+            Bitmap temp = new Bitmap((int)targetBox.Width, (int)targetBox.Height, PixelFormat.Format24bppRgb);
             temp.SetResolution(96, 96);
 
             // Only the Graphics is disposed here; the caller owns and must dispose the returned

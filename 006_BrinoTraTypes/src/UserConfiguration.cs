@@ -1320,7 +1320,7 @@ namespace BrinoTra.Types
         {
             get
             {
-                return GetValue(TraceDiagramOnReportKey, TraceSelectionType.Sunpath);
+                return GetValue(TraceDiagramOnReportKey, TraceSelectionType.TemplateAndDiagram);
             }
             set
             {

@@ -1,5 +1,4 @@
 using System;
-using BrinoTra.Utility;
 
 namespace ThermalTool
 {

@@ -6,6 +6,7 @@ using System.Security.Cryptography;
 using System.Text;
 using ThermalTool.Resources;
 using System.Globalization;
+using ThermalTool.Properties;
 
 namespace ThermalTool
 {
@@ -32,6 +33,7 @@ namespace ThermalTool
 			// entries.
 			try
 			{
+				WriteDefaultCollectorFileIfMissing();
 				using (FileStream strm = File.OpenRead(_fullCollectorFilePath))
 				{
 					AddToMap(strm);
@@ -61,6 +63,22 @@ namespace ThermalTool
 			{
 				_folderPath = ThermalTool.Host.GetApplicationDataDirectory();
 				_fullCollectorFilePath = Path.Combine(_folderPath, CollectorFilename);
+			}
+		}
+
+		/// <summary>
+		/// On first use the app data folder has no list yet, so the list shipped in this assembly is
+		/// written there; a later download replaces it.
+		/// </summary>
+		private static void WriteDefaultCollectorFileIfMissing()
+		{
+			if (!File.Exists(_fullCollectorFilePath))
+			{
+				using (Stream shipped = typeof(CollectorList).Assembly.GetManifestResourceStream("ThermalTool.Collectors.txt"))
+				using (FileStream file = File.Create(_fullCollectorFilePath))
+				{
+					shipped.CopyTo(file);
+				}
 			}
 		}
 
@@ -323,7 +341,7 @@ namespace ThermalTool
 			
 			try
 			{
-				Uri uri = new Uri("https://downloads.example/dl/CollectorsMD5.txt");
+				Uri uri = new Uri(new Uri(Settings.Default.CollectorListUrl), "CollectorsMD5.txt");
 				WebRequest request = WebRequest.Create(uri);
 				WebResponse response = request.GetResponse();
 				Stream stream = response.GetResponseStream();
@@ -368,7 +386,7 @@ namespace ThermalTool
 		{
 			try
 			{
-				Uri uri = new Uri("https://downloads.example/dl/Collectors.txt");
+				Uri uri = new Uri(new Uri(Settings.Default.CollectorListUrl), CollectorFilename);
 				WebRequest request = WebRequest.Create(uri);
 				WebResponse response = request.GetResponse();
 				Stream stream = response.GetResponseStream();

@@ -638,7 +638,7 @@ namespace ThermalTool
                                   + " " + TextMessages.SqMeters;
 
                 // Calculate the production volume - production data is in Joules here
-                production = FChartCalculation.FProductionTotal(ShadeMitigationType.Default,
+                production = FChartCalculation.FProductionTotal(ShadeMitigationType.None,
                                                                 WindowedAccess.DefaultClass());
 
                 // Convert to gigaJoules - to match what's reported in Production Analysis
@@ -678,7 +678,7 @@ namespace ThermalTool
                                   " " + TextMessages.SqFeet;
 
                 // Calculate the production volume - production data is in Joules here
-                var aocs = ShadeMitigationType.Default;
+                var aocs = ShadeMitigationType.None;
                 production = FChartCalculation.FProductionTotal(aocs, WindowedAccess.DefaultClass());
 
                 // Convert to gigajoules - to match what's reported in Production Analysis
@@ -724,7 +724,7 @@ namespace ThermalTool
                         // energy content per fuel unit times the efficiency to give fuel units
                         // saved, then multiplied by cost per unit to give savings.
                         var fThermal =
-                            FChartCalculation.FProduction((Month)month, trace, ShadeMitigationType.Default,
+                            FChartCalculation.FProduction((Month)month, trace, ShadeMitigationType.None,
                                                           WindowedAccess.DefaultClass());
                         // Convert Joules to BTUs
                         fThermal *= 0.0009478171226670134;
@@ -942,7 +942,7 @@ namespace ThermalTool
                 return;
 
             // Calculate the F-chart values based on the last user change
-            FChartCalculation.CalculateFChartValues(ShadeMitigationType.Default,
+            FChartCalculation.CalculateFChartValues(ShadeMitigationType.None,
                                                     WindowedAccess.DefaultClass());
 
             // Update the column values for our trace based on the last user change

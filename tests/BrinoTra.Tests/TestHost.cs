@@ -30,7 +30,8 @@ namespace BrinoTra.Tests
         public void LogException(string message, Exception exception, params object[] args) { Errors.Add(message + ": " + exception); }
         public void LogError(string message, params object[] args) { Errors.Add(message); }
         public void LogMessage(string message, params object[] args) { }
-        public void AddReportPage(string buttonText, string pageTitle, GetPageData getPageData, List<string> reportTypes) { ReportPages.Add(buttonText); }
+        public readonly Dictionary<string, GetPageData> PageData = new Dictionary<string, GetPageData>();
+        public void AddReportPage(string buttonText, string pageTitle, GetPageData getPageData, List<string> reportTypes) { ReportPages.Add(buttonText); PageData[buttonText] = getPageData; }
         public void AddHealthEntry(HealthEntryValidate validate) { HealthEntries.Add(validate); }
         public void AddReportType(string typeName) { ReportTypes.Add(typeName); }
         public string GetApplicationDataDirectory() { Directory.CreateDirectory(DataDirectory); return DataDirectory; }

@@ -52,7 +52,7 @@ namespace PVTool.ColumnCalculations
 
             // Both energies are passed unreduced, leaving the actual-to-ideal ratio and any
             // zero-ideal month to the Efficiency value type.
-            return new ColumnValueData(ColumnValueDataType.Efficiency, actual, ideal);
+            return new ColumnValueData(ColumnValueDataType.percentValue, actual, ideal);
         }
 
         /// <summary>

@@ -57,7 +57,7 @@ namespace PVTool.ColumnCalculations
             // Shade mitigation is passed through because shaded output depends on how shading is
             // mitigated.
             var energy = image.ActualACEnergy(month, shadeMitigation, windowedAccess);
-            var pColumnValueData = new BrinoTra.Plugin.Types.ColumnValueData(ColumnValueDataType.Value, energy, 1d);
+            var pColumnValueData = new BrinoTra.Plugin.Types.ColumnValueData(ColumnValueDataType.doubleValue, energy, 1d);
             return pColumnValueData;
         }
 

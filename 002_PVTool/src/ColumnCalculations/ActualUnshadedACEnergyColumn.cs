@@ -56,7 +56,7 @@ namespace PVTool.ColumnCalculations
             // The shade mitigation argument is not passed on, because unshaded energy does not
             // depend on it.
             var energy = trace.ActualUnshadedACEnergy(month, windowedAccess);
-            var pColumnValueData = new BrinoTra.Plugin.Types.ColumnValueData(ColumnValueDataType.Value, energy, 1d);
+            var pColumnValueData = new BrinoTra.Plugin.Types.ColumnValueData(ColumnValueDataType.doubleValue, energy, 1d);
             return pColumnValueData;
         }
 

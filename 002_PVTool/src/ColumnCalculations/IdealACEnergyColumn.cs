@@ -62,7 +62,7 @@ namespace PVTool.ColumnCalculations
                                                   WindowedAccess windowedAccess)
         {
             double idealUnshadedEnergy = trace.IdealACEnergy(month, windowedAccess);
-            ColumnValueData cvd = new ColumnValueData(ColumnValueDataType.Numeric, idealUnshadedEnergy, 1);
+            ColumnValueData cvd = new ColumnValueData(ColumnValueDataType.doubleValue, idealUnshadedEnergy, 1);
             return cvd;
         }
 
@@ -72,7 +72,7 @@ namespace PVTool.ColumnCalculations
                                                                       TextMessages.IdealUnshadedACEnergykWh,
                                                                       TextMessages.TheUnshadedAmountOfEnerg,
                                                                       valueFormatString,
-                                                                      ColumnSummaryType.SumOfNumbers, null, reportTypes,
+                                                                      ColumnSummaryType.Sum, null, reportTypes,
                                                                       ColumnHeader, ColumnData);
             return pluginColumnData;
         }

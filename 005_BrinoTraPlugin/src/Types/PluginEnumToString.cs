@@ -13,7 +13,7 @@ namespace BrinoTra.Plugin.Types
         /// </summary>
         /// <param name="month">The month.</param>
         /// <returns></returns>
-        public static String Convert( Month month )
+        public static String Convert( this Month month )
         {
             // The array is indexed by the Month value cast to int, so January must be 0 and
             // December 11. Any other value throws IndexOutOfRangeException.

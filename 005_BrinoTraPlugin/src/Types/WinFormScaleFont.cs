@@ -43,7 +43,7 @@ namespace BrinoTra.Plugin.Types
         /// </summary>
         /// <param name="form">The form.</param>
         /// <param name="defaultFont">The default font.</param>
-        public static void ScaleFont(Form form, Font defaultFont)
+        public static void ScaleFont(this Form form, Font defaultFont)
         {
             // The form and base font are kept in static fields for the parameterless overload. The
             // newest call replaces any earlier values.

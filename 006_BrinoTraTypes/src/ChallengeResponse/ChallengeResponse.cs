@@ -14,7 +14,9 @@ namespace BrinoTra.Types.ChallengeResponse
         Fallback,
         ExceededLicense,
         Eval,
-        InvalidLicense
+        InvalidLicense,
+        ValidSolution,
+        NoInstallationExists
     }
 
     [GeneratedCode("wsdl", "2.0.50727.1432")]

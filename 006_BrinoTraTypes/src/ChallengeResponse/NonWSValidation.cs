@@ -161,11 +161,11 @@ namespace BrinoTra.Types.ChallengeResponse
 
                 if (DialogResult.OK == dlgRes)
                 {
-                    return ChallengeResult.ChallengeResultSucceeded;
+                    return ChallengeResult.OK;
                 }
                 else
                 {
-                    return ChallengeResult.ChallengeResultFailedMask;
+                    return ChallengeResult.InvalidLicense;
                 }
             }
         }

@@ -25,7 +25,7 @@ namespace BrinoTra.Types.ChallengeResponse
         private RegisterUserVersionV4CompletedEventHandler RegisterUserVersionV4CompletedEvent;
         public MELRIREXWebServiceLogic()
         {
-            this.Url = "http://registration.example/Service.asmx";
+            this.Url = global::BrinoTra.Types.Properties.Settings.Default.BrinoTra_Types_ChallengeResponse_MELRIREXWebServiceLogic;
         }
         public event RegisterUserCompletedEventHandler RegisterUserCompleted
         {

@@ -66,7 +66,7 @@ namespace BrinoTra.Types.ColumnCalculations
                 }
             }
             // The denominator of 1.0 makes the value a plain total with no division.
-            return new ColumnValueData(ColumnValueDataType.Total, result,1.0);
+            return new ColumnValueData(ColumnValueDataType.doubleValue, result,1.0);
         }
         protected override ColumnValueData GetTotalDataValue(IProvideImageData imageData, ShadeMitigationType shadeMitigation, WindowedAccess windowedAccess)
         {
@@ -78,7 +78,7 @@ namespace BrinoTra.Types.ColumnCalculations
                 var item = GetMonthDataValue(month, imageData, shadeMitigation, windowedAccess);
                 sun += item.Numerator;
             }
-            return new ColumnValueData(ColumnValueDataType.Total, sun, 1.0);
+            return new ColumnValueData(ColumnValueDataType.doubleValue, sun, 1.0);
         }
     }
 }

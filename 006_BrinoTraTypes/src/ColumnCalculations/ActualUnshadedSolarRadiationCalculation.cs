@@ -115,7 +115,7 @@ namespace BrinoTra.Types.ColumnCalculations
             }
             
             // A denominator of 1 makes the numerator the value itself.
-            ColumnValueData returnValue = new ColumnValueData(ColumnValueDataType.Number, value, 1d);
+            ColumnValueData returnValue = new ColumnValueData(ColumnValueDataType.doubleValue, value, 1d);
             return returnValue;
         }
         
@@ -146,7 +146,7 @@ namespace BrinoTra.Types.ColumnCalculations
             }
 
             // The total is the plain sum of the windowed months.
-            ColumnValueData result = new ColumnValueData(ColumnValueDataType.Number, value, 1d);
+            ColumnValueData result = new ColumnValueData(ColumnValueDataType.doubleValue, value, 1d);
             return result;
         }
     }

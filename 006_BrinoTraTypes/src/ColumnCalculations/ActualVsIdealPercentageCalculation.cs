@@ -90,7 +90,7 @@ namespace BrinoTra.Types.ColumnCalculations
 
             // The actual and ideal sums are passed separately rather than as a ratio, and the base
             // calculation combines them.
-            ColumnValueData returnValue = new ColumnValueData(ColumnValueDataType.Data, unshadedSRSum, idealSRSum);
+            ColumnValueData returnValue = new ColumnValueData(ColumnValueDataType.percentValue, unshadedSRSum, idealSRSum);
             return returnValue;
         }
     }

@@ -90,7 +90,7 @@ namespace BrinoTra.Types.ColumnCalculations
             }
 
             // return the value
-            ColumnValueData data = new ColumnValueData(ColumnValueDataType.Percent, numeratorSum, denominatorSum);
+            ColumnValueData data = new ColumnValueData(ColumnValueDataType.percentValue, numeratorSum, denominatorSum);
 
             return data;
         }

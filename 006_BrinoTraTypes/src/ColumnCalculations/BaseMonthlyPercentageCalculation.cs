@@ -79,7 +79,7 @@ namespace BrinoTra.Types.ColumnCalculations
             Double denominatorSum = 0;
 
             // sum the windowed months
-            for (Month month = Month.Jan; (Int32)month <= (Int32)Month.Dec; ++month)
+            for (Month month = Month.January; (Int32)month <= (Int32)Month.December; ++month)
             {
                 // Months outside the window come back as 0/0, so they add nothing to either sum.
                 var valueData = GetMonthDataValue(month, imageData, shadeMitigation, windowedAccess);
@@ -98,7 +98,7 @@ namespace BrinoTra.Types.ColumnCalculations
             }
 
             // construct a columndata and return the string
-            ColumnValueData data = new ColumnValueData(ColumnValueDataType.Percent, numeratorSum, denominatorSum);
+            ColumnValueData data = new ColumnValueData(ColumnValueDataType.percentValue, numeratorSum, denominatorSum);
             return data.ToString(ValueFormatString, CultureInfo.CurrentCulture);
         }
 
@@ -124,15 +124,15 @@ namespace BrinoTra.Types.ColumnCalculations
             switch (row)
             {
                 case 0: // totals
-                    return ColumnValueDataType.Percent;
+                    return ColumnValueDataType.percentValue;
                 default: // everything else is numeric
-                    return ColumnValueDataType.Numeric;
+                    return ColumnValueDataType.doubleValue;
             }
         }
 
         public override ColumnValueDataType GetDataType()
         {
-            return ColumnValueDataType.Percent;
+            return ColumnValueDataType.percentValue;
         }
 
         /// <summary>
@@ -148,7 +148,7 @@ namespace BrinoTra.Types.ColumnCalculations
             // set up the description lines                
             cd.SummaryLine1 = new ColumnSingleMonthDataSummaryLine()
             {
-                DataType = ColumnValueDataType.Percent,
+                DataType = ColumnValueDataType.percentValue,
                 Description = TextMessages.Percent,
                 Value = yearlyAvgValue.ToString(ValueFormatString, CultureInfo.CurrentCulture)
             };

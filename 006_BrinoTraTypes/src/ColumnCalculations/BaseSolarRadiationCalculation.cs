@@ -115,17 +115,17 @@ namespace BrinoTra.Types.ColumnCalculations {
         public override ColumnValueDataType GetTotalsRowDataType(int row) {
             switch (row) {
                 case TotalsRow:
-                    return ColumnValueDataType.String;
+                    return ColumnValueDataType.stringValue;
                 case EffectivePercentRow:
-                    return ColumnValueDataType.Percent;
+                    return ColumnValueDataType.percentValue;
                 case AverageSunHoursRow:
-                    return ColumnValueDataType.Kwh;
+                    return ColumnValueDataType.doubleValue;
             }
-            return ColumnValueDataType.String;
+            return ColumnValueDataType.stringValue;
         }
 
         public override ColumnValueDataType GetDataType() {
-            return ColumnValueDataType.Kwh;
+            return ColumnValueDataType.doubleValue;
         }
 
         /// <summary>
@@ -155,7 +155,7 @@ namespace BrinoTra.Types.ColumnCalculations {
             };
 
             data.SummaryLine2 = new ColumnSingleMonthDataSummaryLine {
-                DataType = ColumnValueDataType.Percent,
+                DataType = ColumnValueDataType.percentValue,
                 Description = TextMessages.EffectivePercent,
             };
             double totalEffectivePercent = 0;
@@ -185,7 +185,7 @@ namespace BrinoTra.Types.ColumnCalculations {
                                                     TextMessages.EffectWC + " {0}", average.ToString("p1", CultureInfo.CurrentCulture));
 
             data.SummaryLine3 = new ColumnSingleMonthDataSummaryLine {
-                DataType = ColumnValueDataType.Kwh,
+                DataType = ColumnValueDataType.doubleValue,
                 Description = TextMessages.AverageSunHours,
                 Value = string.Format(CultureInfo.CurrentCulture,
                                       TextMessages.SunHrsWC + " {0}", actualSunHours.ToString("0.00", CultureInfo.CurrentCulture))

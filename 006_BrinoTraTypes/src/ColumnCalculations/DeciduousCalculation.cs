@@ -4,14 +4,11 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 
 using BrinoTra.Plugin.Interfaces;
-using BRINOTRA.PluginBase;
 using BrinoTra.Plugin.Types;
-using BrinoTra.Types.Reporting;
 using BrinoTra.Types.ReportRendering;
 using BrinoTra.Types.Serialization;
 using System.Drawing.Imaging;
 
-using BrinoTra.Types.Collections;
 using BrinoTra.Types.ImageProcessing;
 using BrinoTra.Types.Resources;
 
@@ -114,7 +111,7 @@ namespace BrinoTra.Types.ColumnCalculations
             }
             
             // A divisor of 1 leaves the summed radiation unscaled when the value is formatted.
-            ColumnValueData retValue = new ColumnValueData(ColumnValueDataType.Use_Divisor, deciduousAreaSolarRadiation, 1);
+            ColumnValueData retValue = new ColumnValueData(ColumnValueDataType.doubleValue, deciduousAreaSolarRadiation, 1);
 
             return retValue;
         }
@@ -130,7 +127,7 @@ namespace BrinoTra.Types.ColumnCalculations
                 deciduousAreaSolarRadiation += monthValue.Numerator;
             }
 
-            ColumnValueData retValue = new ColumnValueData(ColumnValueDataType.Use_Divisor, deciduousAreaSolarRadiation, 1);
+            ColumnValueData retValue = new ColumnValueData(ColumnValueDataType.doubleValue, deciduousAreaSolarRadiation, 1);
 
             return retValue;
         }

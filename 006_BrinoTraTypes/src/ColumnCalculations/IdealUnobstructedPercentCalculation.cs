@@ -115,7 +115,7 @@ namespace BrinoTra.Types.ColumnCalculations
             // Keeps the raw sum and the maximum sum together so the percentage can be formed at
             // format time.
             ColumnValueData val = new ColumnValueData(
-                ColumnValueDataType.DoubleMaxDoubleValue, sumShadeValues, sumMaxValues);
+                ColumnValueDataType.percentValue, sumShadeValues, sumMaxValues);
           
             return val;
         }

@@ -80,7 +80,7 @@ namespace BrinoTra.Types.ColumnCalculations {
                     total += hourData[hour].IdealSolarRadiation;
                 }
             }
-            return new ColumnValueData(ColumnValueDataType.Kwh, total, 1);
+            return new ColumnValueData(ColumnValueDataType.doubleValue, total, 1);
         }
 
         protected override ColumnValueData GetTotalDataValue(IProvideImageData imageData, ShadeMitigationType shadeMitigation, WindowedAccess windowedAccess) {
@@ -90,7 +90,7 @@ namespace BrinoTra.Types.ColumnCalculations {
                 totalSum += data.Numerator;
             }
 
-            return new ColumnValueData(ColumnValueDataType.Kwh, totalSum, 1);
+            return new ColumnValueData(ColumnValueDataType.doubleValue, totalSum, 1);
         }
 
         /// <summary>

@@ -104,7 +104,7 @@ namespace BrinoTra.Types.ColumnCalculations
         public override ColumnValueDataType GetTotalsRowDataType(int row)
         {
             // Totals cells are always text because they only hold the Totals label or blank.
-            return ColumnValueDataType.Text;
+            return ColumnValueDataType.stringValue;
         }
 
         /// <summary>
@@ -113,9 +113,9 @@ namespace BrinoTra.Types.ColumnCalculations
         /// <returns>Type of the data calculation.</returns>
         public override ColumnValueDataType GetDataType()
         {
-            // TextRow marks every month cell as text, so no numeric formatting or summing applies
+            // stringValue marks every month cell as text, so no numeric formatting or summing applies
             // to it.
-            return ColumnValueDataType.TextRow;
+            return ColumnValueDataType.stringValue;
         }
 
         /// <summary>

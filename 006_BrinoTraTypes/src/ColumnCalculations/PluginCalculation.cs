@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BrinoTra.Plugin.Interfaces;
 using BrinoTra.Plugin.Types;
-using BrinoTra.Types.Reports;
 using BrinoTra.Types.Resources;
 using BrinoTra.Types.ReportRendering;
 using BrinoTra.Types.Serialization;
@@ -37,21 +36,21 @@ namespace BrinoTra.Types.ColumnCalculations
             rawFormatString = "r";
             if (FormatString.Contains("C"))
             {
-                columnValueDataType = ColumnValueDataType.Currency;
+                columnValueDataType = ColumnValueDataType.dollarValue;
             }
             else if (FormatString.Contains("P"))
             {
-                columnValueDataType = ColumnValueDataType.Percent;
+                columnValueDataType = ColumnValueDataType.percentValue;
             }
             else
             {
                 rawFormatString = FormatString;
-                columnValueDataType = ColumnValueDataType.Double;
+                columnValueDataType = ColumnValueDataType.doubleValue;
             }
 
-            if (columnSummaryType == ColumnSummaryType.AverageThermalFraction)
+            if (columnSummaryType == ColumnSummaryType.ThermalFractionAverage)
             {
-                columnValueDataType = ColumnValueDataType.Percent;
+                columnValueDataType = ColumnValueDataType.percentValue;
             }
         }
 
@@ -94,7 +93,7 @@ namespace BrinoTra.Types.ColumnCalculations
                 Logger.LogException("[PluginCalculation::GetMonthData] Exception encountered", exp);
                 // A failing plugin produces a zero value with denominator 1 for that month instead
                 // of stopping the report.
-                return new ColumnValueData(ColumnValueDataType.Double, 0, 1);
+                return new ColumnValueData(ColumnValueDataType.doubleValue, 0, 1);
             }
             return monthData;
         }
@@ -110,7 +109,7 @@ namespace BrinoTra.Types.ColumnCalculations
                         // A ratio of summed numerators over summed denominators across the months,
                         // not an average of monthly percents, so months with larger denominators
                         // weigh more. Example: 1/2 and 3/4 give 4/6, about 67%.
-                        case ColumnSummaryType.AverageMayOct:
+                        case ColumnSummaryType.MayToOctAverage:
                             double totalNumerator = 0, totalDenominator = 0;
                             for (Month month = Month.May; month <= Month.October; ++month)
                             {
@@ -118,10 +117,10 @@ namespace BrinoTra.Types.ColumnCalculations
                                 totalNumerator += monthvalue.Numerator;
                                 totalDenominator += monthvalue.Denominator;
                             }
-                            dataResult = new ColumnValueData(ColumnValueDataType.Percent, totalNumerator, totalDenominator);
+                            dataResult = new ColumnValueData(ColumnValueDataType.percentValue, totalNumerator, totalDenominator);
                             break;
-                        case ColumnSummaryType.AverageWindowed:
-                        case ColumnSummaryType.AverageThermalFraction:
+                        case ColumnSummaryType.Average:
+                        case ColumnSummaryType.ThermalFractionAverage:
                             totalNumerator = 0; totalDenominator = 0;
                             foreach (Month month in windowedAccess.MonthRange())
                             {
@@ -129,7 +128,7 @@ namespace BrinoTra.Types.ColumnCalculations
                                 totalNumerator += monthvalue.Numerator;
                                 totalDenominator += monthvalue.Denominator;
                             }
-                            dataResult = new ColumnValueData(ColumnValueDataType.Percent, totalNumerator, totalDenominator);
+                            dataResult = new ColumnValueData(ColumnValueDataType.percentValue, totalNumerator, totalDenominator);
                             break;
                         default:
                             // The default summary adds the numerators over the window and ignores
@@ -140,7 +139,7 @@ namespace BrinoTra.Types.ColumnCalculations
                                 var monthvalue = GetMonthDataValue(month, imageData, shadeMitigation, windowedAccess);
                                 totalAverage += monthvalue.Numerator;
                             }
-                            dataResult = new ColumnValueData(ColumnValueDataType.Double, totalAverage, 1);
+                            dataResult = new ColumnValueData(ColumnValueDataType.doubleValue, totalAverage, 1);
                             break;
                     }
 
@@ -174,7 +173,7 @@ namespace BrinoTra.Types.ColumnCalculations
                 case 0:
                     return columnValueDataType;
                 default:
-                    return ColumnValueDataType.None;
+                    return ColumnValueDataType.notApplicable;
             }
         }
 
@@ -201,13 +200,13 @@ namespace BrinoTra.Types.ColumnCalculations
             ColumnData combinedData;
             switch (columnSummaryType)
             {
-                case ColumnSummaryType.AverageMayOct:
+                case ColumnSummaryType.MayToOctAverage:
                     combinedData = CombineColumnDataAverageMayOct(columns, out overallAverage);
                     break;
-                case ColumnSummaryType.AverageThermalFraction:
+                case ColumnSummaryType.ThermalFractionAverage:
                     combinedData = CombineColumnDataAverageThermalFraction(columns, out overallAverage);
                     break;
-                case ColumnSummaryType.AverageWindowed:
+                case ColumnSummaryType.Average:
                     combinedData = CombineColumnDataPercent(windowedAccess, columns, out overallAverage);
                     break;
                 default:
@@ -222,7 +221,7 @@ namespace BrinoTra.Types.ColumnCalculations
                 default:
                     combinedData.SummaryLine3 = new ColumnSingleMonthDataSummaryLine
                                                     {
-                                                        DataType = ColumnValueDataType.Text,
+                                                        DataType = ColumnValueDataType.stringValue,
                                                         Description = summaryLines[1],
                                                         Value = summaryLines[1]
                                                     };
@@ -230,7 +229,7 @@ namespace BrinoTra.Types.ColumnCalculations
                 case 2:
                     combinedData.SummaryLine2 = new ColumnSingleMonthDataSummaryLine
                                                     {
-                                                        DataType = ColumnValueDataType.Text,
+                                                        DataType = ColumnValueDataType.stringValue,
                                                         Description = summaryLines[0],
                                                         Value = summaryLines[0]
                                                     };
@@ -245,9 +244,9 @@ namespace BrinoTra.Types.ColumnCalculations
             }
             switch (this.columnSummaryType)
             {
-                case ColumnSummaryType.AverageMayOct:
-                case ColumnSummaryType.AverageWindowed:
-                case ColumnSummaryType.AverageThermalFraction:
+                case ColumnSummaryType.MayToOctAverage:
+                case ColumnSummaryType.Average:
+                case ColumnSummaryType.ThermalFractionAverage:
                     combinedData.SummaryLine1.Value = overallAverage.ToString(FormatString, System.Globalization.CultureInfo.CurrentCulture);
                     break;
                 default:
@@ -270,7 +269,7 @@ namespace BrinoTra.Types.ColumnCalculations
             var dataMap = new Dictionary<Month, ColumnValueData>();
             for (var month = Month.January; month <= Month.December; month++)
             {
-                dataMap.Add(month, new ColumnValueData(ColumnValueDataType.Percent, 0, 0));
+                dataMap.Add(month, new ColumnValueData(ColumnValueDataType.percentValue, 0, 0));
             }
 
             double totalNumerator = 0, totalDenominator = 0;
@@ -281,7 +280,7 @@ namespace BrinoTra.Types.ColumnCalculations
                 foreach (ColumnSingleMonthDataFraction month in columnData.Data)
                 {
                     var data = dataMap[month.Month];
-                    data = new ColumnValueData(ColumnValueDataType.Percent, (month.Numerator) + data.Numerator, (month.Denominator) + data.Denominator);
+                    data = new ColumnValueData(ColumnValueDataType.percentValue, (month.Numerator) + data.Numerator, (month.Denominator) + data.Denominator);
                     dataMap[month.Month] = data;
 
                     if ((month.Month >= Month.May) && (month.Month <= Month.October))
@@ -319,7 +318,7 @@ namespace BrinoTra.Types.ColumnCalculations
             var dataMap = new Dictionary<Month, ColumnValueData>();
             for (var month = Month.January; month <= Month.December; month++)
             {
-                dataMap.Add(month, new ColumnValueData(ColumnValueDataType.Percent, 0, 0));
+                dataMap.Add(month, new ColumnValueData(ColumnValueDataType.percentValue, 0, 0));
             }
 
             double totalNumerator = 0, totalDenominator = 0;
@@ -328,7 +327,7 @@ namespace BrinoTra.Types.ColumnCalculations
                 foreach (ColumnSingleMonthDataFraction month in columnData.Data)
                 {
                     var data = dataMap[month.Month];
-                    data = new ColumnValueData(ColumnValueDataType.Percent, month.Numerator + data.Numerator, month.Denominator + data.Denominator);
+                    data = new ColumnValueData(ColumnValueDataType.percentValue, month.Numerator + data.Numerator, month.Denominator + data.Denominator);
 
                     totalNumerator += month.Numerator;
                     totalDenominator += month.Denominator;

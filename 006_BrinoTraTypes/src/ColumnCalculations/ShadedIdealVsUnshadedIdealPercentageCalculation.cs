@@ -79,7 +79,7 @@ namespace BrinoTra.Types.ColumnCalculations
 
 			// Unshaded ideal is passed first and ideal second; keep that order, as ColumnValueData
 			// builds the percentage from it.
-			return new ColumnValueData(ColumnValueDataType.Percentage, unshadedIdeal, idealRadiation);
+			return new ColumnValueData(ColumnValueDataType.percentValue, unshadedIdeal, idealRadiation);
 		}
 
 		private static readonly Guid ColumnId = new Guid("{2f6cbc51-398b-4806-be08-34d0a4cfe197}");

@@ -164,7 +164,7 @@ namespace BrinoTra.Types.ImageProcessing
         /// <param name="fisheyeHeight">Height of fisheye image is typically 1500.  If the minute picture is
         /// used, the fisheye height is 1430</param>
         public static PointF PointWRTLevel(
-            double azimuth, double elevation, double fisheyeHeight, SunpathType sunpathType)
+            double azimuth, double elevation, double fisheyeHeight, SunpathType sunpathType = SunpathType.DomeUnit)
         {
             float ratio = (int)sunpathType == (int)SunpathType.DomeUnit ? DomeElevationRadiusToImageScale :
                 TemplateElevationRadiusToImageScale;

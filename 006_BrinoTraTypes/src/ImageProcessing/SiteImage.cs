@@ -27,4 +27,34 @@ namespace BrinoTra.Types.ImageProcessing
         }
     }
 
+    /// <summary>
+    /// A panorama image; its size, azimuth range and point mapping are those of the static
+    /// Rectilinear projection (set by the last conversion or measurement).
+    /// </summary>
+    public class RectilinearImage : SiteImage
+    {
+        public int Width
+        {
+            get { return Rectilinear.Width; }
+        }
+
+        public int Height
+        {
+            get { return Rectilinear.Height; }
+        }
+
+        /// <summary>
+        /// Degrees shown either side of the centre.
+        /// </summary>
+        public int MaxAzimuth
+        {
+            get { return Rectilinear.MaxAzimuth; }
+        }
+
+        public override PointF PointF(double azimuth, double elevation)
+        {
+            return Rectilinear.Point(azimuth, elevation);
+        }
+    }
+
 }

@@ -89,7 +89,7 @@ namespace BrinoTra.Types.PVWatts
             switch (moduleType)
             {
                 case ModuleType.Premium: _powerDegradation = -0.0035; break;       // monocrystalline-silicon:  -0.0035 http://www.solarpro.com/issues/sp0809/rev_feldman_sp0809.html
-                case ModuleType.Thinfilm: _powerDegradation = -0.0020; break;      // amorphous silicon:  -0.0020 http://www.solarpro.com/issues/sp0809/rev_feldman_sp0809.html
+                case ModuleType.ThinFilm: _powerDegradation = -0.0020; break;      // amorphous silicon:  -0.0020 http://www.solarpro.com/issues/sp0809/rev_feldman_sp0809.html
                 default: 
                     _powerDegradation = -0.0047;    // used by PVWattsV2 code
                     break;

@@ -81,7 +81,7 @@ namespace BrinoTra.Types.ReportConversions
             {
                 report.DerateSettings.DerateDCWiring = .98;
             }
-            if (report.AnalysisSettings.WeatherDataSource == WeatherDataSource.ItronTM2)
+            if (report.AnalysisSettings.WeatherDataSource == WeatherDataSource.EnergyPlusWeatherStation)
             {
                 // The nearest station is looked up only when station data is incomplete and a
                 // location exists; otherwise the saved station stays.
@@ -99,7 +99,7 @@ namespace BrinoTra.Types.ReportConversions
             // Other purposes get 0.
             if (report.AnalysisSettings.CustomerIdealTiltAngle == -1)
             {
-                if (report.TemplateInfo.Purpose == ReportPurpose.PV)
+                if (report.TemplateInfo.Purpose == Purpose.SolarIndustry)
                 {
                     report.AnalysisSettings.CustomerIdealTiltAngle = Math.Abs(report.Location.Latitude);
                 }

@@ -9,9 +9,6 @@ using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 
-using GeneralUtilities;
-using GeneralUtilities.CommandLine;
-using GeneralUtilities.Web;
 
 using BrinoTra.Plugin;
 using BrinoTra.Plugin.Types;
@@ -20,7 +17,6 @@ using BrinoTra.Types;
 using BrinoTra.Types.ImageProcessing;
 using BrinoTra.Types.Resources;
 using BrinoTra.Types.Serialization;
-using BrinoTra.Types.Importer;
 using BrinoTra.Types.Serialization.Obsolete;
 
 namespace BrinoTra.Types.ReportConversions

@@ -16,7 +16,7 @@ namespace BrinoTra.Types.ReportHealth
         /// </summary>
         /// <param name="report">The MultiImageTrace report.</param>
         public CompanyInformationHealthEntry(MultiImageTraceReport report) 
-            : base(report, HealthEntryType.InformativeNoAction, TextMessages.NoCompanyInformationIsDe)
+            : base(report, HealthEntryType.Information, TextMessages.NoCompanyInformationIsDe)
         {
         }
 

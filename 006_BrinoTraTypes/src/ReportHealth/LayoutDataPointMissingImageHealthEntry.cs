@@ -12,7 +12,7 @@ namespace BrinoTra.Types.ReportHealth
         private readonly List<ReportImage> disabledAssociatedImages;
 
         public LayoutDataPointMissingImageHealthEntry(MultiImageTraceReport report, LayoutDataPoint dataPoint, List<ReportImage> disabledAssociatedImages, int dataPointIndex)
-            : base(report, HealthEntryType.MissingImageForLayout, string.Format(CultureInfo.CurrentCulture, TextMessages.LayoutDataPointNumHasNo, dataPointIndex.ToString(CultureInfo.CurrentCulture)), dataPoint, dataPointIndex)
+            : base(report, HealthEntryType.Warning, string.Format(CultureInfo.CurrentCulture, TextMessages.LayoutDataPointNumHasNo, dataPointIndex.ToString(CultureInfo.CurrentCulture)), dataPoint, dataPointIndex)
         {
             this.disabledAssociatedImages = disabledAssociatedImages;
         }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BrinoTra.Plugin.Types;
-using BrinoTra.Types.Images;
 using BrinoTra.Types.Serialization;
 
 namespace BrinoTra.Types.ReportHealth

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using BRINOTRA.PluginBase;
 using BrinoTra.Plugin.Interfaces;
 using BrinoTra.Plugin.Types;
 using BrinoTra.Types.Resources;
@@ -29,7 +28,7 @@ namespace BrinoTra.Types.ReportHealth
                 PluginHealthEntry.Validate(healthValidator, report, healthEntries);
             }
 
-            worstHealth = HealthEntryType.Good;
+            worstHealth = HealthEntryType.Information;
             foreach (HealthEntry entry in healthEntries)
             {
                 // This comparison relies on the enum values increasing with severity.

@@ -119,15 +119,15 @@ namespace BrinoTra.Types.ReportWriter
                     // "Solar" and "Access" become "Solar\r\nAccess". If a calculation returns no
                     // headers, the cell stays null.
                     string headers = null;
-                    foreach (string header in column.GetColumnHeaders(report))
+                    foreach (string headerLine in column.GetColumnHeaders(report))
                     {
                         if (string.IsNullOrEmpty(headers))
                         {
-                            headers = header;
+                            headers = headerLine;
                         }
                         else
                         {
-                            headers += Environment.NewLine + header;
+                            headers += Environment.NewLine + headerLine;
                         }
                     }
                     firstRow[columnData.Name] = headers;
@@ -135,7 +135,7 @@ namespace BrinoTra.Types.ReportWriter
                 dataTable.Rows.Add(firstRow);
 
                 // Remaining rows for column data
-                for (Month month = Month.Jan; month <= Month.Dec; ++month)
+                for (Month month = Month.January; month <= Month.December; ++month)
                 {
                     DataRow dataRow = dataTable.NewRow();
                     foreach (ColumnData columnData in columnsToRenderPerPage)
@@ -563,7 +563,7 @@ namespace BrinoTra.Types.ReportWriter
 
             int colWidth = headerWidth;
 
-            for (Month month = Month.Jan; month <= Month.Dec; ++month)
+            for (Month month = Month.January; month <= Month.December; ++month)
             {
                 string colText = getColumnDataString(calc.Id, month);
                 Size size = generateReport.MeasureString(colText, FontType.ColumnFont).ToSize();

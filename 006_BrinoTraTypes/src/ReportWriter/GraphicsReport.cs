@@ -15,7 +15,7 @@ namespace BrinoTra.Types.ReportWriter
     using System.Drawing.Text;
 
     /// <summary>
-    /// Draws report pages as one RGB565 bitmap per page. It tracks a running Y position and named
+    /// Draws report pages as one 24-bit RGB bitmap per page. It tracks a running Y position and named
     /// sections whose bounds drive later layout.
     /// </summary>
     public class GraphicsReport : IGenerateReport, IDisposable
@@ -173,10 +173,10 @@ namespace BrinoTra.Types.ReportWriter
 
         private static Bitmap NewPageImage()
         {
-            // A page takes width x height x 2 bytes in RGB565, so a Print page is 4366 x 5650 x 2,
-            // about 49 MB, and every page stays in memory until Dispose. The format has no alpha
+            // A page takes width x height x 3 bytes in 24-bit RGB (libgdiplus cannot draw on RGB565),
+            // so a Print page is about 74 MB, and every page stays in memory until Dispose. No alpha
             // channel, so translucent brushes blend into whatever is already drawn underneath.
-            var image = new Bitmap(GraphicsReport._maxReportWidth, GraphicsReport._maxReportHeight, PixelFormat.Format16bppRgb565);
+            var image = new Bitmap(GraphicsReport._maxReportWidth, GraphicsReport._maxReportHeight, PixelFormat.Format24bppRgb);
             // Fixing 96 DPI ties the inch-based fonts to pixels, so one font inch is 96 pixels on
             // every page.
             image.SetResolution(96, 96);

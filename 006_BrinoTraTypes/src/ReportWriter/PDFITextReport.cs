@@ -13,7 +13,7 @@ using System.Drawing;
 using Image = iTextSharp.text.Image;
 using Rectangle = iTextSharp.text.Rectangle;
 using Font = iTextSharp.text.Font;
-using Color = iTextSharp.text.Color;
+using Color = iTextSharp.text.BaseColor;
 using BrinoTra.Types.Serialization;
 using BrinoTra.Types.ImageProcessing;
 using TextMessages = BrinoTra.Types.Resources.TextMessages;
@@ -73,11 +73,11 @@ namespace BrinoTra.Types.ReportWriter
             LoadFonts();
             InitializeComanyLogo();
             _genericTitle = genericTitle;
-            _document = new Document(PageSize.LETTER);
+            _document = new Document(PageSize.Letter);
             _pdfOut = new FileStream(filePath, FileMode.Create);
             
             PdfWriter writer = PdfWriter.GetInstance(_document, _pdfOut);
-            writer.SetPdfVersion(PdfWriter.PDF_VERSION_1_6);
+            writer.SetPdfVersion(PdfWriter.PdfVersion16);
             writer.SetFullCompression();
             writer.ViewerPreferences = PdfWriter.PageModeUseOutlines;
             AddDocumentMetaData();
@@ -604,7 +604,7 @@ namespace BrinoTra.Types.ReportWriter
 		    var chunk = new Chunk(text, _reportTitleFont);
             cell = new PdfPCell();
             cell.AddElement(chunk);
-		    cell.BackgroundColor = Color.LIGHT_GRAY;
+		    cell.BackgroundColor = Color.LightGray;
             decoratedLineTable.AddCell(cell);
 
             _document.Add(decoratedLineTable);
@@ -696,15 +696,15 @@ namespace BrinoTra.Types.ReportWriter
             float titleSize = configuration.PDFTitleFontSize;
             float columnFontSize = configuration.PDFColumnFontSize;
 
-            _columnFont = FontFactory.GetFont("Helvetica", columnFontSize, Font.NORMAL, Color.BLACK);
-            _columnBoldFont = FontFactory.GetFont("Helvetica", columnFontSize, Font.BOLD, Color.BLACK);
+            _columnFont = FontFactory.GetFont("Helvetica", columnFontSize, Font.NORMAL, Color.Black);
+            _columnBoldFont = FontFactory.GetFont("Helvetica", columnFontSize, Font.BOLD, Color.Black);
 
-			_defaultFont = FontFactory.GetFont("Helvetica", baseSize, Font.NORMAL, Color.BLACK);
-			_boldFont = FontFactory.GetFont("Helvetica", baseSize, Font.BOLD, Color.BLACK);
-            _reportTitleFont = FontFactory.GetFont("Helvetica", titleSize, Font.BOLD, Color.BLACK);
+			_defaultFont = FontFactory.GetFont("Helvetica", baseSize, Font.NORMAL, Color.Black);
+			_boldFont = FontFactory.GetFont("Helvetica", baseSize, Font.BOLD, Color.Black);
+            _reportTitleFont = FontFactory.GetFont("Helvetica", titleSize, Font.BOLD, Color.Black);
             
-            _footerFont = FontFactory.GetFont("Helvetica", 6, Font.NORMAL, Color.LIGHT_GRAY);
-            _footerNumberFont = FontFactory.GetFont("Helvetica", 8, Font.NORMAL, Color.BLACK);
+            _footerFont = FontFactory.GetFont("Helvetica", 6, Font.NORMAL, Color.LightGray);
+            _footerNumberFont = FontFactory.GetFont("Helvetica", 8, Font.NORMAL, Color.Black);
 		}
 
 		private void AddDocumentMetaData()
@@ -797,7 +797,7 @@ namespace BrinoTra.Types.ReportWriter
 	    {
 	        if (_scratchFile == null)
 	        {
-	            _scratchFile = new Document(PageSize.LETTER);
+	            _scratchFile = new Document(PageSize.Letter);
 	            _scratchFileName = Path.GetTempFileName();
                 if (File.Exists(_scratchFileName))
                 {
@@ -810,9 +810,9 @@ namespace BrinoTra.Types.ReportWriter
 	            _scratchFile.Open();
 	        }
 
-            if(Math.Abs(_scratchFile.PageSize.Width - PageSize.LETTER.Width) > .001)
+            if(Math.Abs(_scratchFile.PageSize.Width - PageSize.Letter.Width) > .001)
             {
-                _scratchFile.SetPageSize(PageSize.LETTER);
+                _scratchFile.SetPageSize(PageSize.Letter);
                 _scratchFile.NewPage();
             }
 	    }

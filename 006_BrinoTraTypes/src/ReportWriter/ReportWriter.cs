@@ -277,7 +277,7 @@ namespace BrinoTra.Types.ReportWriter
 
 			UserConfiguration userConfiguration = UserConfiguration.GetSingleton();
 
-            if (report.AnalysisSettings.WeatherDataSource == WeatherDataSource.Station)
+            if (report.AnalysisSettings.WeatherDataSource == WeatherDataSource.EnergyPlusWeatherStation)
             {
                 string elevation;
                 string kilometers;

@@ -153,9 +153,9 @@ namespace BrinoTra.Types.ReportWriter
             // Measured again because the downscale may have changed both heights.
             maxHeight = Math.Max(tracedHeight, compositeHeight);
 
-            // 16-bit RGB without alpha keeps the combined bitmap small; the white fill stands in
+            // 24-bit RGB without alpha (libgdiplus cannot draw on RGB565); the white fill stands in
             // for transparency.
-            Image combinedImage = new Bitmap(sizeAvailable.Width, maxHeight, PixelFormat.Format16bppRgb565);
+            Image combinedImage = new Bitmap(sizeAvailable.Width, maxHeight, PixelFormat.Format24bppRgb);
             using (Graphics g = Graphics.FromImage(combinedImage))
             {
                 g.Clear(Color.White);

@@ -2,6 +2,8 @@ using System;
 
 namespace BrinoTra.Types.Resources
 {
+    using OffsetFactor = OffsetFactorType;
+
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.42")]
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -190,8 +192,8 @@ namespace BrinoTra.Types.Resources
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://schemas.brinotra.com/templateReference/1.0")]
-    public class OffsetFactor
+    [System.Xml.Serialization.XmlTypeAttribute(TypeName = "OffsetFactor", Namespace = "http://schemas.brinotra.com/templateReference/1.0")]
+    public class OffsetFactorType
     {
         private OffsetReferenceType offsetReferenceField;
         private double sizingReferenceDistanceField;

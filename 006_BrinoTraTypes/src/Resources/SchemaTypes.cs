@@ -4,6 +4,7 @@ using System.Xml.Serialization;
 using System.ComponentModel;
 using System.Diagnostics;
 namespace BrinoTra.Types.Resources {
+    using OffsetFactor = OffsetFactorType;
     [XmlTypeAttribute(Namespace="http://schemas.brinotra.com/templateReference/1.0")]
     [GeneratedCodeAttribute("xsd", "2.0.50727.42")]
     [DesignerCategoryAttribute("code")]

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Xml.Serialization;
-using BrinoTra.BasicTypes.ReportImage;
 
 namespace BrinoTra.Types.Serialization
 {

@@ -27,15 +27,15 @@ namespace BrinoTra.Types.Serialization
 
         public override string ToString()
         {
-            // With no format string the data type picks one, e.g. 0.125 as Percentage gives "12.5
+            // With no format string the data type picks one, e.g. 0.125 as percentValue gives "12.5
             // %" in en-US, and 3.14159 by default gives "3.14".
             if (string.IsNullOrEmpty(FormatString))
             {
                 switch (DataType)
                 {
-                    case ColumnValueDataType.Currency:
+                    case ColumnValueDataType.dollarValue:
                         return Value.ToString("c", CultureInfo.CurrentCulture);
-                    case ColumnValueDataType.Percentage:
+                    case ColumnValueDataType.percentValue:
                         return Value.ToString("p1", CultureInfo.CurrentCulture);
                     default:
                         return Value.ToString("n2", CultureInfo.CurrentCulture);

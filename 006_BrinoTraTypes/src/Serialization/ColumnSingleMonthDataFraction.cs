@@ -19,7 +19,7 @@ namespace BrinoTra.Types.Serialization
             Numerator = numerator;
             Denominator = denominator;
             FormatString = formatString;
-            DataType = ColumnValueDataType.Percentage;
+            DataType = ColumnValueDataType.percentValue;
         }
 
         public double Numerator { get; set; }

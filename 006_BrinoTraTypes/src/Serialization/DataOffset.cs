@@ -23,7 +23,7 @@ namespace BrinoTra.Types.Serialization
       /// Set a default operation value
       /// </summary>
       public DataOffset(OffsetFactor pointOffset)
-          : this(Month.UserDefined, SampleHour.Undefined, 0, pointOffset)
+          : this(Month.Undefined, SampleHour.Undefined, 0, pointOffset)
       {
         
       }

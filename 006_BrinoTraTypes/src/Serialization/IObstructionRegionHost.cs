@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Xml.Serialization;
 
-using GeneralUtilities;
 
 using BrinoTra.Plugin.Types;
 

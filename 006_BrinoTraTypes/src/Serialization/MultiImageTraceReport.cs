@@ -12,7 +12,6 @@ using BrinoTra.Plugin.Interfaces;
 using BrinoTra.Plugin.Types;
 using BrinoTra.Types.ColumnCalculations;
 using BrinoTra.Types.ImageProcessing;
-using BrinoTra.Types.Imaging;
 using BrinoTra.Types.PVWatts;
 using BrinoTra.Types.Resources;
 using BrinoTra.Types.ReportConversions;
@@ -20,10 +19,12 @@ using BrinoTra.Types.ReportHealth;
 using BrinoTra.Types.ReportRendering;
 using BrinoTra.Types.WdfFile;
 using ExactLocation = BrinoTra.Plugin.Types.ExactLocation;
-using ColumnData = BrinoTra.Types.ColumnCalculations.ColumnData;
+using ColumnData = BrinoTra.Types.Serialization.ColumnData;
 
 namespace BrinoTra.Types.Serialization
 {
+	using WdfFile = BrinoTra.Types.WdfFile.WdfFile;
+
 	/// <summary>
 	/// Serialize MultiImageTraceReport objects.
 	/// </summary>
@@ -882,7 +883,7 @@ namespace BrinoTra.Types.Serialization
 				// purpose defaults to flat (0).
 				if (Math.Abs(result - (-1)) < EPSILON)
 				{
-					result = TemplateInfo.Purpose == Purpose.Commercial ? Math.Abs(Location.Latitude) : 0;
+					result = TemplateInfo.Purpose == Purpose.SolarIndustry ? Math.Abs(Location.Latitude) : 0;
 				}
 
 				return result;

@@ -29,7 +29,7 @@ namespace BrinoTra.Types.Serialization
             // A reference point equal to the origin marks the offset as origin-based. Any other
             // point makes it a Reference offset.
             Update((referencePoint == GeneralHelpers.OriginF ? 
-                OffsetReference.OriginPoint : OffsetReference.Reference)
+                OffsetReference.Origin : OffsetReference.Level)
                 , referencePoint, pointOfInterest, sizingReferenceDistance);
         }
 

@@ -15,6 +15,8 @@ using BrinoTra.Types.WdfFile;
 
 namespace BrinoTra.Types.Serialization
 {
+    using WdfFile = BrinoTra.Types.WdfFile.WdfFile;
+
     [Serializable, XmlType(TypeName = "ReportImageType", Namespace = "http://schemas.brinotra.com/templateReference/1.2")]
     public class ReportImage : IProvideImageData, ITrace, IDisposable
     {
@@ -269,17 +271,17 @@ namespace BrinoTra.Types.Serialization
                     // twelve monthly entries.
                     switch (calculation.GetDataType())
                     {
-                        case ColumnValueDataType.Double:
-                        case ColumnValueDataType.SolarRadiation:
+                        case ColumnValueDataType.doubleValue:
+                        case ColumnValueDataType.dollarValue:
                             ColumnValueData columnValueData = calculation.GetMonthDataValue(month, this, shadeMitigationType, Report.WindowedAccess);
                             
                             data = new ColumnSingleMonthDataDouble(month, columnValueData.Numerator, calculation.GetDataType(), calculation.FormatString);
                             break;
-                        case ColumnValueDataType.Fraction:
+                        case ColumnValueDataType.percentValue:
                             columnValueData = calculation.GetMonthDataValue(month, this, shadeMitigationType, Report.WindowedAccess);
                             data = new ColumnSingleMonthDataFraction(month, columnValueData.Numerator, columnValueData.Denominator, calculation.FormatString);
                             break;
-                        case ColumnValueDataType.String:
+                        case ColumnValueDataType.stringValue:
                             data = new ColumnSingleMonthDataString(month, calculation.GetMonthData(month, this, shadeMitigationType, Report.WindowedAccess));
                             break;
                     }
@@ -317,12 +319,12 @@ namespace BrinoTra.Types.Serialization
             {
                 if (Report.UsePVOptimizers)
                 {
-                    return ShadeMitigationType.PVOptimizers;
+                    return ShadeMitigationType.PVOptimizer;
                 }
 
                 if (Report.UseMicroinverters)
                 {
-                    return ShadeMitigationType.Microinverters;
+                    return ShadeMitigationType.Microinverter;
                 }
             }
 
@@ -550,8 +552,8 @@ namespace BrinoTra.Types.Serialization
                 // In the southern hemisphere the ends are swapped, so sampling starts from the
                 // later point. Because the last end is never sampled, this changes which positions
                 // along the path are tested.
-                DataOffset projectedSunPathStart = hemisphere == Hemisphere.NorthernHemisphere ? dataOffsetStart : dataOffsetEnd;
-                DataOffset projectedSunPathEnd = hemisphere == Hemisphere.NorthernHemisphere ? dataOffsetEnd : dataOffsetStart;
+                DataOffset projectedSunPathStart = hemisphere == Hemisphere.Northern ? dataOffsetStart : dataOffsetEnd;
+                DataOffset projectedSunPathEnd = hemisphere == Hemisphere.Northern ? dataOffsetEnd : dataOffsetStart;
 
                 PointF beginSunPath = projectedSunPathStart.Offset.FisheyePoint(levelPoint, referenceDistance);
                 PointF endSunPath = projectedSunPathEnd.Offset.FisheyePoint(levelPoint, referenceDistance);
@@ -615,7 +617,7 @@ namespace BrinoTra.Types.Serialization
 
                                 //A shade area marked as evergreen will have a first month of none and a last month of none. A shade area is determined to be evergreen when both
                                 //Northern and Southern hemisphere angles are entered in the advanced tab.  A shade area that is not evergreen will have a valid first month and last month.
-                                if (hemisphere == Hemisphere.NorthernHemisphere)
+                                if (hemisphere == Hemisphere.Northern)
                                 {
                                     // In the northern hemisphere the first-to-last range is
                                     // treated as wrapping past the year end: the area is active if

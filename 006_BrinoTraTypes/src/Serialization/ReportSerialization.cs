@@ -1,7 +1,5 @@
 using System;
 
-using GeneralUtilities;
-using GeneralUtilities.Web;
 
 using BrinoTra.Plugin.Types;
 

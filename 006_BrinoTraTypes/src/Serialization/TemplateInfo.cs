@@ -33,7 +33,7 @@ namespace BrinoTra.Types.Serialization {
         public override string ToString() {
             return string.Format(CultureInfo.CurrentCulture, "{0} {1}, {2} {3}",
                                  EnumToString.Convert(TemplateIdentity),
-                                 Hemisphere == Hemisphere.North ? Resources.TextMessages.North : Resources.TextMessages.South,
+                                 Hemisphere == Hemisphere.Northern ? Resources.TextMessages.North : Resources.TextMessages.South,
                                  Resources.TextMessages.PurposeWC,
                                  EnumToString.Convert(Purpose));
         }

@@ -14,6 +14,11 @@ namespace BrinoTra.Types.Serialization
     public class TemplateReference : BaseTemplateReference
     {
         /// <summary>
+        /// The XML namespace of the template reference types (used in attributes).
+        /// </summary>
+        public const string NAMESPACE = "http://schemas.brinotra.com/templateReference/1.2";
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="TemplateReference"/> class.
         /// </summary>
         public TemplateReference()

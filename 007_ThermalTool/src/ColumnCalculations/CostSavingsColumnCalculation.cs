@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using BrinoTra.Plugin.Interfaces;
 using BrinoTra.Plugin.Types;
-using BrinoTra.Utility;
 using ThermalTool.Resources;
 
 namespace ThermalTool.ColumnCalculations
@@ -103,7 +102,7 @@ namespace ThermalTool.ColumnCalculations
             // Calculate cost based on volume and cost per volume
             value = volume * energyCost;
 
-            return new ColumnValueData(ColumnValueDataType.OneDecimal, value, 1.0);
+            return new ColumnValueData(ColumnValueDataType.dollarValue, value, 1.0);
         }
         #endregion
 

@@ -3,7 +3,6 @@ using BrinoTra.Plugin.Types;
 using ThermalTool.Resources;
 using System.Globalization;
 using ThermalTool.ColumnCalculations;
-using ThermalTool.TypeExtensions;
 
 namespace ThermalTool.ColumnCalculations
 {
