@@ -1356,7 +1356,7 @@ namespace BrinoTra.Main
                 ssReportHealth.Image = ilReportHealth.Images[(int)worstHealth];
                 switch (worstHealth)
                 {
-                    case HealthEntryType.Ok:
+                    case HealthEntryType.Information:
                         ssReportHealth.Text = TextMessages.ReportOK;
                         break;
                     case HealthEntryType.Warning:
@@ -2146,8 +2146,8 @@ namespace BrinoTra.Main
                                 // Microinverters take precedence over optimizers when both are
                                 // set; with neither, mitigation is None.
                                 ShadeMitigationType mitigationType = 
-                                    CurrentReport.UseMicroinverters ? ShadeMitigationType.Microinverters :
-                                    CurrentReport.UsePVOptimizers ? ShadeMitigationType.PVOptimizers : 
+                                    CurrentReport.UseMicroinverters ? ShadeMitigationType.Microinverter :
+                                    CurrentReport.UsePVOptimizers ? ShadeMitigationType.PVOptimizer : 
                                                                     ShadeMitigationType.None; 
                                 //Create a row
                                 foreach (HourlyData hour in mData.HourData)
@@ -2338,7 +2338,7 @@ namespace BrinoTra.Main
                     }
                     else
                     {
-                        ValidInstall.DeleteLicenseFile();
+                        ValidInstallBase.DeleteLicenseFile();
                     }
                 }
                 return result;
@@ -2353,7 +2353,7 @@ namespace BrinoTra.Main
                 // Challenges repeat until the install validates or a challenge ends in anything
                 // but Failure. Each Failure switches to the fallback before the next try.
                 ChallengeResult result = ValidInstall.IssueChallenge(serialNumber);
-                if (result != ChallengeResult.Failure)
+                if (result != ChallengeResult.Fallback)
                 {
                     break;
                 }
@@ -2361,7 +2361,7 @@ namespace BrinoTra.Main
             }
             // The cached state is copied here and passed to the report surface, and
             // UpdateUIFromReport then adds or drops the evaluation text in the title.
-            _isValidInstall = ValidInstall.CachedValidInstall;
+            _isValidInstall = ValidInstallBase.CachedValidInstall;
 
             if (_isValidInstall)
             {
@@ -3123,7 +3123,7 @@ namespace BrinoTra.Main
                 // The writer reports problems through errorMessage and ex and is disposed right
                 // after construction. The file is opened afterwards even when an error was shown.
                 var oName =
-                    new ReportWriter(CurrentReport, GenerateReportType.Pdf, fullFileName, null, out errorMessage, out ex);
+                    new ReportWriter(CurrentReport, GenerateReportType.PDF, fullFileName, null, out errorMessage, out ex);
                 oName.Dispose();
                 if (!String.IsNullOrWhiteSpace(errorMessage))
                 {
@@ -3150,7 +3150,7 @@ namespace BrinoTra.Main
                 string errorMessage;
                 Exception ex;
                 var oName =
-                    new ReportWriter(CurrentReport, GenerateReportType.Csv, fullFileName, null, out errorMessage, out ex);
+                    new ReportWriter(CurrentReport, GenerateReportType.CSV, fullFileName, null, out errorMessage, out ex);
                 oName.Dispose();
                 if (!String.IsNullOrWhiteSpace(errorMessage))
                 {
@@ -3527,7 +3527,7 @@ namespace BrinoTra.Main
             }
             else
             {
-                _chosenImageSourceType = ImageSourceType.BrinoTra;
+                _chosenImageSourceType = ImageSourceType.BrinoTraDomeUnit;
             }
 
             var userConfig = UserConfiguration.GetSingleton();

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Globalization;
 using BrinoTra.Types;
+using ChallengeResponse = BrinoTra.Types.ChallengeResponse;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
 
@@ -93,7 +94,7 @@ namespace BrinoTra.Main
                 Thread.CurrentThread.CurrentUICulture = sapCurrentUICulture;
             }
             //perform challenge/response validation
-            var eInstall = ChallengeResponse.ChallengeResult.NoChallenge;
+            var eInstall = ChallengeResponse.ChallengeResult.OK;
             // This repeats only after a failed challenge and a fallback. Any other challenge
             // result ends the loop.
             while ( !ValidInstall.IsValidInstall() )
@@ -101,7 +102,7 @@ namespace BrinoTra.Main
                 //we aren't running on a validated machine. 
                 //issue challenge
                 eInstall = ValidInstall.IssueChallenge( null );
-                if ( eInstall == ChallengeResponse.ChallengeResult.IssueChallengeFailed )
+                if ( eInstall == ChallengeResponse.ChallengeResult.Fallback )
                 {
                     //we can't register so fallback
                     ValidInstall.Fallback();

@@ -1119,7 +1119,7 @@ namespace BrinoTra.Main {
         private const double EPSILON = 1e-05;
 
         // ReSharper disable AccessToStaticMemberViaDerivedType
-        private TiltAngle _tiltAngle = new TiltAngle(WellKnownTiltUse.LatitudeDefaultPosition, 0);
+        private TiltAngle _tiltAngle = new TiltAngle(WellKnownTiltUse.Normal, 0);
         private bool _classIsInitializing = true;
         private double _electricCost = -1;
         private int _currentPage;
@@ -1501,18 +1501,18 @@ namespace BrinoTra.Main {
 
             _tiltAngle = angle;
 
-            if (_tiltAngle.WellKnownTiltUse == WellKnownTiltUse.Designamall)
+            if (_tiltAngle.WellKnownTiltUse == WellKnownTiltUse.UseEcological)
             {
                 if ((Report.ReportType != null && !Report.ReportType.InvariantTypeName.Contains("Ecological")) ||
                     (!IsSelectedReportType("Ecological")))
                 {
-                    _tiltAngle.WellKnownTiltUse = WellKnownTiltUse.LatitudeDefaultPosition;
+                    _tiltAngle.WellKnownTiltUse = WellKnownTiltUse.Normal;
                 }
             }
 
             switch (_tiltAngle.WellKnownTiltUse)
             {
-                case WellKnownTiltUse.LatitudeDefaultPosition:
+                case WellKnownTiltUse.Normal:
                     txtTiltAngle.Text = _tiltAngle.Angle.ToString("0.####", CultureInfo.CurrentCulture);
                     txtTiltAngle.Enabled = true;
                     cbUseLatitude.Checked = false;
@@ -1522,12 +1522,12 @@ namespace BrinoTra.Main {
                     txtTiltAngle.Enabled = false;
                     cbUseLatitude.Checked = true;
                     break;
-                case WellKnownTiltUse.Designamall:
+                case WellKnownTiltUse.UseEcological:
                     txtTiltAngle.Text = 0.0.ToString("0.0", CultureInfo.CurrentCulture);
                     txtTiltAngle.Enabled = true;
                     cbUseLatitude.Checked = false;
                     break;
-                case WellKnownTiltUse.UnknownOrTwoAxisTilt:
+                case WellKnownTiltUse.NotApplicable:
                     txtTiltAngle.Text = _tiltAngleNotApplicable;
                     txtTiltAngle.Enabled = false;
                     cbUseLatitude.Checked = false;
@@ -1564,7 +1564,7 @@ namespace BrinoTra.Main {
                 {
                     switch (Report.TemplateInfo.Purpose)
                     {
-                        case Purpose.Solar:
+                        case Purpose.SolarIndustry:
                             Report.AnalysisSettings.CustomerIdealTiltAngle = Math.Abs(Report.Location.Latitude);
                             break;
                         default:
@@ -1611,7 +1611,7 @@ namespace BrinoTra.Main {
                 
                 var userConfig = UserConfiguration.GetSingleton();
                 if ((!userConfig.EnableAlternateWeatherDataSources) &&
-                    (weatherDataSource != WeatherDataSource.WdfFile))
+                    (weatherDataSource != WeatherDataSource.EnergyPlusWeatherStation))
                 {
                     userConfig.EnableAlternateWeatherDataSources = true;
                     userConfig.Save();
@@ -1631,18 +1631,18 @@ namespace BrinoTra.Main {
 
                 switch (weatherDataSource)
                 {
-                    case WeatherDataSource.WdfFile:
+                    case WeatherDataSource.EnergyPlusWeatherStation:
                     default:
                         cbOverrideWeatherStation.Enabled = true;
                         cbOverrideWeatherStation.Checked = a.WeatherStationOverridden;
                         rbWeatherStation.Checked = true;
                         break;
-                    case WeatherDataSource.Nasa:
+                    case WeatherDataSource.NASASSE:
                         cbOverrideWeatherStation.Checked = false;
                         cbOverrideWeatherStation.Enabled = false;
                         rbOtherWeatherData.Checked = true;
                         break;
-                    case WeatherDataSource.User8760File:
+                    case WeatherDataSource.UserProvided:
                         cbOverrideWeatherStation.Enabled = false;
                         cbOverrideWeatherStation.Checked = false;
                         rbOtherWeatherData.Checked = true;
@@ -2041,7 +2041,7 @@ namespace BrinoTra.Main {
 
             switch (Report.AnalysisSettings.WeatherDataSource)
             {
-                case WeatherDataSource.WdfFile:
+                case WeatherDataSource.EnergyPlusWeatherStation:
                     if (!Report.AnalysisSettings.WeatherStationOverridden)
                     {
                         Report.AnalysisSettings.WeatherStation =
@@ -2077,10 +2077,10 @@ namespace BrinoTra.Main {
                             weatherStation.Source);
                     }
                     break;
-                case WeatherDataSource.Nasa:
+                case WeatherDataSource.NASASSE:
                     lblClosestStation.Text = Types.NasaWeather.NasaWeather.WeatherDataSourceText(_location);
                     break;
-                case WeatherDataSource.User8760File:
+                case WeatherDataSource.UserProvided:
                     lblClosestStation.Text = Report.AnalysisSettings.UserProvidedDataDescription;
                     break;
                 default:
@@ -2334,9 +2334,9 @@ namespace BrinoTra.Main {
 
             if (IsTwoAxisTilt())
             {
-                SetTiltAngle(new TiltAngle(WellKnownTiltUse.UnknownOrTwoAxisTilt, 0));
+                SetTiltAngle(new TiltAngle(WellKnownTiltUse.NotApplicable, 0));
             }
-            else if (_tiltAngle.WellKnownTiltUse == WellKnownTiltUse.UnknownOrTwoAxisTilt)
+            else if (_tiltAngle.WellKnownTiltUse == WellKnownTiltUse.NotApplicable)
             {
                 SetTiltAngle(new TiltAngle(WellKnownTiltUse.UseLatitude, 0));
             }
@@ -2489,7 +2489,7 @@ namespace BrinoTra.Main {
             }
 
             var analysisSettings = report.AnalysisSettings;
-            if (analysisSettings.WeatherDataSource == WeatherDataSource.WdfFile)
+            if (analysisSettings.WeatherDataSource == WeatherDataSource.EnergyPlusWeatherStation)
             {
                 var station = analysisSettings.WeatherStation;
                 double milesFromSite = _location.MilesFrom(station);
@@ -2702,7 +2702,7 @@ namespace BrinoTra.Main {
                 _panelConfigControl.LayoutDataPoints.Clear();
                 var op = new LayoutDataPoint(GeneralHelpers.OriginF, new PointF(_panelConfigControl.Image.Width / 2f, _panelConfigControl.Image.Height / 2f), _panelConfigControl.Image.Height);
                 _panelConfigControl.LayoutDataPoints.Add(op);
-                _panelConfigControl.EditingOptions = PanelEditingOptions.SetMajorAxis | PanelEditingOptions.AngleMeasure | PanelEditingOptions.ResizeOnlyInCustomMode;
+                _panelConfigControl.EditingOptions = PanelEditingOptions.SetMajorAxis | PanelEditingOptions.AngleMeasure | PanelEditingOptions.CanMove;
                 _panelConfigControl.Invalidate();
                 return;
             }
@@ -2719,14 +2719,14 @@ namespace BrinoTra.Main {
                 _panelConfigControl.LayoutDataPoints.Add(op2);
                 _panelConfigControl.LayoutDataPoints.Add(op4);
                 _panelConfigControl.LayoutDataPoints.Add(op3);
-                _panelConfigControl.EditingOptions = PanelEditingOptions.SetMajorAxis | PanelEditingOptions.AngleMeasure | PanelEditingOptions.ResizeOnlyInCustomMode;
+                _panelConfigControl.EditingOptions = PanelEditingOptions.SetMajorAxis | PanelEditingOptions.AngleMeasure | PanelEditingOptions.CanMove;
 
                 _panelConfigControl.Invalidate();
                 return;
             }
 
             _panelConfigControl.LayoutDataPoints.Clear();
-            _panelConfigControl.EditingOptions = PanelEditingOptions.SetMajorAxis | PanelEditingOptions.AngleMeasure | PanelEditingOptions.EditCustomFreeFormOnly | PanelEditingOptions.GridLines;
+            _panelConfigControl.EditingOptions = PanelEditingOptions.SetMajorAxis | PanelEditingOptions.AngleMeasure | PanelEditingOptions.All | PanelEditingOptions.GridLines;
 
             _panelConfigControl.Invalidate();
         }
@@ -2986,7 +2986,7 @@ namespace BrinoTra.Main {
             _panelConfigControl.LayoutDataPoints.Add(op2);
             _panelConfigControl.LayoutDataPoints.Add(op3);
             _panelConfigControl.LayoutDataPoints.Add(op4);
-            _panelConfigControl.EditingOptions = PanelEditingOptions.SetMajorAxis | PanelEditingOptions.AngleMeasure | PanelEditingOptions.ResizeOnlyInCustomMode;
+            _panelConfigControl.EditingOptions = PanelEditingOptions.SetMajorAxis | PanelEditingOptions.AngleMeasure | PanelEditingOptions.CanMove;
             _panelConfigControl.Invalidate();
         }
 
@@ -3046,7 +3046,7 @@ namespace BrinoTra.Main {
 
             if (IsSelectedReportType("Ecological"))
             {
-                SetTiltAngle(new TiltAngle(WellKnownTiltUse.Designamall, 0));
+                SetTiltAngle(new TiltAngle(WellKnownTiltUse.UseEcological, 0));
             }
             else
             {
@@ -3146,7 +3146,7 @@ namespace BrinoTra.Main {
             else
             {
                 txtTiltAngle.Enabled = true;
-                _tiltAngle.WellKnownTiltUse = WellKnownTiltUse.LatitudeDefaultPosition;
+                _tiltAngle.WellKnownTiltUse = WellKnownTiltUse.Normal;
             }
 
             ValidateGeneralSettings(Report);
@@ -3191,7 +3191,7 @@ namespace BrinoTra.Main {
             lblClosestStation.Text = string.Empty;
             if (rbWeatherStation.Checked)
             {
-                Report.AnalysisSettings.WeatherDataSource = WeatherDataSource.WdfFile;
+                Report.AnalysisSettings.WeatherDataSource = WeatherDataSource.EnergyPlusWeatherStation;
                 cbOverrideWeatherStation.Enabled = true;
             }
             else
@@ -3205,7 +3205,7 @@ namespace BrinoTra.Main {
                     var fm = weatherForm.WeatherDataSource;
                     switch (fm)
                     {
-                        case WeatherDataSource.User8760File:
+                        case WeatherDataSource.UserProvided:
                             Report.AnalysisSettings.WeatherDataSource = fm;
                             Report.AnalysisSettings.UserProvidedDailyWeatherData = weatherForm.DailyWeatherData;
                             Report.AnalysisSettings.UserProvidedDataDescription = weatherForm.DataSetName;
@@ -3221,7 +3221,7 @@ namespace BrinoTra.Main {
                 else
                 {
                     //User changed their mind - switch the WDF back to whatever it had before
-                    if (Report.AnalysisSettings.WeatherDataSource == WeatherDataSource.WdfFile)
+                    if (Report.AnalysisSettings.WeatherDataSource == WeatherDataSource.EnergyPlusWeatherStation)
                     {
                         ++_ignoreEvent;
                         rbWeatherStation.Checked = true;

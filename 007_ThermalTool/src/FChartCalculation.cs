@@ -75,8 +75,8 @@ namespace ThermalTool
         }
 
         /// <summary>
-        /// Solar fraction of the month as delivered energy over load, so that the host can sum
-        /// numerators and denominators over months.
+        /// Solar fraction of the month as the numerator: the column's "n3" format makes the host
+        /// show the numerator alone.
         /// </summary>
         public static ColumnValueData Fraction(Month month, ITrace trace, ShadeMitigationType shadeMitigation, WindowedAccess windowedAccess)
         {
@@ -85,7 +85,7 @@ namespace ThermalTool
             {
                 return new ColumnValueData(ColumnValueDataType.percentValue, 0.0, 1.0);
             }
-            return new ColumnValueData(ColumnValueDataType.percentValue, result[0] * result[1], result[1]);
+            return new ColumnValueData(ColumnValueDataType.percentValue, result[0], 1.0);
         }
 
         /// <summary>

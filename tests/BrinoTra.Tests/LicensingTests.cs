@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
+using System.Runtime.CompilerServices;
 using System.Net.Sockets;
 using System.Threading;
 using BrinoTra.Types;
@@ -103,14 +104,9 @@ namespace BrinoTra.Tests
             return port;
         }
 
-        private static Process StartRegistrationService(int port)
+        private static Process StartRegistrationService(int port, [CallerFilePath] string here = "")
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "stubs", "RegistrationService", "registration_service.py")))
-            {
-                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-            }
-            string script = Path.Combine(dir, "stubs", "RegistrationService", "registration_service.py");
+            string script = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "..", "stubs", "RegistrationService", "registration_service.py"));
             string log = Path.Combine(Path.GetTempPath(), "brinotra-weblog-" + port + ".txt");
             var process = Process.Start(new ProcessStartInfo("python3", "\"" + script + "\" " + port + " \"" + log + "\"")
             {

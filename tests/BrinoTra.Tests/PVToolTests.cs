@@ -9,12 +9,11 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using BrinoTra.Plugin.Interfaces;
 using BrinoTra.Plugin.Types;
+using BrinoTra.Types.Serialization;
 using Xunit;
 
 namespace BrinoTra.Tests
 {
-    // The AC energy of a traced report (positive, shaded below unshaded) needs the host's traces
-    // (006) and is not tested here.
     public class PVToolTests
     {
         private static IPlugin LoadPV(TestHost host)
@@ -219,6 +218,27 @@ namespace BrinoTra.Tests
             PluginColumnData column = pv.PluginColumnData.Single(c => c.ColumnGuid == ColumnIds.ActualPVCostSavingsColumnId);
             ColumnValueData value = column.ColumnDataDelegate(Month.June, new TestTrace { ShadedFraction = 0.25 }, ShadeMitigationType.None, new WindowedAccess());
             Assert.Equal(400 * 0.75 * 0.15, value.Value, 6);
+        }
+            [Fact]
+        public void TracedReportHasPositiveACEnergyWithShadedBelowUnshaded()
+        {
+            MultiImageTraceReport report = ReportFixtures.TracedReport(30);
+            report.ReportType = new ReportType("PV");
+            ReportFixtures.WithPluginColumns(new TestHost { CurrentReport = report, UseSystemLosses = true }, plugins =>
+            {
+                // The array the "Inverters and Panels" page sets, then MainForm.UpdateReport's reanalysis.
+                report.PanelCharacteristics = new PanelCharacteristics { STCRating = 300, Count = 20 };
+                report.ReanalyzeAllTraces();
+
+                Func<Guid, double[]> column = id => report.AggregateColumnData.Single(c => c.ColumnId == id).Data
+                    .Cast<ColumnSingleMonthDataDouble>().Select(d => d.Value).ToArray();
+                double[] shaded = column(ColumnIds.ActualACEnergyColumnId), unshaded = column(ColumnIds.ActualUnshadedACEnergyColumnId);
+                Assert.Equal(12, shaded.Length);
+                Assert.All(shaded, energy => Assert.True(energy > 0));
+                Assert.All(Enumerable.Range(0, 12), m => Assert.True(shaded[m] <= unshaded[m] + 1e-9, "month " + m));
+                // The band takes the low December sun.
+                Assert.True(shaded[11] < 0.9 * unshaded[11], shaded[11] + " / " + unshaded[11]);
+            });
         }
     }
 }

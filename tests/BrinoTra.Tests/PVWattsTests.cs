@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using BrinoTra.Plugin.Types;
+using BrinoTra.Types;
 using BrinoTra.Types.PVWatts;
 using BrinoTra.Types.Serialization;
 using Xunit;
@@ -148,6 +152,50 @@ namespace BrinoTra.Tests
             Assert.False(cache.Lookup("724666", TiltMode.OneAxis, 30, 180, out found, out foundTemperature));
             Assert.False(cache.Lookup("725650", TiltMode.Fixed, 30, 180, out found, out foundTemperature));
             Assert.Null(found);
+        }
+            [Fact]
+        public void PackagedStationYieldsMoreFacingTheEquatorThanThePole()
+        {
+            var sacramento = new CityStateLocation("Sacramento", "CA", "USA", 38.58, -121.49);
+            Types.WdfFile.WdfFile wdf = Types.WdfFile.WdfFile.Load(WbanManager.DetermineClosestStation(sacramento).WmoNumber);
+            Func<double, double> yearly = azimuth =>
+            {
+                double[][] temperature;
+                return PVWattsCalculator.CalculateHourly(wdf, 4, 0.77, TiltMode.Fixed, 30, azimuth, ModuleType.Standard, out temperature)
+                    .Values.SelectMany(hours => hours.Values).Sum(hour => hour.ACEnergy);
+            };
+
+            double south = yearly(180), north = yearly(0);
+            Assert.True(north > 0);
+            Assert.True(south > 1.3 * north, $"south {south}, north {north}");
+        }
+
+        [Fact]
+        public void OptimalOrientationToolSettlesOnTheEquatorFacingAzimuth()
+        {
+            // The PV plug-in's report page supplies the array; MainForm opens the tool on the first image.
+            MultiImageTraceReport report = ReportFixtures.OneTracedImageReport();
+            report.PanelCharacteristics = new PanelCharacteristics { STCRating = 250, Count = 16 };
+            report.InverterCharacteristics = new InverterCharacteristics { DeRate = 0.96, Count = 1 };
+            report.SystemLosses = SystemLosses.DefaultCategoriesClass;
+            report.DerateSettings = new DerateSettings { SystemDerate = 0.77 };
+
+            using (var tool = new OptimalAzimuthTiltTool(report.Images[0]))
+            {
+                tool.Show();
+                Func<string, Control> field = name => (Control)typeof(OptimalAzimuthTiltTool)
+                    .GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tool);
+                // Azimuths 0 (pole), 90 and 180 (equator) at a 30 degree tilt.
+                field("txtAzimuthStart").Text = "0";
+                field("txtAzimuthEnd").Text = "270";
+                field("txtAzimuthIncrement").Text = "90";
+                field("txtTiltStart").Text = "30";
+                field("txtTiltEnd").Text = "30";
+                ((Button)field("btnCalcuate")).PerformClick();
+
+                Assert.Equal("180", field("lblOptimalAzimuth").Text);
+                Assert.Equal("30", field("lblOptimalTilt").Text);
+            }
         }
     }
 }

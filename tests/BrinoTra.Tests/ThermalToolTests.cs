@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Xml;
 using BrinoTra.Plugin.Interfaces;
 using BrinoTra.Plugin.Types;
+using BrinoTra.Types.Serialization;
 using Xunit;
 
 namespace BrinoTra.Tests
@@ -154,6 +155,33 @@ namespace BrinoTra.Tests
         private static void Click(Form form, string handler)
         {
             form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+        }
+            [Fact]
+        public void FChartOnATracedReportFallsWithShading()
+        {
+            Func<double, double[]> solarFraction = bandElevation =>
+            {
+                MultiImageTraceReport report = ReportFixtures.TracedReport(bandElevation);
+                report.ReportType = new ReportType("Thermal");
+                double[] fraction = null;
+                ReportFixtures.WithPluginColumns(new TestHost { CurrentReport = report }, plugins =>
+                {
+                    // The report editor accepts the Hot Water Settings page with its defaults.
+                    IPlugin thermal = plugins.Single(p => p.GetPluginName == "Thermal");
+                    Assert.True(thermal.GetPluginReportEditorPages[0].GetValidator(report));
+                    thermal.OnReportEditComplete(DialogResult.OK);
+                    report.ReanalyzeAllTraces();
+                    fraction = report.AggregateColumnData.Single(c => c.ColumnId == SolarFractionColumn).Data
+                        .Cast<ColumnSingleMonthDataFraction>().Select(c => c.Numerator / c.Denominator).ToArray();
+                });
+                return fraction;
+            };
+
+            double[] open = solarFraction(10), shaded = solarFraction(30);
+            Assert.All(open, f => Assert.InRange(f, 0.0, 1.0));
+            Assert.True(open[6] > 0.05);
+            Assert.True(shaded[11] < open[11] - 0.02, shaded[11] + " / " + open[11]);
+            Assert.True(shaded.Sum() < open.Sum());
         }
     }
 }

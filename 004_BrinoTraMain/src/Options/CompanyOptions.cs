@@ -3,15 +3,9 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using BrinoTra.Types;
-using BrinoTra.BaseClasses;
 using BrinoTra.Types.Serialization;
-using BrinoTra.Types.Serialization.Diagram;
-using BrinoTra.Controls.Dialogs;
 using BrinoTra.Controls;
-using BrinoTra.Utilities;
-using BrinoTra.Types.Evaluation;
 using BrinoTra.Main.Resources;
-using BrinoTra.Types.Report;
 
 namespace BrinoTra.Main.Options
 {

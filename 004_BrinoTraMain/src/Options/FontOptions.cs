@@ -7,7 +7,6 @@ using System.Globalization;
 using BrinoTra.Types;
 using BrinoTra.Controls;
 using BrinoTra.Main.Resources;
-using BrinoTra.BaseClasses;
 
 namespace BrinoTra.Main.Options
 {

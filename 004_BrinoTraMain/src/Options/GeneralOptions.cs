@@ -17,7 +17,7 @@ namespace BrinoTra.Main.Options
 
             cmbAngleScheme.Items.Clear();
             cmbAngleScheme.Items.Add(AngleEstimationScheme.Default);
-            cmbAngleScheme.Items.Add(AngleEstimationScheme.Alternate);
+            cmbAngleScheme.Items.Add(AngleEstimationScheme.Reverse);
             // The cast assumes each enum value equals its position in Items. Reordering the Add
             // calls breaks the mapping.
             cmbAngleScheme.SelectedIndex = (int)uc.AngleEstimatorScheme;
@@ -73,7 +73,7 @@ namespace BrinoTra.Main.Options
                 case AngleEstimationScheme.Default:
                     e.Value = TextMessages.DefaultSouth0Deg;
                     break;
-                case AngleEstimationScheme.Alternate:
+                case AngleEstimationScheme.Reverse:
                     e.Value = TextMessages.ReverseSouth180Deg;
                     break;
             }

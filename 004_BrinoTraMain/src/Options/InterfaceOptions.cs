@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using BrinoTra.Controls;
 using BrinoTra.Types;
-using BrinoTra.BaseClasses;
 
 namespace BrinoTra.Main.Options
 {
@@ -46,7 +45,7 @@ namespace BrinoTra.Main.Options
                 case BrinoTra.Types.JpegExportResolutions.Screen:
                     this.radScreenResolution.Checked = true;
                     break;
-                case BrinoTra.Types.JpegExportResolutions.Normal:
+                case BrinoTra.Types.JpegExportResolutions.Better:
                     this.radBetterResolution.Checked = true;
                     break;
                 case BrinoTra.Types.JpegExportResolutions.Print:
@@ -84,7 +83,7 @@ namespace BrinoTra.Main.Options
             }
             else
             {
-                u.JpegExportResolution = JpegExportResolutions.Normal;
+                u.JpegExportResolution = JpegExportResolutions.Better;
             }
 
             return OptionsSaveResult.Ok;

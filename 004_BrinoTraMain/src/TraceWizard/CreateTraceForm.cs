@@ -89,7 +89,7 @@ namespace BrinoTra.Main.TraceWizard
             // converted to a rectilinear image with the site latitude. The composite template
             // image then becomes the saved rectilinear image, and croppingControl never receives
             // an image.
-            if (imageSourceType == ImageSourceType.AndroidOrBlackBerry)
+            if (imageSourceType == ImageSourceType.BrinoTraDomeUnit)
             {
                 croppingControl.SetImage(traceImage, 1.0f, false);
             }
@@ -138,7 +138,7 @@ namespace BrinoTra.Main.TraceWizard
 
             imageResizer = new ImageResizer
             {
-                Parent = panCalibrationRight, Dock = DockStyle.Fill, ReferencePointOptions = ReferencePointOptions.LevelAndCompassMoveable,
+                Parent = panCalibrationRight, Dock = DockStyle.Fill, ReferencePointOptions = ReferencePointOptions.Enabled,
                 ShowNoTraceZone = false
             };
             imageResizer.ResetReferencePoints();
@@ -237,7 +237,7 @@ namespace BrinoTra.Main.TraceWizard
         /// </summary>
         private void UpdateDeciduousHemisphereString(Hemisphere hemisphere)
         {
-            if (hemisphere == Hemisphere.South)
+            if (hemisphere == Hemisphere.Southern)
             {
                 lblHemisphere.Text = EnumToString.Convert(hemisphere);
                 if (cmbDeciduousFirstMonth.SelectedIndex == -1)
@@ -755,7 +755,7 @@ namespace BrinoTra.Main.TraceWizard
 
                 string[] verticalDirections = new string[2];
                 string[] horizontalDirections = new string[2];
-                if (hemisphere == Hemisphere.South)
+                if (hemisphere == Hemisphere.Southern)
                 {
                     verticalDirections[0] = TextMessages.South;
                     verticalDirections[1] = TextMessages.North;
@@ -835,7 +835,7 @@ namespace BrinoTra.Main.TraceWizard
             // A circular trace drops any rectilinear data. When it is reopened,
             // UpdateFromExistingReportImage then takes the path that rebuilds it from
             // OriginalImage through the crop and calibrate controls.
-            if (shadeDistance.ImageType == ImageType.Circular)
+            if (shadeDistance.ImageType == ImageType.Fisheye)
             {
                 ReportImage.RectilinearData = null;
             }
@@ -905,7 +905,7 @@ namespace BrinoTra.Main.TraceWizard
             if (pageDirection == PageDirection.Next)
             {
                 InitDiagramTracer();
-                if (ReportImage.RectilinearData == null && UserConfiguration.GetSingleton().UseRectilinear && diagramTracer.ImageType == ImageType.Circular)
+                if (ReportImage.RectilinearData == null && UserConfiguration.GetSingleton().UseRectilinear && diagramTracer.ImageType == ImageType.Fisheye)
                 {
                     diagramTracer.ConvertFisheyeToRectilinear(report.Location.Latitude);
                 }
@@ -927,7 +927,7 @@ namespace BrinoTra.Main.TraceWizard
             diagramTracer.DisplayDeciduousAreas = false;
             diagramTracer.DeciduousRegionState(false);
 
-            if(diagramTracer.ImageType == ImageType.Circular)
+            if(diagramTracer.ImageType == ImageType.Fisheye)
             {
                 gbRectilinearSize.Visible = false;
             }
@@ -953,12 +953,12 @@ namespace BrinoTra.Main.TraceWizard
         }
         private void InitDiagramTracer()
         {
-            if(diagramTracer.ImageType == ImageType.Circular)
+            if(diagramTracer.ImageType == ImageType.Fisheye)
             {
                 OffsetFactor levelOffset, compassOffset;
                 imageResizer.GetCorrectedReferencesBasedOnClippingRectangle(out levelOffset, out compassOffset);
 
-                double imageAngle = GeneralHelpers.AngleForLine(imageResizer.GetLevelPoint(), imageResizer.GetCompassPoint(), Axis.Y);
+                double imageAngle = GeneralHelpers.AngleForLine(imageResizer.GetLevelPoint(), imageResizer.GetCompassPoint(), Axis.PositiveY);
                 // The trace is rotated by the magnetic declination plus the angle of the
                 // level-to-compass line measured from the Y axis. Both terms are negated, so the
                 // image is turned back by that amount.
@@ -974,7 +974,7 @@ namespace BrinoTra.Main.TraceWizard
                 diagramTracer.LevelOffset = levelOffset;
                 diagramTracer.CompassOffset = compassOffset;
                 diagramTracer.ApplyCircularMask = true;
-                diagramTracer.SetNoTraceRegionFromTemplate(GetTemplateReference(ImageType.Circular).SunpathTemplate);
+                diagramTracer.SetNoTraceRegionFromTemplate(GetTemplateReference(ImageType.Fisheye).SunpathTemplate);
 
             }
         }
@@ -1092,22 +1092,22 @@ namespace BrinoTra.Main.TraceWizard
                         {
                             // Every out-of-bounds result undoes the move before the message, so
                             // the survey is never left partly moved.
-                            case MoveSurveyStatus.ErrorOutOfBoundsFront:
+                            case MoveSurveyStatus.CollisionForward:
                                 ResetShadeDistance();
                                 MessageBox.Show(TextMessages.YouWentTooFarForward, TextMessages.MovementError, MessageBoxButtons.OK, 
                                     MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                                 break;
-                            case MoveSurveyStatus.ErrorOutOfBoundsRight:
+                            case MoveSurveyStatus.CollisionRight:
                                 ResetShadeDistance();
                                 MessageBox.Show(TextMessages.YouWentTooFarToTheRight, TextMessages.MovementError, MessageBoxButtons.OK, 
                                     MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                                 break;
-                            case MoveSurveyStatus.ErrorOutOfBoundsLeft:
+                            case MoveSurveyStatus.CollisionLeft:
                                 ResetShadeDistance();
                                 MessageBox.Show(TextMessages.YouWentTooFarToTheLeft, TextMessages.MovementError, MessageBoxButtons.OK, 
                                     MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                                 break;
-                            case MoveSurveyStatus.Success:
+                            case MoveSurveyStatus.OK:
                                 ResetEnabledDistanceControls();
                                 break;
                             default:

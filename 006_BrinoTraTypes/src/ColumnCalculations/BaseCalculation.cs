@@ -27,6 +27,21 @@ namespace BrinoTra.Types.ColumnCalculations
 
         public Guid Id { get; private set; }
 
+        /// <summary>
+        /// A column is known by its id: the plug-in removal builds a new calculation with the id
+        /// of the registered one and removes that from the manager's list.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            BaseCalculation other = obj as BaseCalculation;
+            return other != null && other.Id == Id;
+        }
+
+        public override int GetHashCode()
+        {
+            return Id.GetHashCode();
+        }
+
         public string Title { get; private set; }
 
         public string Description { get; private set; }

@@ -366,7 +366,7 @@ namespace BrinoTra.Types.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0}° {1}'.
+        ///   Looks up a localized string similar to {0}d {1}m (the form DeclinationData.TryParse reads back).
         /// </summary>
         public static string DegreesAndMinutes {
             get {
