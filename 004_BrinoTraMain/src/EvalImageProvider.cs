@@ -1,40 +1,29 @@
 using System.Drawing;
-using System.Windows.Forms;
-using BrinoTra.Main.Resources;
+using System.IO;
 using BrinoTra.Types;
 
 namespace Evaluation
 {
     /// <summary>
-    /// The image source of an evaluation (unregistered) install: an image file the user picks.
-    /// The reports made with it carry the evaluation watermark and their exports stay locked.
+    /// The image source of an evaluation (unregistered) install: the sample site photo shipped with
+    /// the program, as a dome-unit photo. Tracing a site of one's own needs a licence.
     /// </summary>
     public class EvalImageProvider : IImageProvider
     {
+        private const string SamplePhotoResource = "BrinoTra.Main.Resources.SampleSitePhoto.png";
+
         public Image ChosenImage { get; private set; }
 
         public string ImageName { get; private set; }
 
         public bool SelectImage(string currentlySelectedImage)
         {
-            using (var dialog = new OpenFileDialog())
+            using (Stream stream = typeof(EvalImageProvider).Assembly.GetManifestResourceStream(SamplePhotoResource))
             {
-                dialog.Title = TextMessages.LoadTraceImage;
-                dialog.Filter = "Images (*.jpg;*.jpeg;*.png;*.bmp;*.gif)|*.jpg;*.jpeg;*.png;*.bmp;*.gif|All files (*.*)|*.*";
-                if (dialog.ShowDialog() != DialogResult.OK)
-                {
-                    return false;
-                }
-                ChosenImage = GeneralHelpers.ImageFromFile(dialog.FileName);
-                if (ChosenImage == null)
-                {
-                    MessageBox.Show(TextMessages.ImageNotSupported, TextMessages.InvalidImage,
-                                    MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    return false;
-                }
-                ImageName = dialog.FileName;
-                return true;
+                ChosenImage = new Bitmap(stream);
             }
+            ImageName = "SampleSitePhoto.png";
+            return true;
         }
     }
 }

@@ -1925,6 +1925,14 @@ namespace BrinoTra.Main
             {
                 return;
             }
+            WriteHalfHourShadingDataAsCSV();
+        }
+
+        /// <summary>
+        /// The half-hourly shading export once the evaluation check has let it through.
+        /// </summary>
+        void WriteHalfHourShadingDataAsCSV()
+        {
 
             if (CurrentReport == null)
             {
@@ -2059,6 +2067,14 @@ namespace BrinoTra.Main
             {
                 return;
             }
+            WriteHourlySolarRadiationAndACOutput();
+        }
+
+        /// <summary>
+        /// The hourly sun and PV production export once the evaluation check has let it through.
+        /// </summary>
+        void WriteHourlySolarRadiationAndACOutput()
+        {
 
             if (CurrentReport == null)
             {
@@ -2179,6 +2195,14 @@ namespace BrinoTra.Main
             {
                 return;
             }
+            WriteHorFile();
+        }
+
+        /// <summary>
+        /// The horizon export once the evaluation check has let it through.
+        /// </summary>
+        void WriteHorFile()
+        {
 
             if (CurrentReport == null)
             {
@@ -3287,6 +3311,14 @@ namespace BrinoTra.Main
         {
             if (EvaluationProduct(true))
                 return;
+            ExportImages();
+        }
+
+        /// <summary>
+        /// The trace image export once the evaluation check has let it through.
+        /// </summary>
+        void ExportImages()
+        {
             var imageNames = new List<string>();
             var images = new List<Image>();
             var layoutDataIndexes = new List<int>();

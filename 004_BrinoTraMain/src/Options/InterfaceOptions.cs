@@ -38,7 +38,7 @@ namespace BrinoTra.Main.Options
                 this.cmbWidth.SelectedIndex = 0;
             }
 
-            // An unrecognised stored value falls back to Normal, the same choice Save makes when
+            // An unrecognised stored value falls back to Better, the same choice Save makes when
             // neither Screen nor Print is checked.
             switch (u.JpegExportResolution)
             {
@@ -71,7 +71,7 @@ namespace BrinoTra.Main.Options
             // constructor always selects an index and the list can't be typed into, so the width
             // is 1 to 5.
             u.LevelCompassConnectorWidth = this.cmbWidth.SelectedIndex + 1;
-            // Normal is the fallback branch, so it is saved whenever neither Screen nor Print is
+            // Better is the fallback branch, so it is saved whenever neither Screen nor Print is
             // checked.
             if (radScreenResolution.Checked)
             {

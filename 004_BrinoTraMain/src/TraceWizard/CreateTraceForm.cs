@@ -320,15 +320,17 @@ namespace BrinoTra.Main.TraceWizard
         {
             report = existingReportImage.Report;
             ReportImage = existingReportImage;
+            // The pages edit copies of the trace, so Cancel leaves the report image as it was.
+            ShadeDistanceInfo editedShadeDistance = (ShadeDistanceInfo)ReportImage.ShadeDistanceInfo.Clone();
 
             txtPictureNotes.Text = ReportImage.Notes;
             cmbTemplateDiagram.SelectedIndex = (int)existingReportImage.TraceToShow;
             panelConfig.SelectDataPoint(existingReportImage.AssociatedLayoutDataPoint);
             if (ReportImage.RectilinearData != null)
             {
-                diagramTracer.InitRectilinearData(ReportImage.RectilinearData);
-                diagramTracer.CompassOffset = ReportImage.ShadeDistanceInfo.CompassOffset;
-                diagramTracer.ShadeDataPoints = ReportImage.ShadeDistanceInfo.ShadeDataPoints;
+                diagramTracer.InitRectilinearData((RectilinearData)ReportImage.RectilinearData.Clone());
+                diagramTracer.CompassOffset = editedShadeDistance.CompassOffset;
+                diagramTracer.ShadeDataPoints = editedShadeDistance.ShadeDataPoints;
                 diagramTracer.ClippingRectangle = ReportImage.ClippingRectangle.ToRectangleF();
             }
             else
@@ -340,14 +342,14 @@ namespace BrinoTra.Main.TraceWizard
                 diagramTracer.SetImage(imageResizer.Image, 1.0f, true);
                 diagramTracer.CompassOffset = imageResizer.CompassOffset;
                 diagramTracer.LevelOffset = imageResizer.LevelOffset;
-                diagramTracer.ShadeDataPoints = ReportImage.ShadeDistanceInfo.ShadeDataPoints;
+                diagramTracer.ShadeDataPoints = editedShadeDistance.ShadeDataPoints;
                 float referenceDistance = (float) imageResizer.GetReferenceDistance();
                 diagramTracer.SetReferenceDistance(referenceDistance);
                 diagramTracer.Invalidate();
                 diagramTracer.ClippingRectangle = imageResizer.ClippingRectangle;
             }
 
-            shadeDistance.ShadeDistanceInfo = ReportImage.ShadeDistanceInfo;
+            shadeDistance.ShadeDistanceInfo = editedShadeDistance;
 
             // Cleared after the stored crop, level and compass values are loaded. If the flag
             // stayed set, the Calibrate page would call SetImage again and replace the restored
@@ -356,7 +358,7 @@ namespace BrinoTra.Main.TraceWizard
 
             if (MayUseDeciduous(report.ReportType) && existingReportImage.DeciduousShadeArea != null)
             {
-                diagramTracer.DeciduousAreas = ReportImage.DeciduousShadeArea;
+                diagramTracer.DeciduousAreas = (ShadeAreaInfo)ReportImage.DeciduousShadeArea.Clone();
 
                 // If any stored deciduous value is rejected by its control, the remaining
                 // assignments are skipped and the controls keep what Initialize set. Examples are

@@ -32,6 +32,7 @@ namespace BrinoTra.Main.TraceWizard
                                         Tuple.Create(TextMessages.RightLeft, udRightLeft) })
             {
                 Controls.Add(new Label { Text = row.Item1, Bounds = new Rectangle(0, y + 3, 130, 20) });
+                row.Item2.Tag = row.Item1;
                 row.Item2.DecimalPlaces = 1;
                 row.Item2.Minimum = -10000;
                 row.Item2.Maximum = 10000;
@@ -82,7 +83,7 @@ namespace BrinoTra.Main.TraceWizard
                 double value;
                 if (!double.TryParse(box.Text, out value))
                 {
-                    MessageBox.Show(TextMessages.Distance + " " + TextMessages.MustBeANumericValue, TextMessages.MovementError,
+                    MessageBox.Show(box.Tag + " " + TextMessages.MustBeANumericValue, TextMessages.MovementError,
                                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     box.Focus();
                     return false;
