@@ -203,6 +203,8 @@ namespace BrinoTra.Tests
             var names = MELRIREXPluginProvider.Tools.Select(t => t.GetPluginName).ToList();
             Assert.Contains(names, n => n.Contains("PV"));
             Assert.Contains(names, n => n.Contains("Thermal"));
+            Assert.Contains(names, n => n.Contains("CSI"));
+            Assert.Contains(names, n => n.Contains("ZipCode"));
             Assert.False(ValidInstall.IsValidInstall());
             Assert.Contains("evaluation", form.Text.ToLowerInvariant());
             Assert.True(Get<ToolStripMenuItem>("mniFit").Checked || Get<ToolStripMenuItem>("mniWidth").Checked
