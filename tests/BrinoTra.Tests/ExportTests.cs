@@ -14,6 +14,7 @@ using BrinoTra.Types;
 using BrinoTra.Types.Serialization;
 using iTextSharp.text.pdf;
 using Xunit;
+using static BrinoTra.Tests.FormDriver;
 
 namespace BrinoTra.Tests
 {
@@ -72,11 +73,7 @@ namespace BrinoTra.Tests
             Directory.Delete(folder, true);
         }
 
-        private object Call(string method, params object[] args)
-        {
-            return typeof(MainForm).GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic)
-                .First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(form, args);
-        }
+        private object Call(string method, params object[] args) => FormDriver.Call(form, method, args);
 
         /// <summary>
         /// Calls an export that ends by handing the written file to the desktop to open
@@ -94,10 +91,7 @@ namespace BrinoTra.Tests
             }
         }
 
-        private T Get<T>(string field)
-        {
-            return (T)typeof(MainForm).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
-        }
+        private T Get<T>(string field) => Field<T>(form, field);
 
         /// <summary>Presses Save or OK (Mono's file and folder dialogs return OK only from their button).</summary>
         private static void Accept(Form dialog)
@@ -110,15 +104,6 @@ namespace BrinoTra.Tests
             else
             {
                 dialog.DialogResult = DialogResult.OK;
-            }
-        }
-
-        private static IEnumerable<Control> AllControls(Control parent)
-        {
-            foreach (Control c in parent.Controls)
-            {
-                yield return c;
-                foreach (Control inner in AllControls(c)) yield return inner;
             }
         }
 

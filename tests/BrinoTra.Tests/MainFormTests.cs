@@ -11,6 +11,7 @@ using BrinoTra.Plugin.Types;
 using BrinoTra.Types;
 using BrinoTra.Types.Serialization;
 using Xunit;
+using static BrinoTra.Tests.FormDriver;
 
 namespace BrinoTra.Tests
 {
@@ -77,17 +78,9 @@ namespace BrinoTra.Tests
             Directory.Delete(folder, true);
         }
 
-        private object Call(string method, params object[] args)
-        {
-            MethodInfo info = typeof(MainForm).GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)
-                .First(m => m.Name == method && m.GetParameters().Length == args.Length);
-            return info.Invoke(form, args);
-        }
+        private object Call(string method, params object[] args) => FormDriver.Call(form, method, args);
 
-        private T Get<T>(string field)
-        {
-            return (T)typeof(MainForm).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
-        }
+        private T Get<T>(string field) => Field<T>(form, field);
 
         private void Click(string menuField)
         {
@@ -144,15 +137,6 @@ namespace BrinoTra.Tests
         private List<string> Answering(Action action, DialogResult result)
         {
             return Answering(action, f => f.DialogResult = result);
-        }
-
-        private static IEnumerable<Control> AllControls(Control parent)
-        {
-            foreach (Control c in parent.Controls)
-            {
-                yield return c;
-                foreach (Control inner in AllControls(c)) yield return inner;
-            }
         }
 
         /// <summary>A PV report at San Jose with a four-corner layout and nothing traced yet.</summary>

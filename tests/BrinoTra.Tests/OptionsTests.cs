@@ -10,6 +10,7 @@ using BrinoTra.Types;
 using BrinoTra.Types.ReportHealth;
 using BrinoTra.Types.Serialization;
 using Xunit;
+using static BrinoTra.Tests.FormDriver;
 
 namespace BrinoTra.Tests
 {
@@ -61,11 +62,6 @@ namespace BrinoTra.Tests
             typeof(UserConfiguration).GetField("_singleton", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             Settings["OptionsLastPageName"] = savedLastPage;
             Settings.Save();
-        }
-
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true).Single();
         }
 
         private static void PressOk(Options2 options)

@@ -11,6 +11,7 @@ using BrinoTra.Plugin.Interfaces;
 using BrinoTra.Plugin.Types;
 using BrinoTra.Types.Serialization;
 using Xunit;
+using static BrinoTra.Tests.FormDriver;
 
 namespace BrinoTra.Tests
 {
@@ -25,11 +26,6 @@ namespace BrinoTra.Tests
             // "Restore defaults": no panel or inverter remembered from an earlier test.
             pv.RestoreDefaultSettings();
             return pv;
-        }
-
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return parent.Controls.Find(name, true).OfType<T>().Single();
         }
 
         /// <summary>Puts the page on a shown form, as the host's report editor holds its pages.</summary>

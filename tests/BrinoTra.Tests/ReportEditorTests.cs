@@ -9,6 +9,7 @@ using BrinoTra.Plugin.Types;
 using BrinoTra.Types;
 using BrinoTra.Types.Serialization;
 using Xunit;
+using static BrinoTra.Tests.FormDriver;
 
 namespace BrinoTra.Tests
 {
@@ -101,20 +102,6 @@ namespace BrinoTra.Tests
                     open.DialogResult = DialogResult.Cancel;
                 }
             }
-        }
-
-        private static IEnumerable<Control> AllControls(Control parent)
-        {
-            foreach (Control c in parent.Controls)
-            {
-                yield return c;
-                foreach (Control inner in AllControls(c)) yield return inner;
-            }
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
         }
 
         private static string PageTitle(ReportEditor editor)

@@ -8,6 +8,7 @@ using BrinoTra.Plugin.Interfaces;
 using BrinoTra.Plugin.Types;
 using BrinoTra.Types.Serialization;
 using Xunit;
+using static BrinoTra.Tests.FormDriver;
 
 namespace BrinoTra.Tests
 {
@@ -21,11 +22,6 @@ namespace BrinoTra.Tests
             IPlugin thermal = PluginLoader.Load<IPlugin>("ThermalTool.dll");
             thermal.InitializePlugin(host);
             return thermal;
-        }
-
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return parent.Controls.Find(name, true).OfType<T>().Single();
         }
 
         private static string InputsPage(TestHost host)

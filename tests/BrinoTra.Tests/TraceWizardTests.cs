@@ -13,6 +13,7 @@ using BrinoTra.Types.ColumnCalculations;
 using BrinoTra.Types.ImageProcessing;
 using BrinoTra.Types.Serialization;
 using Xunit;
+using static BrinoTra.Tests.FormDriver;
 
 namespace BrinoTra.Tests
 {
@@ -76,15 +77,7 @@ namespace BrinoTra.Tests
             File.Delete(newsUrlFile);
         }
 
-        private object Call(string method, params object[] args)
-        {
-            return typeof(MainForm).GetMethods(Private).First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(form, args);
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, Private).GetValue(owner);
-        }
+        private object Call(string method, params object[] args) => FormDriver.Call(form, method, args);
 
         /// <summary>
         /// The wizard is driven one step at a time from the message loop (so that the reminders it
