@@ -396,6 +396,13 @@ namespace BrinoTra.Controls
                     currentBitmap++;
                 }
 
+                // Pages past the new count (e.g. of a deleted trace) are dropped and disposed
+                for (var page = currentBitmap; _bitmapForPage.TryGetValue(page, out var dropped); page++)
+                {
+                    dropped.Dispose();
+                    _bitmapForPage.Remove(page);
+                }
+
                 TotalPages = _bitmapForPage.Count;
                 Invalidate();
             }

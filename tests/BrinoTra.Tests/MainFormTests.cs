@@ -291,6 +291,8 @@ namespace BrinoTra.Tests
             Assert.Equal(4, thumbnails.Items.Count);
             Assert.IsType<ReportImage>(thumbnails.Items[0].Tag);
 
+            var surface = Get<ReportSurface>("_reportSurface");
+            int pagesBefore = surface.TotalPages;
             thumbnails.Items[0].Selected = true;
             List<string> asked = Answering(() => Click("mniDeleteTrace"), DialogResult.Yes);
 
@@ -298,7 +300,9 @@ namespace BrinoTra.Tests
             Assert.Empty(LoadedReports.CurrentReport.Images);
             Assert.True(LoadedReports.CurrentReport.IsDirty);
             Assert.All(thumbnails.Items.Cast<ListViewItem>(), item => Assert.Null(item.Tag));
-            Assert.Equal(0, Get<ReportSurface>("_reportSurface").CurrentPage);
+            Assert.Equal(0, surface.CurrentPage);
+            // the trace's one image page goes from the surface (and so from printing and JPEG export)
+            Assert.Equal(pagesBefore - 1, surface.TotalPages);
         }
 
         [Fact]
