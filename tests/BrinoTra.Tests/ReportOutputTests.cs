@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using BrinoTra.Plugin.Types;
+using BrinoTra.Types;
 using BrinoTra.Types.ColumnCalculations;
 using BrinoTra.Types.ReportWriter;
 using BrinoTra.Types.Resources;
@@ -101,6 +102,36 @@ namespace BrinoTra.Tests
                 Assert.False(writer.ColumnPageList[0] || writer.ColumnPageList[1]);
                 Assert.True(writer.SummaryColumnPageCount >= 1);
                 Assert.True(writer.ImageColumnPageCount >= 1);
+            }
+        }
+
+        [Fact]
+        public void ColumnsPerPageSettingSpreadsTheSummaryTableOverMorePages()
+        {
+            var report = ReportFixtures.OneTracedImageReport();
+            var config = UserConfiguration.GetSingleton();
+            int saved = config.MaxReportColumnsPerPage;
+            try
+            {
+                config.MaxReportColumnsPerPage = 20;
+                int byDefault = SummaryColumnPages(report);
+                config.MaxReportColumnsPerPage = 1;
+                Assert.True(SummaryColumnPages(report) > byDefault, "pages by default: " + byDefault);
+            }
+            finally
+            {
+                config.MaxReportColumnsPerPage = saved;
+            }
+        }
+
+        private static int SummaryColumnPages(MultiImageTraceReport report)
+        {
+            string error;
+            Exception exception;
+            using (var writer = new ReportWriter(report, GenerateReportType.Graphics, null, null, out error, out exception))
+            {
+                Assert.Null(exception);
+                return writer.SummaryColumnPageCount;
             }
         }
 

@@ -21,10 +21,11 @@ namespace BrinoTra.Types.ReportWriter
     public abstract class BaseColumnPage : BaseReportPage
     {
         /// <summary>
-        /// Cap on non-month columns per page. The column is moved to a new page once this many are
-        /// already placed, even if it would still fit by width.
+        /// Cap on non-month columns per page, the user's "Columns per page" setting (20 by default).
+        /// The column is moved to a new page once this many are already placed, even if it would
+        /// still fit by width.
         /// </summary>
-        private const int MaxColumnsPerPage = 20;
+        private static int MaxColumnsPerPage => UserConfiguration.GetSingleton().MaxReportColumnsPerPage;
 
         private readonly NewPageDelegate _newPageDelegate;
 
