@@ -331,6 +331,9 @@ namespace BrinoTra.Tests
             var settings = typeof(MainForm).Assembly.GetType("BrinoTra.Main.Properties.Settings");
             object defaults = settings.GetProperty("Default").GetValue(null);
             Assert.Equal(50, settings.GetProperty("MenuZoomValue").GetValue(defaults));
+            // a fresh load of the saved settings, as at the next start, reads the zoom back
+            settings.GetMethod("Reload").Invoke(defaults, null);
+            Assert.Equal(50, settings.GetProperty("MenuZoomValue").GetValue(defaults));
         }
 
         [Fact]
