@@ -208,6 +208,24 @@ namespace BrinoTra.Tests
         }
 
         [Fact]
+        public void ZipCodeModeShowsNoLatitudeLongitudeBoxOverTheTitle()
+        {
+            // as a report made with a ZIP code leaves the user's defaults
+            UserConfiguration.GetSingleton().LocationInputType = "ZipCode";
+            List<string> shown = null;
+            drive = editor =>
+            {
+                shown = AllControls(editor).Where(c => c.Visible).Select(c => c.Name).ToList();
+                Field<Button>(editor, "btnCancel").PerformClick();
+            };
+
+            form.NewReport();
+
+            Assert.Contains("panZipCode", shown);
+            Assert.DoesNotContain("panLatLong", shown);
+        }
+
+        [Fact]
         public void DeclinationMatchesThePublishedWorldMagneticModelTestValue()
         {
             // WMM2025 test value: 2027.5, sea level, 13 S 59 W: declination -17.49 degrees.
