@@ -337,6 +337,26 @@ namespace BrinoTra.Tests
         }
 
         [Fact]
+        public void GermanUiCultureShowsTheMenusInGerman()
+        {
+            var saved = System.Threading.Thread.CurrentThread.CurrentUICulture;
+            System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                using (var german = new MainForm())
+                {
+                    Assert.Equal("&Datei", Field<ToolStripMenuItem>(german, "mniFile").Text);
+                    Assert.Equal("&Neuer Bericht...", Field<ToolStripMenuItem>(german, "mniNewReport").Text);
+                    Assert.Equal("Ganze Seite", Field<ToolStripMenuItem>(german, "mniFit").Text);
+                }
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentUICulture = saved;
+            }
+        }
+
+        [Fact]
         public void BiggerScreenFontScalesTheWindowFont()
         {
             Start();
