@@ -434,24 +434,50 @@ namespace BrinoTra.Tests
         [Fact]
         public void UpdateCheckOffersANewerVersionFromTheFeed()
         {
-            string feed = Path.Combine(folder, "update.xml");
-            File.WriteAllText(feed, "<UpdateInfo><version>99.0.0.0</version><date>2026-12-01</date><comments>Fixes</comments><url></url></UpdateInfo>");
+            File.WriteAllText(Path.Combine(folder, "update.xml"), "<UpdateInfo><version>99.0.0.0</version><date>2026-12-01</date><comments>Fixes</comments><url></url></UpdateInfo>");
             var settings = typeof(MainForm).Assembly.GetType("BrinoTra.Main.Properties.Settings");
             var defaults = (System.Configuration.ApplicationSettingsBase)settings.GetProperty("Default").GetValue(null);
-            defaults["UpdateFeedUrl"] = new Uri(feed).AbsoluteUri;
-            try
+            object feedUrl = defaults["UpdateFeedUrl"];
+            using (var feed = new StandIn("UpdateFeed/feed_service.py", "\"" + folder + "\""))
             {
-                bool shown = false;
-                List<string> dialogs = Answering(() => shown = (bool)Call("CheckForUpdates", new object[] { null }), DialogResult.No);
+                defaults["UpdateFeedUrl"] = feed.Url("update.xml");
+                try
+                {
+                    bool shown = false;
+                    List<string> dialogs = Answering(() => shown = (bool)Call("CheckForUpdates", new object[] { null }), DialogResult.No);
 
-                Assert.True(shown);
-                Assert.Single(dialogs);
-                Assert.Equal(new Version(99, 0, 0, 0), UpdateChecker.GetLatestVersionChecked());
+                    Assert.True(shown);
+                    Assert.StartsWith("Update Available", Assert.Single(dialogs));
+                    Assert.Equal(new Version(99, 0, 0, 0), UpdateChecker.GetLatestVersionChecked());
+                }
+                finally
+                {
+                    defaults["UpdateFeedUrl"] = feedUrl;
+                    File.Delete(Path.Combine(GeneralHelpers.GetMachineWideAppDataDirectory(), "LastUpdateCheck.txt"));
+                }
             }
-            finally
+        }
+
+        [Fact]
+        public void NewsCheckShowsNewerNewsAndRecordsItsDate()
+        {
+            File.WriteAllText(Path.Combine(folder, "news.xml"), "<NewsList><News DateTime=\"2026-12-10T09:30:00\">Site survey webinar</News></NewsList>");
+            string lastNews = Path.Combine(GeneralHelpers.GetMachineWideAppDataDirectory(), "LastNews.txt");
+            using (var feed = new StandIn("UpdateFeed/feed_service.py", "\"" + folder + "\""))
             {
-                defaults["UpdateFeedUrl"] = string.Empty;
-                File.Delete(Path.Combine(GeneralHelpers.GetMachineWideAppDataDirectory(), "LastUpdateCheck.txt"));
+                File.WriteAllText(newsUrlFile, feed.Url("news.xml"));
+                try
+                {
+                    Click("checkForNewsToolStripMenuItem");
+
+                    Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is NewsDisplayer);
+                    Assert.Equal(new DateTime(2026, 12, 10, 9, 30, 0), NewsChecker.GetReadDate());
+                }
+                finally
+                {
+                    foreach (Form news in Application.OpenForms.OfType<NewsDisplayer>().ToList()) news.Close();
+                    File.Delete(lastNews);
+                }
             }
         }
 

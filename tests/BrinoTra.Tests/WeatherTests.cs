@@ -1,12 +1,6 @@
 using System;
 using System.Configuration;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Runtime.CompilerServices;
-using System.Threading;
 using BrinoTra.Plugin.Types;
 using BrinoTra.Types;
 using BrinoTra.Types.WdfFile;
@@ -55,45 +49,27 @@ namespace BrinoTra.Tests
         public void NasaDataForALocationBecomesAWdfFile()
         {
             // The NASA SSE stand-in on a free port; the NasaSseUrl setting is pointed at it for this test.
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
             var settings = (SettingsBase)typeof(WdfFile).Assembly.GetType("BrinoTra.Types.Properties.Settings").GetProperty("Default").GetValue(null);
             var url = settings["NasaSseUrl"];
-            settings["NasaSseUrl"] = "http://127.0.0.1:" + port + "/sse";
-            var stub = Process.Start(new ProcessStartInfo("python3", "\"" + StubPath() + "\" " + port + " --exit-on-eof")
-                { UseShellExecute = false, RedirectStandardInput = true });
-            try
+            using (var stub = new StandIn("NasaSse/nasa_sse_stub.py"))
             {
-                for (int i = 0; i < 50 && !Listening(port); i++) Thread.Sleep(100);
-                var wdf = WdfFile.CreateFromNASAData(37.34, -121.89);
-                Assert.Equal(8760, wdf.Data.Count);
-                Assert.Equal("NASA SSE", wdf.Header.Source);
-                Assert.Equal(37, wdf.Header.Latitude.ToDouble());
-                Assert.Equal(-121, wdf.Header.Longitude.ToDouble());
-                // More beam radiation in July than in December in the northern hemisphere.
-                Func<int, int> beam = month => wdf.Data.Where(d => d.Date.Month == month).Sum(d => d.DirectRadiation);
-                Assert.True(beam(7) > beam(12));
+                settings["NasaSseUrl"] = stub.Url("sse");
+                try
+                {
+                    var wdf = WdfFile.CreateFromNASAData(37.34, -121.89);
+                    Assert.Equal(8760, wdf.Data.Count);
+                    Assert.Equal("NASA SSE", wdf.Header.Source);
+                    Assert.Equal(37, wdf.Header.Latitude.ToDouble());
+                    Assert.Equal(-121, wdf.Header.Longitude.ToDouble());
+                    // More beam radiation in July than in December in the northern hemisphere.
+                    Func<int, int> beam = month => wdf.Data.Where(d => d.Date.Month == month).Sum(d => d.DirectRadiation);
+                    Assert.True(beam(7) > beam(12));
+                }
+                finally
+                {
+                    settings["NasaSseUrl"] = url;
+                }
             }
-            finally
-            {
-                settings["NasaSseUrl"] = url;
-                stub.StandardInput.Close();
-                stub.WaitForExit(5000);
-                stub.Dispose();
-            }
-        }
-
-        private static bool Listening(int port)
-        {
-            try { using (new TcpClient("127.0.0.1", port)) return true; }
-            catch (SocketException) { return false; }
-        }
-
-        private static string StubPath([CallerFilePath] string here = "")
-        {
-            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "..", "stubs", "NasaSse", "nasa_sse_stub.py"));
         }
     }
 }

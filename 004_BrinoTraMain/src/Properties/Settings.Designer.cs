@@ -44,11 +44,12 @@ namespace BrinoTra.Main.Properties {
         }
         
         /// <summary>
-        /// The address of the update feed (an UpdateInfo XML document); empty = no update check.
+        /// The address of the update feed (an UpdateInfo XML document): the feed stand-in on this
+        /// machine; empty = no update check.
         /// </summary>
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8751/update.xml")]
         public string UpdateFeedUrl {
             get {
                 return ((string)(this["UpdateFeedUrl"]));
