@@ -12,11 +12,9 @@ mid-month day at the latitude, mixed with an overcast sky by a clear-sky fractio
 the subtropical dry belt and the season; temperature and wind from latitude and season.
 
 Start: python3 stubs/NasaSse/nasa_sse_stub.py [port]   (default 8731, the NasaSseUrl setting)
-With --exit-on-eof after the port it stops when its standard input closes (used by the tests).
 """
 import math
 import sys
-import threading
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import parse_qs, urlparse
 
@@ -119,9 +117,4 @@ class Handler(BaseHTTPRequestHandler):
 if __name__ == "__main__":
     port = int(sys.argv[1]) if len(sys.argv) > 1 else 8731
     server = ThreadingHTTPServer(("127.0.0.1", port), Handler)
-    if "--exit-on-eof" in sys.argv:
-        def stop_at_eof():
-            sys.stdin.read()
-            server.shutdown()
-        threading.Thread(target=stop_at_eof, daemon=True).start()
     server.serve_forever()

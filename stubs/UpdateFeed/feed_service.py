@@ -9,14 +9,13 @@ the real service: it serves two plain files that a maintainer edits, from the fo
   GET /news.xml    the news document NewsChecker (006) reads: <News DateTime="..."> elements,
                    newest first, each holding the news text (HTML).
 
-Start: python3 stubs/UpdateFeed/feed_service.py [port] [folder] [--exit-on-eof]
+Start: python3 stubs/UpdateFeed/feed_service.py [port] [folder]
        (default port 8751, which the UpdateFeedUrl setting of 004 points at; the news is read
        from http://127.0.0.1:8751/news.xml once MELRIREXNewsUrl.txt in the machine-wide data
-       folder names it). With --exit-on-eof it stops when its standard input closes (tests).
+       folder names it).
 """
 import os
 import sys
-import threading
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 
 FILES = ("update.xml", "news.xml")
@@ -41,16 +40,10 @@ class Handler(BaseHTTPRequestHandler):
 
 
 def main():
-    args = [a for a in sys.argv[1:] if a != "--exit-on-eof"]
-    port = int(args[0]) if args else 8751
-    if len(args) > 1:
-        Handler.folder = args[1]
+    port = int(sys.argv[1]) if len(sys.argv) > 1 else 8751
+    if len(sys.argv) > 2:
+        Handler.folder = sys.argv[2]
     server = ThreadingHTTPServer(("127.0.0.1", port), Handler)
-    if "--exit-on-eof" in sys.argv:
-        def stop_at_eof():
-            sys.stdin.read()
-            server.shutdown()
-        threading.Thread(target=stop_at_eof, daemon=True).start()
     server.serve_forever()
 
 

@@ -1,10 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Runtime.CompilerServices;
-using System.Net.Sockets;
-using System.Threading;
 using BrinoTra.Types;
 using BrinoTra.Types.ChallengeResponse;
 using Xunit;
@@ -43,26 +38,20 @@ namespace BrinoTra.Tests
         [Fact]
         public void RegistrationThroughTheStandInIsRefusedAndLeavesTheInstallNotValid()
         {
-            int port = FreePort();
-            Process service = StartRegistrationService(port);
-            try
+            string log = Path.Combine(Path.GetTempPath(), "brinotra-weblog-" + Guid.NewGuid().ToString("N") + ".txt");
+            using (var service = new StandIn("RegistrationService/registration_service.py", "\"" + log + "\""))
             {
-                SetRegistrationUrl("http://127.0.0.1:" + port + "/Service.asmx");
+                SetRegistrationUrl(service.Url("Service.asmx"));
                 Assert.Equal(ChallengeResult.InvalidLicense, ValidInstall.IssueChallenge(SerialNumber));
                 Assert.False(ValidInstall.IsValidInstall());
                 Assert.False(File.Exists(ValidInstallBase.GetLicenseFullPath()));
-            }
-            finally
-            {
-                service.Kill();
-                service.Dispose();
             }
         }
 
         [Fact]
         public void UnreachableRegistrationServiceAsksForTheOfflineRegistration()
         {
-            SetRegistrationUrl("http://127.0.0.1:" + FreePort() + "/Service.asmx");
+            SetRegistrationUrl("http://127.0.0.1:" + StandIn.FreePort() + "/Service.asmx");
             Assert.Equal(ChallengeResult.Fallback, ValidInstall.IssueChallenge(SerialNumber));
             Assert.False(ValidInstall.IsValidInstall());
         }
@@ -93,42 +82,6 @@ namespace BrinoTra.Tests
             object settings = settingsType.GetProperty("Default").GetValue(null, null);
             settingsType.GetProperty("Item", new[] { typeof(string) })
                 .SetValue(settings, url, new object[] { "BrinoTra_Types_ChallengeResponse_MELRIREXWebServiceLogic" });
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
-        private static Process StartRegistrationService(int port, [CallerFilePath] string here = "")
-        {
-            string script = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "..", "stubs", "RegistrationService", "registration_service.py"));
-            string log = Path.Combine(Path.GetTempPath(), "brinotra-weblog-" + port + ".txt");
-            var process = Process.Start(new ProcessStartInfo("python3", "\"" + script + "\" " + port + " \"" + log + "\"")
-            {
-                UseShellExecute = false
-            });
-
-            for (int i = 0; i < 100; i++)
-            {
-                try
-                {
-                    using (new TcpClient("127.0.0.1", port))
-                    {
-                        return process;
-                    }
-                }
-                catch (SocketException)
-                {
-                    Thread.Sleep(100);
-                }
-            }
-            process.Kill();
-            throw new InvalidOperationException("The registration service stand-in did not start");
         }
     }
 }

@@ -9,8 +9,7 @@ using System.Threading;
 namespace BrinoTra.Tests
 {
     /// <summary>
-    /// Test helper: runs a python stand-in of stubs/ on a free port of this machine until disposed
-    /// (the stand-in stops when its standard input closes).
+    /// Test helper: runs a python stand-in of stubs/ on a free port of this machine until disposed.
     /// </summary>
     public sealed class StandIn : IDisposable
     {
@@ -19,14 +18,20 @@ namespace BrinoTra.Tests
 
         public StandIn(string script, string arguments = "", [CallerFilePath] string here = "")
         {
+            Port = FreePort();
+            string path = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "..", "stubs", script));
+            process = Process.Start(new ProcessStartInfo("python3", "\"" + path + "\" " + Port + " " + arguments) { UseShellExecute = false });
+            for (int i = 0; i < 50 && !Listening(); i++) Thread.Sleep(100);
+        }
+
+        /// <summary>A port of this machine that nothing listens on.</summary>
+        public static int FreePort()
+        {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            string path = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "..", "stubs", script));
-            process = Process.Start(new ProcessStartInfo("python3", "\"" + path + "\" " + Port + " " + arguments + " --exit-on-eof")
-                { UseShellExecute = false, RedirectStandardInput = true });
-            for (int i = 0; i < 50 && !Listening(); i++) Thread.Sleep(100);
+            return port;
         }
 
         public string Url(string path) => "http://127.0.0.1:" + Port + "/" + path;
@@ -39,7 +44,7 @@ namespace BrinoTra.Tests
 
         public void Dispose()
         {
-            process.StandardInput.Close();
+            process.Kill();
             process.WaitForExit(5000);
             process.Dispose();
         }
