@@ -1220,6 +1220,10 @@ namespace BrinoTra.Main
                 }
             }
 
+            // A report always shows the report manager (UpdateUIFromReport). It is shown before
+            // the buttons are placed: under Mono, a button first laid out at the zero width of the
+            // hidden manager can stay unmapped, a blank slot that takes no clicks.
+            ReportManagerIsVisible = true;
             panPluginPageButtons.Controls.Clear();
             // With no plugin pages, the button panel collapses to height 0.
             panPluginPageButtons.Size = new Size(200, 0);

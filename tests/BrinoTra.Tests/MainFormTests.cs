@@ -381,6 +381,48 @@ namespace BrinoTra.Tests
         }
 
         [Fact]
+        public void ThermalReportDroppedOverAnotherShowsBothPlugInPageButtonsAndEachOpensItsPage()
+        {
+            MultiImageTraceReport thermal = NewReport("Water heater");
+            thermal.ReportType = new ReportType("Thermal");
+            string[] files = { Save(NewReport("Roof"), "roof.spr"), Save(thermal, "water.spr") };
+            Start();
+            // the Thermal report is dropped on the window after a PV one: closing that one first
+            // folds the report manager away
+            foreach (string file in files)
+            {
+                var drop = new DataObject("FileNameW", new[] { file });
+                Answering(() => Call("MainForm_DragDrop", form, new DragEventArgs(drop, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy)), DialogResult.No);
+            }
+            Application.DoEvents();
+
+            var surface = Get<ReportSurface>("_reportSurface");
+            var buttons = Get<Panel>("panPluginPageButtons").Controls.Cast<Button>().OrderBy(b => b.Top).ToList();
+            Assert.Equal(new[] { "Thermal Inputs", "Thermal Savings" }, buttons.Select(b => b.Text));
+            var titles = new[] { "Thermal Data Input Assumptions", "Thermal Energy Cost Savings" };
+            for (int i = 0; i < buttons.Count; i++)
+            {
+                // on the screen: a button whose window is not mapped leaves one flat colour
+                Rectangle area = buttons[i].RectangleToScreen(buttons[i].ClientRectangle);
+                using (var shot = new Bitmap(area.Width, area.Height))
+                {
+                    using (Graphics g = Graphics.FromImage(shot))
+                    {
+                        g.CopyFromScreen(area.Location, Point.Empty, area.Size);
+                    }
+                    var colours = new HashSet<Color>();
+                    for (int x = 0; x < shot.Width; x++)
+                    {
+                        colours.Add(shot.GetPixel(x, shot.Height / 2));
+                    }
+                    Assert.True(colours.Count > 1, buttons[i].Text + " is a blank slot");
+                }
+                buttons[i].PerformClick();
+                Assert.Equal(titles[i], surface.GetPageTitle(surface.CurrentPage));
+            }
+        }
+
+        [Fact]
         public void ReportHealthListsWhatAnIncompleteReportLacks()
         {
             Start(Save(NewReport(string.Empty), "untitled.spr"));
