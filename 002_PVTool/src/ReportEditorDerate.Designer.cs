@@ -562,6 +562,7 @@ namespace PVTool
                 if (Math.Abs(derate - 0.0) > EPSILON)
                 {
                     txtDerateInverter.Text = derate.ToString(System.Globalization.CultureInfo.CurrentCulture);
+                    CalculateOverallDerate();
                 }
 
                 UpdateInverterCountSettings();
