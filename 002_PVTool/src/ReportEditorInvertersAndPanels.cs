@@ -138,9 +138,11 @@ namespace PVTool
                 if (ckbKnownPanels.Checked)
                 {
                     cmbPanelMake.SelectedIndex = cmbPanelMake.Items.IndexOf(config.PanelMake);
+                    FillPanelModels(cmbPanelMake.Text);
                     cmbPanelModel.SelectedIndex = GetPanelModelIndex(config.PanelModel);
 
                     cmbInverterMake.SelectedIndex = cmbInverterMake.Items.IndexOf(config.InverterMake);
+                    FillInverterModels(cmbInverterMake.Text);
                     cmbInverterModel.SelectedIndex = GetInverterModelIndex(config.InverterModel);
                 }
 
