@@ -449,12 +449,12 @@ namespace BrinoTra.Controls
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			// redraw the image and maintain the scale factor to the changing bounds
-			RectangleF scaledClippingRectangle = GetScaledClippingRectangle(Bounds);
+			RectangleF scaledClippingRectangle = GetScaledClippingRectangle(ClientRectangle);
 			e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
 			// Clears the whole control to white before the image is drawn, so areas the fitted
 			// image does not cover stay white.
-			e.Graphics.FillRectangle(Brushes.White, Bounds);
-			e.Graphics.DrawRectangle(Pens.White, Bounds);
+			e.Graphics.FillRectangle(Brushes.White, ClientRectangle);
+			e.Graphics.DrawRectangle(Pens.White, ClientRectangle);
 
 			PaintToGraphics(e.Graphics, scaledClippingRectangle);
 
