@@ -1241,17 +1241,14 @@ namespace BrinoTra.Controls
             bool nWay = colorBitImage.Width >= colorBitImage.Height;
             if (nWay)
             {
-                // This is true only if every mask pixel from longIdx to the end of the long side
-                // is white, across the whole short side, not just at longIdx.
+                // This is true only if every mask pixel at longIdx is white, across the whole
+                // short side.
                 for (int shortIdx = 0; shortIdx < colorBitImage.Height; shortIdx++)
                 {
-                    for (int idx = longIdx; idx < colorBitImage.Width; idx++)
+                    CvColor colorVal = (CvColor)colorBitImage[shortIdx, longIdx];
+                    if (colorVal.B == 0)
                     {
-                        CvColor colorVal = (CvColor)colorBitImage[shortIdx, idx];
-                        if (colorVal.B == 0)
-                        {
-                            return false;
-                        }
+                        return false;
                     }
                 }
             }
@@ -1260,13 +1257,10 @@ namespace BrinoTra.Controls
             {
                 for (int shortIdx = 0; shortIdx < colorBitImage.Width; shortIdx++)
                 {
-                    for (int idx = longIdx; idx < colorBitImage.Height; idx++)
+                    CvColor colorVal = (CvColor)colorBitImage[longIdx, shortIdx];
+                    if (colorVal.B == 0)
                     {
-                        CvColor colorVal = (CvColor)colorBitImage[idx, shortIdx];
-                        if (colorVal.B == 0)
-                        {
-                            return false;
-                        }
+                        return false;
                     }
                 }
             }
