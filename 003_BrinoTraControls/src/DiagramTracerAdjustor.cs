@@ -28,7 +28,7 @@ namespace BrinoTra.Controls
         private const int LineSegmentSnapDistance = 20;
         private const int _minimumRegionRoadFrontage = 30;
 
-		private static Color traceColor = Color.FromArgb(DefaultOpacity, Color.Yellow);
+		private Color traceColor = Color.FromArgb(DefaultOpacity, Color.Yellow);
         private static Color dataPointColor = Color.FromArgb(DefaultOpacity, Color.Red);
         private Pen tracePen;
         private Pen dataPointPen;
@@ -144,10 +144,10 @@ namespace BrinoTra.Controls
                             break;
                         }
                     }
-                    // This is break, not continue: the first orphan with no Inside point before it
-                    // ends all adoption, including later orphans that could have found one.
+                    // An orphan with no Inside point before it is skipped; later orphans are still
+                    // checked.
                     if (lastBoundary == -1)
-                        break;
+                        continue;
 
                     AddPointToDistanceRegion(lastBoundary, pointIndex);
                 }
@@ -451,8 +451,8 @@ namespace BrinoTra.Controls
 		}
 
 		/// <summary>
-		/// The colour is static, so setting it on one instance also changes the colour every other
-		/// instance returns. Each instance's pen is only rebuilt in its own setter.
+		/// The colour belongs to this instance, so setting it does not change other instances.
+		/// Each instance's pen is only rebuilt in its own setter.
 		/// </summary>
 		public Color TraceColor
 		{
