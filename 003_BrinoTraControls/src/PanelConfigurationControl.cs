@@ -503,9 +503,7 @@ namespace BrinoTra.Controls
 
                         // The point is found again by location inside DeletePoint; with nothing
                         // changed since the search above, the same index is found.
-                        LayoutDataPoint point = DeletePoint(unscaledMouseLocation);
-                        if (PointRemoved != null)
-                            PointRemoved(this, new LayoutDataPointEventArgs(point, unscaledMouseLocation));
+                        DeletePoint(unscaledMouseLocation);
                     }
                 }
                 else
@@ -572,7 +570,11 @@ namespace BrinoTra.Controls
 
         private LayoutDataPoint DeletePoint(PointF point)
         {
-            int index = FindPointIndexCloseToExpanded(point);
+            return DeletePointAt(FindPointIndexCloseToExpanded(point), point);
+        }
+
+        private LayoutDataPoint DeletePointAt(int index, PointF point)
+        {
             LayoutDataPoint layoutDataPoint = null;
             if(index > -1)
             {
@@ -586,8 +588,7 @@ namespace BrinoTra.Controls
                     index = _layoutDataPoints.Count - 1;
 
                 SelectedDataPointIndex = index;
-                // PointRemoved is raised here as well, so a right-click delete, which raises it
-                // again after DeletePoint returns, notifies handlers twice.
+                // PointRemoved is raised here, so callers do not raise it again.
                 if (PointRemoved != null)
                     PointRemoved(this, new LayoutDataPointEventArgs(layoutDataPoint, point));
             }
@@ -641,8 +642,10 @@ namespace BrinoTra.Controls
                 return;
 
             // Key moves work in display coordinates so that one key step is one displayed pixel,
-            // and the result is converted back to image coordinates. SelectedDataPoint is not
-            // checked for null, so a selection must exist.
+            // and the result is converted back to image coordinates. With no selection, nothing
+            // moves.
+            if (SelectedDataPoint == null)
+                return;
             PointF dataPoint = GetDataPoint(SelectedDataPoint, Bounds);
             dataPoint.X += xChange;
             dataPoint.Y += yChange;
@@ -671,10 +674,9 @@ namespace BrinoTra.Controls
                     return;
             }
 
-            // The point is located again by its image position through the expanded hit test, so
-            // when points lie close together a nearer, later point can be the one removed.
+            // The selected point is removed by its index.
             if (SelectedDataPointIndex != -1)
-                DeletePoint(GetDataPoint(SelectedDataPoint));
+                DeletePointAt(SelectedDataPointIndex, GetDataPoint(SelectedDataPoint));
         }
 
 
