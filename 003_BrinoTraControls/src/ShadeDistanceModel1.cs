@@ -179,12 +179,6 @@ namespace BrinoTra.Controls
                     }
                 }
 
-                // The accumulated offsets are updated before the collision checks and stay updated
-                // when a collision exception returns early, even though no point has been moved.
-                shadeDistanceInfo.UpDown += upDown;
-                shadeDistanceInfo.ForwardBackward += forwardBackward;
-                shadeDistanceInfo.RightLeft += rightLeft;
-
                 // Forward is checked at azimuth 0, right at 90 and left at -90. Backward and
                 // up/down moves are never checked for collisions.
                 if (forwardBackward > 0.0 && ObstructionCollision(0.0, forwardBackward))
@@ -193,6 +187,11 @@ namespace BrinoTra.Controls
                     throw new RightLeftCollision(); // back up if a collision occurs. Right movement only.
                 if (rightLeft < 0.0 && ObstructionCollision(-90.0, -rightLeft))
                     throw new RightLeftCollision(); // back up if a collision occurs. Left movement only.
+
+                // The accumulated offsets are updated only after the collision checks pass.
+                shadeDistanceInfo.UpDown += upDown;
+                shadeDistanceInfo.ForwardBackward += forwardBackward;
+                shadeDistanceInfo.RightLeft += rightLeft;
 
                 foreach (ShadeDataPoint dataPoint in shadeDistanceInfo.ShadeDataPoints)
                 {
@@ -279,6 +278,12 @@ namespace BrinoTra.Controls
             }
             shadeDistanceInfo.BlockedShadeDataPoints.Clear();
 
+            // RegionBlockingList is cleared on every region.
+            foreach (DistanceObstructionRegion currentRegion in shadeDistanceInfo.DistanceObstructionRegions)
+            {
+                currentRegion.RegionBlockingList.Clear();
+            }
+
             // cleanup from previous 'analyze' sessions.
             foreach (ShadeDataPoint dataPoint in shadeDistanceInfo.ShadeDataPoints)
             {
@@ -292,10 +297,6 @@ namespace BrinoTra.Controls
                             currentRegion.Distance = dataPoint.Distance;
                             break;
                         }
-                        // RegionBlockingList is cleared only on regions checked before the
-                        // matching RegionId is found. The break skips the matching region and
-                        // every region after it.
-                        currentRegion.RegionBlockingList.Clear();
                     }
                 }
             }
@@ -891,9 +892,10 @@ namespace BrinoTra.Controls
                     movePoint.RegionId = region.RegionId;
                     movePoint.DistanceObstructionRegion = region;
                     // Points pulled at the start go right after the start marker, at index 1 in
-                    // the region and one past the marker on the curve.
+                    // the region and one past the marker on the curve. The removal above moved the
+                    // marker down one place, so that is its old index.
                     region.ShadeDataPoints.Insert(1, movePoint);
-                    obstructionCurve.Insert(startPointIndex + 1, movePoint);
+                    obstructionCurve.Insert(startPointIndex, movePoint);
                 }
             }
 
