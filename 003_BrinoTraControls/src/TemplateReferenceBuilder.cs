@@ -605,10 +605,11 @@ namespace BrinoTra.Controls
             DataOffsets.RemoveAt(dataPointIndex);
             // The selection check runs after the removal, so an index that still equals the
             // selected one means the selected point itself was deleted and is cleared. If a point
-            // before the selected one is removed, the stored index is not shifted and ends up on
-            // the following point.
+            // before the selected one is removed, the stored index is shifted down so it stays on
+            // the same point.
             bool isCurrentlySelected = dataPointIndex == selectedDataPointIndex;
             if (isCurrentlySelected) SelectDataPoint(-1);
+            else if (dataPointIndex < selectedDataPointIndex) selectedDataPointIndex--;
             if (DataPointDeleted != null)
                 DataPointDeleted(this, new DataPointEventArgs(dataPoint, isCurrentlySelected));
         }
@@ -635,8 +636,8 @@ namespace BrinoTra.Controls
         /// </summary>
         public void ClearDataPoints()
         {
-            // The selection index is left as it is, so it can point past the end of the now empty
-            // list.
+            // The selection index is cleared along with the list.
+            selectedDataPointIndex = -1;
             DataOffsets.Clear();
             Invalidate();
         }
@@ -738,8 +739,9 @@ namespace BrinoTra.Controls
 
             SetImage(aeTemplate.ImageInfo.GetImage(), 1.0f, true);
             ReferenceDistance = aeTemplate.ReferenceDistance;
-            // The existing points are replaced, not merged. The selection index is not reset here,
-            // so it may point past the new list.
+            // The existing points are replaced, not merged. The selection index is reset here,
+            // so it cannot point past the new list.
+            selectedDataPointIndex = -1;
             DataOffsets.Clear();
             DataOffsets.AddRange(aeTemplate.AngleEstimatorDataPoints);
 
@@ -776,6 +778,7 @@ namespace BrinoTra.Controls
             Purpose = template.TemplateInfo.Purpose;
             TemplateIdentity = template.TemplateInfo.TemplateIdentity;
             ReferenceDistance = template.ReferenceDistance;
+            selectedDataPointIndex = -1;
             DataOffsets.Clear();
             DataOffsets.AddRange(template.DataPoints);
 
