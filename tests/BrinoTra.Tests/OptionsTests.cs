@@ -92,6 +92,7 @@ namespace BrinoTra.Tests
         [Fact]
         public void OkSavesThePagesIntoTheConfigurationFileAndCancelDoesNot()
         {
+            UserConfiguration.GetSingleton().IdealTilt = -30;
             OpenOptions(f =>
             {
                 f.Controls.OfType<ListBox>().Single().SelectedIndex = 6;   // Column Appearance
@@ -102,6 +103,8 @@ namespace BrinoTra.Tests
             string saved = File.ReadAllText(configFile);
             Assert.Contains("<MaxReportColumnsPerPage>3</MaxReportColumnsPerPage>", saved);
             Assert.Contains("<EnableDeciduousShadingForPV>True</EnableDeciduousShadingForPV>", saved, StringComparison.OrdinalIgnoreCase);
+            // The ideal orientation page kept the negative tilt it was opened with.
+            Assert.Equal(-30, UserConfiguration.GetSingleton().IdealTilt);
 
             // the page shown last opens first; Cancel keeps the saved value
             string shown = OpenOptions(f =>

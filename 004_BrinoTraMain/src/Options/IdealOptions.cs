@@ -27,8 +27,8 @@ namespace BrinoTra.Main.Options
             }
             else
             {
-                // Math.Abs drops the sign, so a saved tilt of -30 reloads as "30.00" in en-US.
-                txtIdealTilt.Text = Math.Abs(uc.IdealTilt).ToString("n2", System.Globalization.CultureInfo.CurrentCulture);
+                // The sign is kept, so a saved tilt of -30 reloads as "-30.00" in en-US.
+                txtIdealTilt.Text = uc.IdealTilt.ToString("n2", System.Globalization.CultureInfo.CurrentCulture);
             }
 
             if (uc.IdealAzimuth == -1)
