@@ -3194,6 +3194,13 @@ namespace BrinoTra.Main {
                 Report.AnalysisSettings.WeatherDataSource = WeatherDataSource.EnergyPlusWeatherStation;
                 cbOverrideWeatherStation.Enabled = true;
             }
+            else if (_location == null)
+            {
+                //No location yet - switch back to the weather station
+                ++_ignoreEvent;
+                rbWeatherStation.Checked = true;
+                --_ignoreEvent;
+            }
             else
             {
                 //Present the user with the choice of NASA or built-in daily weather data input form
