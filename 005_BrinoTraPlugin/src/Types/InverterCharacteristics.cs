@@ -147,10 +147,11 @@ namespace BrinoTra.Plugin.Types
             {
                 // The current list is emptied even when value is null, so assigning null clears
                 // all strings.
+                var source = value == null ? null : new List<InverterString>(value);
                 _inverterStrings.Clear();
-                if (value != null)
+                if (source != null)
                 {
-                    foreach (InverterString inverterString in value)
+                    foreach (InverterString inverterString in source)
                     {
                         // Stores clones, not the caller's objects. Later changes to the passed
                         // strings do not reach this inverter, and InverterGuid is not reassigned
