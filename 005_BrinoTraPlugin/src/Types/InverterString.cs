@@ -49,10 +49,11 @@ namespace BrinoTra.Plugin.Types
             {
                 // The backing list is reused, never replaced, so a reference obtained from the
                 // getter stays valid.
+                PanelCharacteristics[] incoming = value != null ? value.ToArray() : null;
                 _collection.Clear();
-                if (value != null)
+                if (incoming != null)
                 {
-                    foreach (PanelCharacteristics panel in value)
+                    foreach (PanelCharacteristics panel in incoming)
                     {
                         // Each incoming panel is stamped with this string's Guid and stored by
                         // reference, not copied. Set Guid before assigning panels, or they carry
