@@ -87,6 +87,7 @@ namespace BrinoTra.Tests
         public void SavedReportReopensWithTheSameData()
         {
             MultiImageTraceReport report = ReportFixtures.TwoTracedImageReport();
+            report.PanelCharacteristics = new PanelCharacteristics { WidthMeters = 1.0, HeightMeters = 1.6 };
             string path = Path.Combine(Path.GetTempPath(), "brinotra-" + Guid.NewGuid().ToString("N") + ".spr");
             try
             {
@@ -97,6 +98,8 @@ namespace BrinoTra.Tests
                 Assert.Equal(report.Company.Name, opened.Company.Name);
                 Assert.Equal(report.InvariantDeclination, opened.InvariantDeclination);
                 Assert.Equal(report.Location.Latitude, opened.Location.Latitude);
+                Assert.Equal(1.0, opened.PanelCharacteristics.WidthMeters);
+                Assert.Equal(1.6, opened.PanelCharacteristics.HeightMeters);
                 Assert.Equal(report.AnalysisSettings.WeatherStation.WmoNumber, opened.AnalysisSettings.WeatherStation.WmoNumber);
                 Assert.Equal(report.SystemPictureLayout.LayoutDataPoints.Select(p => p.UniqueId), opened.SystemPictureLayout.LayoutDataPoints.Select(p => p.UniqueId));
                 // Opening sorts the images by their layout point.

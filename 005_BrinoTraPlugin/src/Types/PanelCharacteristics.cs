@@ -217,7 +217,7 @@ namespace BrinoTra.Plugin.Types
                 // When the condition holds, width and height are derived from the area. For
                 // example, 1.6 m² gives width √1.6 × 0.7701 ≈ 0.974 m and height 1.6 / 0.974 ≈
                 // 1.643 m.
-                if ((_heightMeters <= 0.01) || (_widthMeters >= 0.01))
+                if ((_heightMeters <= 0.01) || (_widthMeters <= 0.01))
                 {
                     _widthMeters = Math.Sqrt(_areaSquareMeters) * WidthToSqrtOfAreaRatio;
                     _heightMeters = _areaSquareMeters / _widthMeters;
