@@ -36,7 +36,7 @@ namespace BrinoTra.Types.ColumnCalculations {
                 location.X += width;
                 // The superscript is two thirds of the font size, shifted up by a third of the
                 // base text height.
-                using (var superscript = new Font(font.FontFamily, 2 * font.Size / 3, font.Style, GraphicsUnit.Inch)) {
+                using (var superscript = new Font(font.FontFamily, 2 * font.Size / 3, font.Style, font.Unit)) {
                     width = graphics.MeasureString("2", superscript).ToSize().Width;
                     graphics.DrawString("2", superscript, Brushes.Black, new PointF(location.X, location.Y - (baseSize.Height / 3)));
                 }
