@@ -85,7 +85,13 @@ namespace BrinoTra.Types.ColumnCalculations
         {
             try
             {
-                // If the name add fails after the id add succeeded, the id entry stays behind.
+                // Duplicates are checked before any lookup is changed, so a rejected add leaves no
+                // entry behind.
+                if (calculationsById.ContainsKey(calculation.Id) || calculationsByName.ContainsKey(calculation.Title)
+                    || (calculation.GetType() != typeof(PluginCalculation) && calculationsByType.ContainsKey(calculation.GetType())))
+                {
+                    return false;
+                }
                 calculationsById.Add(calculation.Id, calculation);
                 calculationsByName.Add(calculation.Title, calculation);
 
