@@ -10,8 +10,8 @@ namespace BrinoTra.Types
     public class DeclinationData
     {
         /// <summary>
-        /// Matches forms such as "-12d 30m"; the match may sit anywhere in the string, but parsing
-        /// below still splits from its start.
+        /// Matches forms such as "-12d 30m"; the match may sit anywhere in the string, and parsing
+        /// below splits only the matched part.
         /// </summary>
         private const String DeclinationStringPattern = @"-?[0-9]{1,3}d\s*-?[0-9]{1,2}m";
         private readonly double degrees;
@@ -42,12 +42,12 @@ namespace BrinoTra.Types
             {
                 return false;
             }
-            // Splitting uses the first 'd' and 'm' in the whole string, so text before the matched
-            // part ends up in the degree substring.
-            int dIndex = declinationString.IndexOf('d');
-            int mIndex = declinationString.IndexOf('m');
-            String degreeString = declinationString.Substring(0, dIndex);
-            String minuteString = declinationString.Substring(dIndex + 1, mIndex - dIndex - 1);
+            // Splitting uses the first 'd' and 'm' in the matched part, so text around it is
+            // ignored.
+            int dIndex = match.Value.IndexOf('d');
+            int mIndex = match.Value.IndexOf('m');
+            String degreeString = match.Value.Substring(0, dIndex);
+            String minuteString = match.Value.Substring(dIndex + 1, mIndex - dIndex - 1);
             int degrees = Int32.Parse(degreeString, System.Globalization.CultureInfo.CurrentCulture);
             int minutes = Int32.Parse(minuteString, System.Globalization.CultureInfo.CurrentCulture);
             declinationData = new DeclinationData(DetermineDecimalDegrees(degrees, minutes));
@@ -105,7 +105,7 @@ namespace BrinoTra.Types
             Resources.TextMessages.Culture = System.Globalization.CultureInfo.InvariantCulture;
             try
             {
-                return string.Format(System.Globalization.CultureInfo.InvariantCulture, Resources.TextMessages.DegreesAndMinutes, this.Degrees, this.Minutes.ToString("00", System.Globalization.CultureInfo.InvariantCulture));
+                return string.Format(System.Globalization.CultureInfo.InvariantCulture, Resources.TextMessages.DegreesAndMinutes, this.Degrees, (this.degrees < 0 && this.Degrees == 0 ? -this.Minutes : this.Minutes).ToString("00", System.Globalization.CultureInfo.InvariantCulture));
             }
             finally
             {
@@ -115,7 +115,7 @@ namespace BrinoTra.Types
 
         public String ToCurrentCultureString()
         {
-            return string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.TextMessages.DegreesAndMinutes, this.Degrees, this.Minutes.ToString("00", System.Globalization.CultureInfo.CurrentCulture));
+            return string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.TextMessages.DegreesAndMinutes, this.Degrees, (this.degrees < 0 && this.Degrees == 0 ? -this.Minutes : this.Minutes).ToString("00", System.Globalization.CultureInfo.CurrentCulture));
         }
 
         public override String ToString()

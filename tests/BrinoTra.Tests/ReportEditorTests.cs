@@ -231,6 +231,11 @@ namespace BrinoTra.Tests
             // WMM2025 test value: 2027.5, sea level, 13 S 59 W: declination -17.49 degrees.
             double declination = Geomag70.GetDeclination(new DateTime(2027, 7, 2), -13, -59).InDegrees();
             Assert.Equal(-17.49, declination, 1);
+
+            // A westerly declination under one degree keeps its sign in the text the report stores.
+            DeclinationData stored;
+            Assert.True(DeclinationData.TryParse(new DeclinationData(-0.5).ToInvariantString(), out stored));
+            Assert.Equal(-0.5, stored.InDegrees(), 6);
         }
     }
 }
