@@ -114,6 +114,7 @@ namespace BrinoTra.Types.ImageProcessing
                 switch (i)
                 {
                     case 0:
+                    case 6:
                         r = v;
                         g = t;
                         b = p;
@@ -138,8 +139,8 @@ namespace BrinoTra.Types.ImageProcessing
                         g = p;
                         b = v;
                         break;
-                    // A hue of exactly 360 gives sector 6, which falls here and is handled like
-                    // sector 5.
+                    // A hue of exactly 360 gives sector 6, which is handled like sector 0 above,
+                    // since 360 degrees is the same hue as 0.
                     default:		// case 5:
                         r = v;
                         g = p;
