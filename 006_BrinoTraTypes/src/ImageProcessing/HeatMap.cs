@@ -50,7 +50,7 @@ namespace BrinoTra.Types.ImageProcessing
             bmp.SetResolution(96, 96);
 
             // lock for faster processing - allows iteration over pixels
-            BitmapData data = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.ReadOnly, bmp.PixelFormat);
+            BitmapData data = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.WriteOnly, bmp.PixelFormat);
             unsafe
             {
                 var p = (Byte*)(void*)data.Scan0.ToPointer();
