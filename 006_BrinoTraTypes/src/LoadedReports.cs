@@ -82,6 +82,11 @@ namespace BrinoTra.Types
 			}
 			//remove it
 			reports.RemoveAt(index);
+			//keep the same report current when an earlier one is removed
+			if (index < currentIndex)
+			{
+				currentIndex--;
+			}
 			//change current index if necessary, which may set it to -1 if last report was removed.
 			if (currentIndex >= reports.Count)
 			{
