@@ -41,7 +41,7 @@ namespace BrinoTra.Types
                 DoDebugAndLogging(
                     string.Format(CultureInfo.InvariantCulture,
                                   "MELRIREXPlugin::{0}] Exception encountered for plugin: '{1}', version: '{2}'", methodName,
-                                  m_tool.GetPluginName, m_tool.GetPluginVersion),
+                                  SafeToolInfo(t => t.GetPluginName), SafeToolInfo(t => t.GetPluginVersion)),
                     anyException);
             }
         }
@@ -59,8 +59,8 @@ namespace BrinoTra.Types
 
                 DoDebugAndLogging(
                     string.Format(CultureInfo.InvariantCulture,
-                                  "MELRIREXPlugin::{0}] Exception encountered for plugin: {1}, version: {2}", methodName, m_tool.GetPluginName,
-                                  m_tool.GetPluginVersion),
+                                  "MELRIREXPlugin::{0}] Exception encountered for plugin: {1}, version: {2}", methodName, SafeToolInfo(t => t.GetPluginName),
+                                  SafeToolInfo(t => t.GetPluginVersion)),
                     anyException);
 
                 // In the case where we are doing a return
@@ -105,6 +105,18 @@ namespace BrinoTra.Types
             ProtectedExecute("RestoreDefaultSettings", m_tool.RestoreDefaultSettings);
         }
 
+
+        private string SafeToolInfo(Func<IPluginBase, string> getter)
+        {
+            try
+            {
+                return getter(m_tool);
+            }
+            catch (Exception)
+            {
+                return "unknown";
+            }
+        }
 
         public static void DoDebugAndLogging(string msg, Exception e)
         {
