@@ -30,11 +30,13 @@ namespace BrinoTra.Types
                 first = false;
             }
             HTML.Append("</body></html>");
+            this.newsWebBrowser.DocumentCompleted += delegate(object s, WebBrowserDocumentCompletedEventArgs ev)
+            {
+                HtmlDocument doc = this.newsWebBrowser.Document;
+                if(doc != null)
+                    doc.Click += new HtmlElementEventHandler(hd_Click);
+            };
             this.newsWebBrowser.DocumentText = HTML.ToString();
-            
-            HtmlDocument doc = this.newsWebBrowser.Document;
-            if(doc != null)
-                doc.Click += new HtmlElementEventHandler(hd_Click);
         }
 
         protected override void OnLoad(EventArgs e)
