@@ -509,6 +509,11 @@ namespace BrinoTra.Types
                         }
 
                         yearTilt += tiltInc;
+                        // An increment this close to zero, or below it, computes a single tilt.
+                        if (tiltInc < EPSILON)
+                        {
+                            break;
+                        }
                     }
 
                     yearAzimuth += azimuthInc;
@@ -817,14 +822,13 @@ namespace BrinoTra.Types
             // 0, 5).
             azimuthSteps = Math.Abs(azimuthInc - 0) < EPSILON ? 1 : (int)(azimuthDiff/azimuthInc);
             int tiltSteps = Math.Abs(tiltInc - 0) < EPSILON ? 1 : (int)(tiltDiff/tiltInc);
-            // A range shorter than one increment truncates to zero steps. It is raised to 1 so
-            // that the start value is still computed.
-            if (azimuthSteps == 0)
+            // A count of zero or less is raised to 1 so that the start value is still computed.
+            if (azimuthSteps <= 0)
             {
                 azimuthSteps = 1;
             }
 
-            if (tiltSteps == 0)
+            if (tiltSteps <= 0)
             {
                 tiltSteps = 1;
             }
