@@ -158,16 +158,18 @@ namespace BrinoTra.Tests
         {
             var sacramento = new CityStateLocation("Sacramento", "CA", "USA", 38.58, -121.49);
             Types.WdfFile.WdfFile wdf = Types.WdfFile.WdfFile.Load(WbanManager.DetermineClosestStation(sacramento).WmoNumber);
-            Func<double, double> yearly = azimuth =>
+            Func<double, ModuleType, double> yearly = (azimuth, moduleType) =>
             {
                 double[][] temperature;
-                return PVWattsCalculator.CalculateHourly(wdf, 4, 0.77, TiltMode.Fixed, 30, azimuth, ModuleType.Standard, out temperature)
+                return PVWattsCalculator.CalculateHourly(wdf, 4, 0.77, TiltMode.Fixed, 30, azimuth, moduleType, out temperature)
                     .Values.SelectMany(hours => hours.Values).Sum(hour => hour.ACEnergy);
             };
 
-            double south = yearly(180), north = yearly(0);
+            double south = yearly(180, ModuleType.Standard), north = yearly(0, ModuleType.Standard);
             Assert.True(north > 0);
             Assert.True(south > 1.3 * north, $"south {south}, north {north}");
+            // Thin film loses less to the summer heat than the standard module at the same site.
+            Assert.True(yearly(180, ModuleType.ThinFilm) > south);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -57,9 +58,10 @@ namespace BrinoTra.Types.PVWatts
 
 
         /// <summary>
-        /// Caching mechanism for PV Watts calculations.
+        /// Caching mechanism for PV Watts calculations, one cache per module type, since the
+        /// module type sets the degradation used in the calculation.
         /// </summary>
-        private static readonly PVWattsCache dataCache = new PVWattsCache();
+        private static readonly ConcurrentDictionary<ModuleType, PVWattsCache> moduleTypeCaches = new ConcurrentDictionary<ModuleType, PVWattsCache>();
 
 
         /* DESCRIPTION:  Calculates the hourly A/C output of a pv array arranged as a regular open rack given the solar position, array tilt, and array azimuth     */
@@ -96,16 +98,16 @@ namespace BrinoTra.Types.PVWatts
             }
 
             Dictionary<Month, Dictionary<SampleHour, PVWattsResultHourly>> outputData;
-            // The cache key leaves out the DC rate, the derate and the module type, even though
-            // the module type sets the degradation used inside the calculation. A cache hit can
-            // therefore carry a degradation from an earlier call.
-            if (dataCache.Lookup(wdfFile.Header.WMO, tiltMode, tiltAngle, azimuth, out outputData, out yearlyTemperature) == false)
+            // The cache key leaves out the DC rate and the derate. The module type sets the
+            // degradation used inside the calculation, so each module type has its own cache.
+            PVWattsCache moduleCache = moduleTypeCaches.GetOrAdd(moduleType, t => new PVWattsCache());
+            if (moduleCache.Lookup(wdfFile.Header.WMO, tiltMode, tiltAngle, azimuth, out outputData, out yearlyTemperature) == false)
             {
                 // data was not cached.  Perform calculation and add to cache.
                 outputData = CalculateHourlyStep1(wdfFile, tiltMode, ref tiltAngle, ref azimuth, out yearlyTemperature);
 
                 // add item to the cache
-                dataCache.Add(wdfFile.Header.WMO, outputData, yearlyTemperature, tiltMode, tiltAngle, azimuth);
+                moduleCache.Add(wdfFile.Header.WMO, outputData, yearlyTemperature, tiltMode, tiltAngle, azimuth);
             }
 
             // create a new output dictionary, because this one does not appear in the cache
