@@ -124,7 +124,6 @@ namespace BrinoTra.Types.ReportConversions
             // divides twice.
             report.AnalysisSettings.ElectricCost /= 100;
             report = VersionChanges(report);
-            report = ReportConverter400.ConvertTo400(report);
             return report;
         }
     }
