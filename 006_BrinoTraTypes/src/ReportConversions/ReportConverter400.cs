@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Security;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
@@ -408,8 +409,8 @@ namespace BrinoTra.Types.ReportConversions
 
                 if (foundPlugin)
                 {
-                    // Values are inserted without XML escaping, so a legacy value containing
-                    // markup characters makes the fragment malformed and the reader throws.
+                    // Values are XML-escaped before insertion, so a legacy value containing
+                    // markup characters still yields a well-formed fragment.
                     string xml = string.Format(CultureInfo.InvariantCulture,
                                                "<CSIToolData xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" " +
                                                "xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\">" +
@@ -425,8 +426,11 @@ namespace BrinoTra.Types.ReportConversions
                                                "<OptimalTilt>{7}</OptimalTilt>" +
                                                "<OptimalAzimuth>{8}</OptimalAzimuth>" +
                                                "<WebStatus>Current</WebStatus>" +
-                                               "</CSIToolData>", utility, customer, cecRating, csiRating,
-                                               designFactor, incentiveRate, incentive, optimalTilt, optimalAzimuth);
+                                               "</CSIToolData>", SecurityElement.Escape(utility), SecurityElement.Escape(customer),
+                                               SecurityElement.Escape(cecRating), SecurityElement.Escape(csiRating),
+                                               SecurityElement.Escape(designFactor), SecurityElement.Escape(incentiveRate),
+                                               SecurityElement.Escape(incentive), SecurityElement.Escape(optimalTilt),
+                                               SecurityElement.Escape(optimalAzimuth));
                     // LoadReportData expects a reader already positioned on the root element, the
                     // same way Open passes it after reading the element.
                     XmlTextReader reader = new XmlTextReader(xml, XmlNodeType.Element, null);
