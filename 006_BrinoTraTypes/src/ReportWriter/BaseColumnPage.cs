@@ -544,7 +544,7 @@ namespace BrinoTra.Types.ReportWriter
                     pageIndex++;
                     pageColumnsToRender.Add(new List<ColumnData>());
                     columnCount = 0;
-                    pageColumnsToRender[pageIndex] = new List<ColumnData> { monthColumn };
+                    pageColumnsToRender[pageIndex] = monthColumn == null ? new List<ColumnData>() : new List<ColumnData> { monthColumn };
                     availableWidth = size.Width - (monthColumn == null ? 0 : monthColumn.Width);
                 }
 
