@@ -477,10 +477,11 @@ namespace BrinoTra.Types.ReportWriter
 								downUsableDocumentSize -= generateReport.BlankLine(1);
 							}
 							if (index != 0) labeledDataTable.Rows.Add(new object[] { "", "" });
-							// When less than 300 units remain, the height budget is reset to the
-							// full page and the header is written again.
+							// When less than 300 units remain, a new page is started, the height
+							// budget is reset to the full page and the header is written again.
 							if (downUsableDocumentSize < 300)
 							{
+								NewPage(generateReport);
 								downUsableDocumentSize = size.Height;
 								downUsableDocumentSize -= generateReport.WriteHeader(pluginPageInfo);
 							}
