@@ -64,7 +64,7 @@ namespace BrinoTra.Types.ReportWriter
                         // Starts a new page so the disclaimer is not split across pages.
                         verticalSpaceRemaining = WritePageHeader(generateReport, pageInfo, false);
                     }
-                    generateReport.WriteLine(shadeDisclaimer, FontType.Default);
+                    verticalSpaceRemaining -= generateReport.WriteLine(shadeDisclaimer, FontType.Default);
                 }
 
                 if (UserConfiguration.GetSingleton().SideBySideImages)
