@@ -107,12 +107,11 @@ namespace BrinoTra.Types.Serialization {
             if (summaryLine == null)
                 return null;
 
-            // A summary line with a null Description or Value throws here, even though a null line
-            // itself is allowed.
+            // A null Description or Value is copied as null, just as a null line itself is allowed.
             return new ColumnSingleMonthDataSummaryLine {
                                                             DataType = summaryLine.DataType,
-                                                            Description = (string)summaryLine.Description.Clone(),
-                                                            Value = (string)summaryLine.Value.Clone(),
+                                                            Description = CloneString(summaryLine.Description),
+                                                            Value = CloneString(summaryLine.Value),
                                                         };
         }
 
