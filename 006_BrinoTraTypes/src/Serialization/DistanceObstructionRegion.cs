@@ -402,7 +402,7 @@ namespace BrinoTra.Types.Serialization
                     clippingPath.AddCurve(controlPoints, 0.0f);
                     using (Region clippingRegion = new Region(clippingPath))
                     {
-                        graphics.SetClip(clippingRegion, CombineMode.Union);
+                        graphics.SetClip(clippingRegion, CombineMode.Intersect);
                         // Reference comparison; only the region the host has selected gets the
                         // gradient fill.
                         graphics.FillRegion((Host.SelectedRegion == this) ? selectedDistanceBrush : distanceBrush, region);
