@@ -251,15 +251,14 @@ namespace BrinoTra.Types.Serialization
 
 								try
 								{
-									// Only the first run of digits and dots is taken, so a minus
-									// sign is dropped. Text holding more than one dot can still
-									// make Double.Parse throw below.
-									m = Regex.Match(cell.Value, @"[0-9.]+");
+									// Only the first number is taken, with a dot or a comma as the
+									// decimal mark, so a minus sign is dropped.
+									m = Regex.Match(cell.Value, @"[0-9]*[.,]?[0-9]+");
 									if (!m.Success)
 									{
 										continue;
 									}
-									resultText = m.Value;
+									resultText = m.Value.Replace(',', '.');
 								}
 								catch (ArgumentException)
 								{
@@ -269,7 +268,7 @@ namespace BrinoTra.Types.Serialization
 
 								// The cell text looks like "(X.X%)", so the matched digits are a
 								// percent. For example, "(85.2%)" matches "85.2" and adds 0.852.
-								totalNum += Double.Parse(resultText) / 100; //the result was a percent; must convert
+								totalNum += Double.Parse(resultText, CultureInfo.InvariantCulture) / 100; //the result was a percent; must convert
 								totalDenom += 1;
 							}
 						}
@@ -500,10 +499,10 @@ namespace BrinoTra.Types.Serialization
 
 				// Aggregate the data from each image together into a list
 				List<ColumnData> multiImageArray = new List<ColumnData>();
-				// This loop covers every image, not just the enabled ones, while the column list
-				// above comes from the first enabled image. Each calculation's CombineColumnData
-				// receives one entry per image, in the same order as Images.
-				foreach (ReportImage imageInfo in Images)
+				// This loop covers only the enabled images, and the column list above comes from
+				// the first enabled image. Each calculation's CombineColumnData receives one entry
+				// per enabled image, in the same order as Images.
+				foreach (ReportImage imageInfo in enabledReportImages)
 				{
 					multiImageArray.Add(imageInfo.GetColumnDataForCalculation(columnCalculation));
 				}
@@ -987,9 +986,12 @@ namespace BrinoTra.Types.Serialization
 
 		List<string> IReport.GetAggregateColumnDataById(Guid id)
 		{
-			// This throws when AggregateColumnData is null, which happens after an aggregation
-			// with no enabled images. The private overload with the same name checks for null
-			// first.
+			// AggregateColumnData is null after an aggregation with no enabled images, and
+			// null is returned then, as the private overload with the same name does.
+			if (AggregateColumnData == null)
+			{
+				return null;
+			}
 			foreach (ColumnData cd in AggregateColumnData)
 			{
 				if (cd.ColumnId == id)
