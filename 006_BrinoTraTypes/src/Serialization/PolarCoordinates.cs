@@ -48,9 +48,9 @@ namespace BrinoTra.Types.Serialization
             {
                 PointF p = value;
                 Distance = Math.Sqrt(p.X*p.X + p.Y*p.Y);
-                // Asin only returns -pi/2..pi/2, so a point with negative X comes back mirrored to
-                // the right side. A zero-length point gives 0/0, so the angle becomes NaN.
-                AngleInRadians = Math.Asin(p.Y/Distance);
+                // Atan2 keeps the quadrant, so a point with negative X stays on the left side.
+                // A zero-length point gives an angle of 0.
+                AngleInRadians = Math.Atan2(p.Y, p.X);
             }
         }
 
@@ -71,7 +71,7 @@ namespace BrinoTra.Types.Serialization
             {
                 PointF p = value;
                 this.Distance = Math.Sqrt(p.X * p.X + p.Y * p.Y);
-                var angle = Math.Asin(p.Y / Distance);
+                var angle = Math.Asin(-p.Y / Distance);
                 // Unlike PointF, this setter checks the sign of X and uses pi minus the angle when
                 // X is negative, so left-side points keep their side. Example: (-1, 0) gives angle
                 // pi.
