@@ -175,8 +175,8 @@ namespace BrinoTra.Types.Serialization
             // Calculating the ideal and actual PV watts at the same time causes problems
             // since we use different tilt angles.  Avoid that problem by jamming the
             // ideal results into both.
-            if (Math.Abs(analysisSettings.TiltAngle.Angle - idealTilt) < 0.0001 &&
-                Math.Abs(analysisSettings.Azimuth - idealAzimuth) < 0.00001)
+            if (Math.Abs(tiltAngle - idealTilt) < 0.0001 &&
+                Math.Abs(azimuth - idealAzimuth) < 0.00001)
             {
                 pvWattsActual = pvWattsIdeal;
             }
