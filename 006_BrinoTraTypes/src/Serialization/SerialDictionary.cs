@@ -20,14 +20,16 @@ namespace BrinoTra.Types.Serialization
         }
 
         /// <summary>
-        /// Reading this property rebuilds the flat list from the dictionary, for example {a:1, b:2}
-        /// becomes [a, 1, b, 2]. Setting it stores the list so it can be rebuilt into the
-        /// dictionary later.
+        /// Reading this property rebuilds the flat list from the dictionary once it is loaded, for
+        /// example {a:1, b:2} becomes [a, 1, b, 2]. Setting it stores the list so it can be
+        /// rebuilt into the dictionary later.
         /// </summary>
         public List<object> SerializeableDictionaryData
         {
             get
             {               
+                if (!isDeserialized)
+                    return _serializeableData;
                 _serializeableData.Clear();
                 foreach (var kvp in data)
                 {
