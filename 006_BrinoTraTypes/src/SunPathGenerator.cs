@@ -1432,10 +1432,9 @@ namespace BrinoTra.Types
 					dfHour /= df[h].Length;
 					directNormal[h] = dnHour;
 					diffuse[h] = dfHour;
-					// reflectance[h] was summed once per day, so dividing by 24 gives the average
-					// only when a month's day count matches; a 31-day month of 0.2 values gives
-					// 6.2 / 24, about 0.26.
-					reflectance[h] /= 24;
+					// reflectance[h] was summed once per day, so dividing by the month's day count
+					// gives the average.
+					reflectance[h] /= dim[month];
 				}
 
 				double totalInsolationForMonth = 0;
