@@ -50,7 +50,7 @@ namespace BrinoTra.Types
                 g.DrawImage(sourceImage, targetBox, sourceBox, GraphicsUnit.Pixel);
 
                 // highlight the circle
-                if (pointIndex == 0)
+                if (!enabled || pointIndex == 0)
                 {
                     SizeF offSize = g.MeasureString("!", font);
 
