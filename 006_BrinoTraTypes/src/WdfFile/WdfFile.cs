@@ -193,10 +193,9 @@ namespace BrinoTra.Types.WdfFile
             double[] rets = new double[24];
             for (int i = 0; i < 24; i++)
             {
-                // If the sun never rises that day, as in polar night, the sum is 0. Every entry
-                // then becomes NaN, and the cast to short in CreateFromDailyData turns NaN into an
-                // undefined value.
-                rets[i] = ret[i]/sum;
+                // If the sun never rises that day, as in polar night, the sum is 0 and every entry
+                // stays 0.
+                rets[i] = sum > 0 ? ret[i]/sum : 0;
             }
             return rets;
         }
