@@ -198,12 +198,24 @@ namespace ThermalTool
 
 				// handle legacy file format
 				int index = line.IndexOf("A_module", StringComparison.OrdinalIgnoreCase);
-				// A line containing "A_module" is returned as parsed by the old format even if
-				// that yields null, and a null here ends the whole read early.
+				// A line containing "A_module" is parsed by the old format; a line that fails to
+				// parse is skipped and reading continues.
 				if (index >= 0)
 				{
 					// old "," format
-					return OldParseCollector(line);
+					try
+					{
+						data = OldParseCollector(line);
+					}
+					catch
+					{
+						data = null;
+					}
+					if (data == null)
+					{
+						line = sr.ReadLine();
+					}
+					continue;
 				}
 
 				// handle new file format
@@ -255,19 +267,19 @@ namespace ThermalTool
 					string[] colData = { "A_module=", "Frta_n=", "FRUL=" };
 					if (values[column].StartsWith(colData[0], true, null))
 					{
-						// Old files are parsed with the current culture, unlike the new format, so
-						// decimal separators depend on the user's locale.
-						data.SquareMeters = double.Parse(values[column].Substring(colData[0].Length), CultureInfo.CurrentCulture);
+						// Old files are parsed with the invariant culture, like the new format, since
+						// a comma is a field separator and cannot be a decimal separator.
+						data.SquareMeters = double.Parse(values[column].Substring(colData[0].Length), CultureInfo.InvariantCulture);
 					}
 					else if (values[column].StartsWith(colData[1], true, null))
 					{
-						data.Intercept = double.Parse(values[column].Substring(colData[1].Length), CultureInfo.CurrentCulture);
+						data.Intercept = double.Parse(values[column].Substring(colData[1].Length), CultureInfo.InvariantCulture);
 					}
 					else if (values[column].StartsWith(colData[2], true, null))
 					{
 						// The old format stores FRUL positive; it is negated so SlopeMetric
 						// matches the sign used in the tab format.
-						data.SlopeMetric = -double.Parse(values[column].Substring(colData[2].Length), CultureInfo.CurrentCulture);
+						data.SlopeMetric = -double.Parse(values[column].Substring(colData[2].Length), CultureInfo.InvariantCulture);
 					}
 				}
 			}
