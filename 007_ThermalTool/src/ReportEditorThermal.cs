@@ -89,6 +89,7 @@ namespace ThermalTool
                 {
                     // Collector is user defined
                     AddUserCollector(toolData);
+                    cmbManufacturer.SelectedIndex = cmbManufacturer.Items.IndexOf(toolData.CollectorMake);
                     index = cmbModel.Items.IndexOf(toolData.CollectorModel);
                 }
                 cmbModel.SelectedIndex = index;
