@@ -81,6 +81,7 @@ namespace ZipCodeTool
             if (File.Exists(zipcodeFile))
             {
                 ZipCodeTool.Host.LogMessage("[ZipCodeManager::FillUserMap] User zip code mapping file is present. {0}", zipcodeFile);
+                SetUSCulture();
                 try
                 {
                     using (StreamReader reader = File.OpenText(zipcodeFile))
@@ -97,6 +98,10 @@ namespace ZipCodeTool
                 catch (Exception e)
                 {
                     ZipCodeTool.Host.LogException("[ZipCodeManager::FillUserMap] Failed to use data from user zip code mapping.", e);
+                }
+                finally
+                {
+                    RestoreDefaultCulture();
                 }
             }
         }
