@@ -205,7 +205,7 @@ namespace ThermalTool
                     // Format the cost with $ and 2 digit precision
                     var numberFormat = "c";
 
-                    // Bug? fix for #3829. We now have cents instead of $.
+                    // Costs under 10 cents get four decimal places instead of cents.
                     if (energyCostPerUnit < 0.10)
                     {
                         numberFormat = "c4";
@@ -643,7 +643,7 @@ namespace ThermalTool
 
                 // Convert to gigaJoules - to match what's reported in Production Analysis
                 // Use same # gig-joules calculation as Production Analysis so it reporting zero
-                // when Analysis does. bug #3970
+                // when Analysis does.
                 production /= 1000000000.0; // 10^9
                 strProduction = production.ToString(LoadDataFormat, CultureInfo.CurrentCulture);
                 // Uses the formatted strings, so both values are rounded to three decimals before
@@ -682,7 +682,7 @@ namespace ThermalTool
                 production = FChartCalculation.FProductionTotal(aocs, WindowedAccess.DefaultClass());
 
                 // Convert to gigajoules - to match what's reported in Production Analysis
-                // Use same # giga-joules calculation as Production Analysis so it reporting zero when Analysis does. bug #3970
+                // Use same # giga-joules calculation as Production Analysis so it reporting zero when Analysis does.
                 production /= 1000000000.0;
 
                 // Convert gigajoules to million BTU
