@@ -28,11 +28,11 @@ namespace BrinoTra.Main
                 // file path, even when it is the only argument.
                 if ( sarg.Contains( "/restart" ) )
                 {
-                    string srgs = null;
+                    string sPID = null;
                     try
                     {
                         /* strip out the /restart, to get the process ID as an int that can be parsed */
-                        srgs = Regex.Replace( sarg, @"/restart([\d]+)", "$1" );
+                        sPID = Regex.Replace( sarg, @"/restart([\d]+)", "$1" );
                     }
                     catch (ArgumentException ) { }
                     try
@@ -40,7 +40,7 @@ namespace BrinoTra.Main
                         // "/restart1234" becomes "1234" and parses to 1234. A bare "/restart" has
                         // no digits, so it stays unchanged, fails to parse, and no restart wait
                         // happens.
-                        nPID = int.Parse( srgs, CultureInfo.InvariantCulture );
+                        nPID = int.Parse( sPID, CultureInfo.InvariantCulture );
                         bDoRestart = true;
                     }
                     catch ( Exception ) 
