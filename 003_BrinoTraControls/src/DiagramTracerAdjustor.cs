@@ -763,13 +763,13 @@ namespace BrinoTra.Controls
                         DistanceUnits,
                         Guid.NewGuid());
 
-                    var firstPoint = (ShadeDataPoint)potentialRegionPoints[0];
-                    var lastPoint = (ShadeDataPoint)potentialRegionPoints[potentialRegionPoints.Count - 1];
+                    var firstPoint = potentialRegionPoints[0];
+                    var lastPoint = potentialRegionPoints[potentialRegionPoints.Count - 1];
                     float minX = float.MaxValue;
                     float maxX = float.MinValue;
                     for (int i = 0; i < potentialRegionPoints.Count; i++)
                     {
-                        var point1 = (ShadeDataPoint)potentialRegionPoints[i];
+                        var point1 = potentialRegionPoints[i];
                         if (point1.MarkerType == default(MarkerType))
                         {
                             // End copies that duplicate the drag's first or last location are left

@@ -282,7 +282,7 @@ namespace BrinoTra.Controls
                 // Red means the point has no solar value set (0). Yellow means it has a solar
                 // value, but its month or hour is missing or the value is negative. Light green
                 // means it is complete.
-                if ((Month)standardDataPoint.Month == Month.Undefined || standardDataPoint.Time == SampleHour.Undefined
+                if (standardDataPoint.Month == Month.Undefined || standardDataPoint.Time == SampleHour.Undefined
                     || standardDataPoint.SolarValue <= 0.0)
                 {
                     if (standardDataPoint.SolarValue != 0.0)

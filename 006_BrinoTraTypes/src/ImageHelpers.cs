@@ -20,10 +20,10 @@ namespace BrinoTra.Types
             // Skew above 1 widens the output and below 1 heightens it; exactly 1 leaves the aspect
             // unchanged. Example: 1600x900 with skew 1 against 1280x960 gives factor 1.25 and
             // output 1280x720.
-            float outWidth = ((float)imageIn.Width * Math.Max(1, skewFactor)) / scaleFactor;
+            float outWidth = (imageIn.Width * Math.Max(1, skewFactor)) / scaleFactor;
             // A skew of zero or less gives an infinite or negative height here and the Bitmap call
             // fails.
-            float outHeight = ((float)imageIn.Height / Math.Min(1, skewFactor)) / scaleFactor;
+            float outHeight = (imageIn.Height / Math.Min(1, skewFactor)) / scaleFactor;
             RectangleF outputRect = new RectangleF(0, 0, outWidth, outHeight);
 
             // create a new image resembling the original, but with skewed dimensions in order to maintain 4:3 aspect for printing
@@ -81,8 +81,8 @@ namespace BrinoTra.Types
             float scaleFactor = GetScaleFactor(maxBounds.Size, baseRect.Size);
             // Sizes are truncated when the Bitmap is made, so the output may be up to one pixel
             // short of the bounds.
-            float outWidth = ((float)imageIn.Width) / scaleFactor;
-            float outHeight = ((float)imageIn.Height) / scaleFactor;
+            float outWidth = imageIn.Width / scaleFactor;
+            float outHeight = imageIn.Height / scaleFactor;
             RectangleF outputRect = new RectangleF(0, 0, outWidth, outHeight);
 
             // create a new image resembling the original, but scaled per computed scale factor

@@ -40,7 +40,7 @@ namespace BrinoTra.Types
             {
                 // This returns the plugin name, because the location name has no separate member.
                 return this.ProtectedExecute("GetLocationName",
-                                             delegate { return ((ILocationPlugin)Plugin).GetPluginName; });
+                                             delegate { return Plugin.GetPluginName; });
             }
         }
 

@@ -224,7 +224,7 @@ namespace BrinoTra.Types
 					// 1338), so the crop matches the output shape.
 					float newWidth = originalImage.Width * 0.94f;
 					float newHeight = originalImage.Height * 0.94f;
-					float newHeight2 = newHeight * ((float)bm.Height / (float)bm.Width);
+					float newHeight2 = newHeight * (bm.Height / (float)bm.Width);
 					float pointX2 = (originalImage.Width - newWidth) / 2;
 					//rectof startdraworiginalImage
 					RectangleF destDrawimageRect = new RectangleF(pointX2, pointX2, newWidth, newHeight2);
@@ -1294,7 +1294,7 @@ namespace BrinoTra.Types
 
 				int maxAzimuth = siteImage.MaxAzimuth;
 				int markAzimuth = maxAzimuth - 5;
-				int imageWidth1 = (int)siteImage.Width - 1;
+				int imageWidth1 = siteImage.Width - 1;
 
 				foreach (int el in elevationMarks)
 				{
@@ -1490,7 +1490,7 @@ namespace BrinoTra.Types
 			// Returns the index of the first later point on :00 or :30, or -1 if there is none.
 			for (int spdNum = i + 1; spdNum < spdList.Count; spdNum++)
 			{
-				SunPositionData spd = (SunPositionData)spdList[spdNum];
+				SunPositionData spd = spdList[spdNum];
 				int minutes = spd.Time % 100;
 				if (minutes == 0 || minutes == 30)
 					return spdNum;

@@ -72,7 +72,7 @@ namespace BrinoTra.Tests
                     {
                         // driven from the message loop, not this tick, so the dialogs it opens are answered
                         driving = true;
-                        editor.BeginInvoke((Action)(() =>
+                        editor.BeginInvoke(() =>
                         {
                             try
                             {
@@ -86,7 +86,7 @@ namespace BrinoTra.Tests
                             {
                                 editor.DialogResult = DialogResult.Cancel;
                             }
-                        }));
+                        });
                     }
                     continue;
                 }

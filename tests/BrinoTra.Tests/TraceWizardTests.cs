@@ -96,7 +96,7 @@ namespace BrinoTra.Tests
                 else if (!stepping && wizard.DialogResult == DialogResult.None)
                 {
                     stepping = true;
-                    wizard.BeginInvoke((Action)(() =>
+                    wizard.BeginInvoke(() =>
                     {
                         try
                         {
@@ -114,7 +114,7 @@ namespace BrinoTra.Tests
                         {
                             stepping = false;
                         }
-                    }));
+                    });
                 }
             }
         }

@@ -204,7 +204,7 @@ namespace BrinoTra.Main.TraceWizard
             cmbDeciduousLastMonth.SelectedIndex = config.GetDeciduousLastMonth(latitude);
             // The stored transparency must lie in 1 to 99, the range set in InitializeComponent.
             // Otherwise NumericUpDown throws here.
-            udDeciduousTransparency.Value = (decimal)config.DeciduousTransparency;
+            udDeciduousTransparency.Value = config.DeciduousTransparency;
             UpdateDeciduousHemisphereString(hemisphere);
 
             rectilinearAspectRatio1.RectilinearAspectRatioChanged += rectilinearAspectRatio1_RectilinearAspectRatioChanged;
@@ -365,7 +365,7 @@ namespace BrinoTra.Main.TraceWizard
                 // a transparency outside 1 to 99, or a month index outside 0 to 11.
                 try
                 {
-                    udDeciduousTransparency.Value = (decimal)existingReportImage.DeciduousShadeArea.Transparency;
+                    udDeciduousTransparency.Value = existingReportImage.DeciduousShadeArea.Transparency;
                     cmbDeciduousFirstMonth.SelectedIndex = existingReportImage.DeciduousShadeArea.FirstMonth;
                     cmbDeciduousLastMonth.SelectedIndex = existingReportImage.DeciduousShadeArea.LastMonth;
                     UpdateDeciduousHemisphereString(report.TemplateInfo.Hemisphere);
@@ -1702,7 +1702,7 @@ namespace BrinoTra.Main.TraceWizard
             // rectilinearAspectRatio1
             // 
             resources.ApplyResources(rectilinearAspectRatio1, "rectilinearAspectRatio1");
-            ((Control)rectilinearAspectRatio1).Name = "rectilinearAspectRatio1";
+            rectilinearAspectRatio1.Name = "rectilinearAspectRatio1";
             // 
             // label21
             // 

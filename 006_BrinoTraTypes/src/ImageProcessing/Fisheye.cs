@@ -22,7 +22,7 @@ namespace BrinoTra.Types.ImageProcessing
         {
             // translate both absolute locations to locations relative to the level point
 
-            float ratio = (int)sunpathType == (int)SunpathType.DomeUnit ? DomeElevationRadiusToImageScale :
+            float ratio = sunpathType == (int)SunpathType.DomeUnit ? DomeElevationRadiusToImageScale :
                 TemplateElevationRadiusToImageScale;
 
             // The horizon radius is taken as the level point's Y scaled by the ratio, so this
@@ -166,7 +166,7 @@ namespace BrinoTra.Types.ImageProcessing
         public static PointF PointWRTLevel(
             double azimuth, double elevation, double fisheyeHeight, SunpathType sunpathType = SunpathType.DomeUnit)
         {
-            float ratio = (int)sunpathType == (int)SunpathType.DomeUnit ? DomeElevationRadiusToImageScale :
+            float ratio = sunpathType == (int)SunpathType.DomeUnit ? DomeElevationRadiusToImageScale :
                 TemplateElevationRadiusToImageScale;
 
             // Example: height 1430 with the dome ratio 0.8 gives a horizon radius of 572 pixels.

@@ -53,7 +53,7 @@ namespace BrinoTra.Types.ImageProcessing
             BitmapData data = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.WriteOnly, bmp.PixelFormat);
             unsafe
             {
-                var p = (Byte*)(void*)data.Scan0.ToPointer();
+                var p = (Byte*)data.Scan0.ToPointer();
 
                 // Format24bppRgb stores each pixel as three bytes in B, G, R order. Rows are
                 // stepped by Stride because rows may be padded beyond width * 3 bytes.

@@ -125,12 +125,12 @@ namespace BrinoTra.Types.PVWatts
                     SampleHour sampledHour = new SampleHour(pair.Key.Hour, pair.Key.HalfHour);
                     // The monthly Wh sum becomes kWh per day. For example, 31000 Wh in a 31-day
                     // month gives 1.0.
-                    double monthDailySolarRadiation = pair.Value.SolarRadiation / 1000.0 / (double)WdfFile.WdfFile.Nday[(int)month];
+                    double monthDailySolarRadiation = pair.Value.SolarRadiation / 1000.0 / WdfFile.WdfFile.Nday[(int)month];
                     // The AC energy is divided by 4 and by 1000 and is not divided by the day
                     // count, unlike the radiation.
                     double monthDailyACEnergy = pair.Value.ACEnergy * totalDecrement / 4.0 / 1000.0;
 
-                    double monthDailyDiffuseSolarRadiation = pair.Value.DiffuseSolarRadiation / 1000.0 / (double)WdfFile.WdfFile.Nday[(int)month];
+                    double monthDailyDiffuseSolarRadiation = pair.Value.DiffuseSolarRadiation / 1000.0 / WdfFile.WdfFile.Nday[(int)month];
                     double monthDailyDiffuseACEnergy = pair.Value.DiffuseACEnergy * totalDecrement / 4.0 / 1000.0;
 
                     PVWattsResultHourly item = new PVWattsResultHourly(month, sampledHour, monthDailySolarRadiation, monthDailyACEnergy, monthDailyDiffuseSolarRadiation, monthDailyDiffuseACEnergy);
@@ -299,7 +299,7 @@ namespace BrinoTra.Types.PVWatts
                                 }
                                 else if (hour == sunSet)
                                 {
-                                    timeMinutes = 30.0 * (sunData.Sunset - (double)hour);
+                                    timeMinutes = 30.0 * (sunData.Sunset - hour);
                                 }
 
                                 sunData = PVWattsHelper.DetermineSolarPosition(year, monthOfDay, day2, hour, timeMinutes, latitude, longitude, wdfFile.Header.TimeZone);
@@ -327,7 +327,7 @@ namespace BrinoTra.Types.PVWatts
                                         sunData.Azimuth = sunData.Azimuth + 6.2831844;
                                     }
                                     azi1 += sunData.Azimuth;
-                                    timeMinutes = 30.0 * (sunData.Sunset - (double)hour);
+                                    timeMinutes = 30.0 * (sunData.Sunset - hour);
                                     sunData = PVWattsHelper.DetermineSolarPosition(year, monthOfDay, day2, hour, timeMinutes, latitude, longitude, wdfFile.Header.TimeZone);
                                     zen1 += sunData.Zenith;
                                     azi1 += sunData.Azimuth;

@@ -392,7 +392,7 @@ namespace BrinoTra.Types.ReportWriter
         {
             var configuration = UserConfiguration.GetSingleton();
 
-            this._columnFontSize = (float)configuration.ColumnFontSize;
+            this._columnFontSize = configuration.ColumnFontSize;
 
             if (null != this._columnFont)
             {
@@ -1053,7 +1053,7 @@ namespace BrinoTra.Types.ReportWriter
             // For a 1000 x 600 box and a 2000 x 1500 image, the width fit gives 1000 x 750. That
             // is too tall by 1.25, so the image becomes 800 x 600, centered at x = 100. Smaller
             // images are enlarged.
-            double multiple = (double) imageBounds.Width/(double) imageToDraw.Width;
+            double multiple = imageBounds.Width / (double) imageToDraw.Width;
 
             var newWidth = (int) (imageToDraw.Width*multiple);
             var newHeight = (int) (imageToDraw.Height*multiple);
@@ -1061,7 +1061,7 @@ namespace BrinoTra.Types.ReportWriter
 
             if (actualImageSize.Height > imageBounds.Height)
             {
-                var scaling = (float) actualImageSize.Height/(float) imageBounds.Height;
+                var scaling = actualImageSize.Height / (float) imageBounds.Height;
                 actualImageSize.Width = (int) (actualImageSize.Width/scaling);
                 actualImageSize.Height = (int) (actualImageSize.Height/scaling);
             }

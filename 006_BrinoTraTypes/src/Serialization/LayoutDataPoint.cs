@@ -60,7 +60,7 @@ namespace BrinoTra.Types.Serialization
             // The clone keeps the same id, so images associated with the original still match the
             // copy.
             layoutDataPoint.UniqueId = this.UniqueId;
-            layoutDataPoint.Update((OffsetFactor)this);
+            layoutDataPoint.Update(this);
             return layoutDataPoint;
         }
     }
