@@ -171,7 +171,7 @@ namespace ThermalTool
 
             double x = area * exchanger * lossCoefficient * (ReferenceTemperature - ambient) * days * SecondsPerDay / load;
             x *= StorageCorrection(data, area);
-            x *= (11.6 + 1.18 * tankTemperature + 3.86 * mainsTemperature - 2.32 * ambient) / (100.0 - ambient);
+            x *= (11.6 + 1.18 * tankTemperature + 3.86 * mainsTemperature - 2.32 * ambient) / (ReferenceTemperature - ambient);
             double y = area * exchanger * data.EfficiencyCurveIntercept * IncidenceAngleModifier * radiation * days / load;
 
             // The correlation was fitted for 0 <= X <= 18 and 0 <= Y <= 3.

@@ -49,8 +49,8 @@ namespace BrinoTra.Types.Serialization
         {
             // Feet are derived from the serialized meters value, so only meters round-trip through
             // XML.
-            get { return ElevationMetric*3.2808399; }
-            set { ElevationMetric = value/3.2808399; }
+            get { return ElevationMetric*Meters2Feet; }
+            set { ElevationMetric = value/Meters2Feet; }
         }
         /// <summary>
         /// Source of the data, if known
