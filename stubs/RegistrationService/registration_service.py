@@ -3,11 +3,11 @@
 http://schemas.brinotra.com/SPFAWS.xsd) and the web logger (logger/LoggerService.asmx), which
 can't be reached here. It is not the real service: it holds no licences and no key, so it
 refuses every registration (ResponseCode InvalidLicense, no License element), in the response
-shape that MELRIREXWebServiceLogic (006 ChallengeResponse/Reference.cs) reads. Logger posts
+shape that MELRIREXWebServiceLogic (BrinoTra.Types ChallengeResponse/Reference.cs) reads. Logger posts
 (WriteLogEntry) are appended to a file.
 
 Start: python3 stubs/RegistrationService/registration_service.py [port] [logfile]
-       (default port 8741, which the 006 settings BrinoTra_Types_ChallengeResponse_MELRIREXWebServiceLogic
+       (default port 8741, which the BrinoTra.Types settings BrinoTra_Types_ChallengeResponse_MELRIREXWebServiceLogic
        and IxteRo_WebLogger_LoggerLogicMain point at; default log file weblog.txt in the
        current folder)
 """

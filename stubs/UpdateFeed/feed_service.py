@@ -3,14 +3,14 @@
 the real service: it serves two plain files that a maintainer edits, from the folder beside it
 (or the folder given):
 
-  GET /update.xml  the <UpdateInfo> document UpdateChecker (004) reads: version, date, comments,
+  GET /update.xml  the <UpdateInfo> document UpdateChecker (BrinoTra.Main) reads: version, date, comments,
                    url of the download page. At this program's version the Help menu answers
                    "No Updates Were Found"; a higher version is offered as an update.
-  GET /news.xml    the news document NewsChecker (006) reads: <News DateTime="..."> elements,
+  GET /news.xml    the news document NewsChecker (BrinoTra.Types) reads: <News DateTime="..."> elements,
                    newest first, each holding the news text (HTML).
 
 Start: python3 stubs/UpdateFeed/feed_service.py [port] [folder]
-       (default port 8751, which the UpdateFeedUrl setting of 004 points at; the news is read
+       (default port 8751, which the UpdateFeedUrl setting of BrinoTra.Main points at; the news is read
        from http://127.0.0.1:8751/news.xml once MELRIREXNewsUrl.txt in the machine-wide data
        folder names it).
 """

@@ -15,11 +15,12 @@ namespace BrinoTra.Tests
 {
     /// <summary>
     /// Test helper: reports with traced images, built as the program builds them. The lines that
-    /// 004's report editor (ReportEditor: CommonInit, UpdateLocation, GetTemplateReference,
-    /// CopyAnalysisSettingsToReport, CopyArrayConfigSettingsToReport), trace wizard
-    /// (CreateTraceForm: the Crop, Calibrate and Tracer pages, MoveToNextPage,
-    /// UpdateReportImageFromUI) and MainForm.CreateTrace run between the controls and 006 are
-    /// repeated here, as 004 is not referenced; the outline is clicked on the tracer as the user does.
+    /// BrinoTra.Main's report editor (ReportEditor: CommonInit, UpdateLocation,
+    /// GetTemplateReference, CopyAnalysisSettingsToReport, CopyArrayConfigSettingsToReport), trace
+    /// wizard (CreateTraceForm: the Crop, Calibrate and Tracer pages, MoveToNextPage,
+    /// UpdateReportImageFromUI) and MainForm.CreateTrace run between the controls and
+    /// BrinoTra.Types are repeated here, as BrinoTra.Main is not referenced; the outline is clicked
+    /// on the tracer as the user does.
     /// </summary>
     public static class ReportFixtures
     {
@@ -27,8 +28,8 @@ namespace BrinoTra.Tests
         public const double Latitude = 38.58, Longitude = -121.49;
 
         /// <summary>
-        /// Magnetic declination of the site, about 13 degrees east (the editor asks 004's Geomag70
-        /// for it).
+        /// Magnetic declination of the site, about 13 degrees east (the editor asks BrinoTra.Main's
+        /// Geomag70 for it).
         /// </summary>
         public const double Declination = 13.3;
 
