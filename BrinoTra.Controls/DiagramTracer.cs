@@ -334,7 +334,7 @@ namespace BrinoTra.Controls
          PointF userImageLevelPoint, 
          double userImageReferenceDistance, 
          AngleEstimationScheme scheme, 
-         Hemisphere hemiphere)
+         Hemisphere hemisphere)
       {
          using (var font = new Font("Arial", 20.0f, FontStyle.Bold))
          {
@@ -345,7 +345,7 @@ namespace BrinoTra.Controls
                // when the offset applies.
                for (var angle = -120; angle <= 120; angle += 10)
                {
-                  var title = hemiphere == Hemisphere.Northern
+                  var title = hemisphere == Hemisphere.Northern
                       ? (scheme == AngleEstimationScheme.Reverse
                              ? ((double)(angle + 180)).ToString(CultureInfo.CurrentCulture)
                              : angle.ToString(CultureInfo.CurrentCulture))

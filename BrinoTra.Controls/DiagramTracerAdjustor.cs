@@ -320,7 +320,7 @@ namespace BrinoTra.Controls
         /// label either reads the raw angle or is shifted by 180. Example: -30 in the Northern
         /// hemisphere with a non-Compass scheme reads 150.
         /// </summary>
-        private void DrawAzimuthAngles(AngleEstimatorTemplateReference angleTemplateReferencePar, PointF userImageLevelPoint, double userImageReferenceDistance, AngleEstimationScheme scheme, Hemisphere hemiphere)
+        private void DrawAzimuthAngles(AngleEstimatorTemplateReference angleTemplateReferencePar, PointF userImageLevelPoint, double userImageReferenceDistance, AngleEstimationScheme scheme, Hemisphere hemisphere)
         {
             using (var fnt = new Font("Arial", 20.0f, FontStyle.Bold))
             {
@@ -330,7 +330,7 @@ namespace BrinoTra.Controls
                     {
                         string strAngle;
 
-                        if (hemiphere == Hemisphere.Northern)
+                        if (hemisphere == Hemisphere.Northern)
                         {
                             strAngle = scheme == AngleEstimationScheme.Default ?
                                            angle.ToString(System.Globalization.CultureInfo.CurrentCulture) :

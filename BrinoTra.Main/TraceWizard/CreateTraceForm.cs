@@ -1066,10 +1066,10 @@ namespace BrinoTra.Main.TraceWizard
             if (btnResetShade.Enabled && shadeDistance.ShadeDistanceInfo != null)
             {
                 double upDownOffset = shadeDistance.ShadeDistanceInfo.UpDown;
-                double forointBackwardOffset = shadeDistance.ShadeDistanceInfo.ForwardBackward;
+                double forwardBackwardOffset = shadeDistance.ShadeDistanceInfo.ForwardBackward;
                 double rightLeftOffset = shadeDistance.ShadeDistanceInfo.RightLeft;
 
-                ucMoveDistance.SetValues(upDownOffset, forointBackwardOffset, rightLeftOffset);
+                ucMoveDistance.SetValues(upDownOffset, forwardBackwardOffset, rightLeftOffset);
             }
             
         }
