@@ -739,10 +739,9 @@ namespace BrinoTra.Controls
 
             SetImage(aeTemplate.ImageInfo.GetImage(), 1.0f, true);
             ReferenceDistance = aeTemplate.ReferenceDistance;
-            // The existing points are replaced, not merged. The selection index is reset here,
-            // so it cannot point past the new list.
-            selectedDataPointIndex = -1;
-            DataOffsets.Clear();
+            // The existing points are replaced, not merged. The selection is cleared with them, so
+            // it cannot point past the new list.
+            ClearDataPoints();
             DataOffsets.AddRange(aeTemplate.AngleEstimatorDataPoints);
 
             // The reference points are reset after the new image is set so they fit the new image
@@ -778,8 +777,7 @@ namespace BrinoTra.Controls
             Purpose = template.TemplateInfo.Purpose;
             TemplateIdentity = template.TemplateInfo.TemplateIdentity;
             ReferenceDistance = template.ReferenceDistance;
-            selectedDataPointIndex = -1;
-            DataOffsets.Clear();
+            ClearDataPoints();
             DataOffsets.AddRange(template.DataPoints);
 
             ResetReferencePoints();
