@@ -89,6 +89,15 @@ namespace BrinoTra.Types
             }
         }
 
+        /// <summary>
+        /// The minutes as written after the degrees: negative for a westerly declination under one
+        /// degree, whose degrees read 0 and cannot carry the sign.
+        /// </summary>
+        private Int32 SignedMinutes
+        {
+            get { return this.degrees < 0 && this.Degrees == 0 ? -this.Minutes : this.Minutes; }
+        }
+
         public DeclinationDirection Direction
         {
             get
@@ -105,7 +114,7 @@ namespace BrinoTra.Types
             Resources.TextMessages.Culture = System.Globalization.CultureInfo.InvariantCulture;
             try
             {
-                return string.Format(System.Globalization.CultureInfo.InvariantCulture, Resources.TextMessages.DegreesAndMinutes, this.Degrees, (this.degrees < 0 && this.Degrees == 0 ? -this.Minutes : this.Minutes).ToString("00", System.Globalization.CultureInfo.InvariantCulture));
+                return string.Format(System.Globalization.CultureInfo.InvariantCulture, Resources.TextMessages.DegreesAndMinutes, this.Degrees, this.SignedMinutes.ToString("00", System.Globalization.CultureInfo.InvariantCulture));
             }
             finally
             {
@@ -115,7 +124,7 @@ namespace BrinoTra.Types
 
         public String ToCurrentCultureString()
         {
-            return string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.TextMessages.DegreesAndMinutes, this.Degrees, (this.degrees < 0 && this.Degrees == 0 ? -this.Minutes : this.Minutes).ToString("00", System.Globalization.CultureInfo.CurrentCulture));
+            return string.Format(System.Globalization.CultureInfo.CurrentCulture, Resources.TextMessages.DegreesAndMinutes, this.Degrees, this.SignedMinutes.ToString("00", System.Globalization.CultureInfo.CurrentCulture));
         }
 
         public override String ToString()
