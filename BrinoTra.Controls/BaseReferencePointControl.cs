@@ -342,13 +342,12 @@ namespace BrinoTra.Controls
             // it only sets the direction to straight down. FixCompassLocation then pulls it onto
             // the scene circle.
             PointF compassPoint = new PointF(centerOfFormScreen.X, centerOfFormScreen.Y + (3.125f * this.ClippingRectangle.Height));
-            // This runs before levelOffset is reset, so the circle is centred on the level point
-            // as it was before the reset, not on the clip centre assigned below.
-            compassPoint = this.FixCompassLocation(compassPoint);
 
             // Both offsets are rebuilt from fresh image points. Any earlier level or compass
-            // placement is lost whenever the clipping rectangle changes.
+            // placement is lost whenever the clipping rectangle changes. The level comes first,
+            // so the compass circle is centred on the new level point.
             this.levelOffset = this.CreateOffsetFactor(centerOfFormScreen);
+            compassPoint = this.FixCompassLocation(compassPoint);
             this.compassOffset = this.CreateOffsetFactor(compassPoint);
 
             // this tells the controlers to "cache" their reference distance and angle lines instead of using these from the settings dialog.

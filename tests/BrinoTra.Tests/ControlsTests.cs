@@ -132,6 +132,9 @@ namespace BrinoTra.Tests
                 AssertNear(new PointF(square.X + square.Width / 2, square.Y + square.Height / 2), calibration.GetLevelPoint());
                 Assert.Equal(square.Height, calibration.GetReferenceDistance(), 1);
                 Assert.Equal(0, calibration.GetLevelLocationErrorPercent());
+                // the compass starts straight below the new level, 0.45 of the clip away
+                PointF level = calibration.GetLevelPoint();
+                AssertNear(new PointF(level.X, level.Y + 0.45f * square.Width), calibration.GetCompassPoint());
             }
         }
 
