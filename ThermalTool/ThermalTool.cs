@@ -569,10 +569,8 @@ namespace ThermalTool
             // The host's aggregate list holds twelve monthly values followed by the annual total
             // at index 12.
             var loadSummaries = Host.CurrentReport.GetAggregateColumnDataById(HotWaterProduced.Guid);
-            // The Count < 12 check lets a list of exactly 12 through, and reading index 12 then
-            // throws; the test passes only when there are at least 13 entries.
             if ((loadSummaries == null) ||
-                (loadSummaries.Count < 12) ||
+                (loadSummaries.Count < 13) ||
                 string.IsNullOrEmpty(loadSummaries[12]))
             {
                 annualProduction = TextMessages.UnknownWAB;
@@ -609,7 +607,7 @@ namespace ThermalTool
 
             var fractionSummaries = Host.CurrentReport.GetAggregateColumnDataById(HotWaterSolarFraction.Guid);
             if ((fractionSummaries == null) ||
-                (fractionSummaries.Count < 12) ||
+                (fractionSummaries.Count < 13) ||
                 string.IsNullOrEmpty(fractionSummaries[12]))
             {
                 fraction = TextMessages.UnknownWAB;
@@ -648,7 +646,11 @@ namespace ThermalTool
                 strProduction = production.ToString(LoadDataFormat, CultureInfo.CurrentCulture);
                 // Uses the formatted strings, so both values are rounded to three decimals before
                 // they are compared.
-                if (ValuesAreClose(annualProduction, strProduction))
+                if (annualProduction == TextMessages.UnknownWAB)
+                {
+                    // The host has no total to check, so it is shown as unknown.
+                }
+                else if (ValuesAreClose(annualProduction, strProduction))
                 {
                     // The format appears correct, append GigaJoules
                     annualProduction = annualProduction + @" " + TextMessages.GigaJoules;
@@ -688,7 +690,11 @@ namespace ThermalTool
                 // Convert gigajoules to million BTU
                 production /= 1.05505585;
                 strProduction = production.ToString(LoadDataFormat, CultureInfo.CurrentCulture);
-                if (ValuesAreClose(annualProduction, strProduction))
+                if (annualProduction == TextMessages.UnknownWAB)
+                {
+                    // The host has no total to check, so it is shown as unknown.
+                }
+                else if (ValuesAreClose(annualProduction, strProduction))
                 {
                     // The format appears correct, append MBTU
                     annualProduction = annualProduction + @" " + TextMessages.MillionBTU;

@@ -81,6 +81,9 @@ namespace BrinoTra.Tests
             Assert.True(page.GetValidator(host.CurrentReport));
             string edited = InputsPage(host);
             Assert.Contains("130.0 °F", edited);
+            // with no production total from the host, the savings page shows it as unknown
+            host.PageData["Thermal Savings"](out _, out string[] savings);
+            Assert.Contains("<Unknown>", savings);
 
             var xml = new StringWriter();
             using (var writer = new XmlTextWriter(xml))
