@@ -1865,7 +1865,7 @@ namespace BrinoTra.Types
                 else
                 {
                     this.SetValue(UseCategoriesKey, false);
-                    this.SetValue(SystemLossesKey, value);
+                    this.SetValue(SystemLossesKey, value.SystemLoss);
                 }
             }
         }

@@ -115,6 +115,11 @@ namespace BrinoTra.Tests
             Assert.Equal("ColumnAppearance", shown);
             Assert.Equal(3, UserConfiguration.GetSingleton().MaxReportColumnsPerPage);
             Assert.Equal(saved, File.ReadAllText(configFile));
+
+            // a plug-in's single overall system loss is saved as the user's losses
+            ((BrinoTra.Plugin.Interfaces.IHost)form).UserConfigSystemLosses = new BrinoTra.Plugin.Types.SystemLosses(0.2);
+            Assert.Contains("<SystemLosses>0.2</SystemLosses>", File.ReadAllText(configFile));
+            Assert.Equal(0.2, ((BrinoTra.Plugin.Interfaces.IHost)form).UserConfigSystemLosses.SystemLoss);
         }
 
         /// <summary>The report's table as File > Export > CSV writes it.</summary>
