@@ -364,7 +364,7 @@ namespace BrinoTra.Controls
                     };
                 }
 
-                var reportWriter = new ReportWriter(Report, GenerateReportType.Graphics, null, pageCountInfo, out tmp, out writerException);
+                using var reportWriter = new ReportWriter(Report, GenerateReportType.Graphics, null, pageCountInfo, out tmp, out writerException);
                 var bitmapList = reportWriter.ImageList;
                 var columnPageList = reportWriter.ColumnPageList;
                 var pageTitles = reportWriter.PageTitles;
